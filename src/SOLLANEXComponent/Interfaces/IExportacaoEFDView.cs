@@ -1,0 +1,7 @@
+namespace SOLLANEX.Interfaces
+{
+    public interface IExportacaoEFDView : GRBase.generico.IView
+    {
+        string ApresentaSaveDialog();
+    }
+}

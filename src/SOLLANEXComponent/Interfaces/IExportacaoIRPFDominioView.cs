@@ -1,0 +1,7 @@
+namespace SOLLANEX.Interfaces
+{
+    public interface IExportacaoIRPFDominioView : GRBase.generico.IView
+    {
+        string ApresentaSaveDialog();
+    }
+}

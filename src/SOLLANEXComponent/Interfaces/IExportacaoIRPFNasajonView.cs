@@ -1,0 +1,7 @@
+namespace SOLLANEX.Interfaces
+{
+    public interface IExportacaoIRPFNasajonView : GRBase.generico.IView
+    {
+        string ApresentaSaveDialog();
+    }
+}

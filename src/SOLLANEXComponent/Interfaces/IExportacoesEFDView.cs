@@ -1,0 +1,8 @@
+using DataTransfer.DTO;
+namespace SOLLANEX.Interfaces
+{
+    public interface IExportacoesEFDView : GRBase.generico.IView
+    {
+        bool Exporta(ExportacaoEFDDTO exportacao);
+    }
+}

@@ -1,0 +1,8 @@
+using DataTransfer.DTO;
+namespace SOLLANEX.Interfaces
+{
+    public interface IPlanoDeContasIRPFView : GRBase.generico.IView
+    {
+        bool EditaConta(ContaIRPFDTO conta);
+    }
+}
