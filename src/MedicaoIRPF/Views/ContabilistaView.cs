@@ -2,8 +2,8 @@ using System;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Interop;
-using IxsaVan.generico;
-using IxsaVan.Views;
+using GRBase.generico;
+using GRBase.Views;
 using SOLLANEX.Interfaces;
 using SOLLANEX.ViewModels;
 using DataTransfer.DTO;
@@ -373,7 +373,6 @@ namespace SOLLANEX.Views {
             // 
             // contasCorrentesBindingSource
             // 
-            contasCorrentesBindingSource.DataSource = typeof(IxsaVan.cadastro.ViewModels.ClienteFornecedorViewModel.DetalheContaCorrente);
             // 
             // lbEmail
             // 

@@ -6,7 +6,7 @@ using System.Text;
 
 namespace SOLLANEX.ViewModels {
 
-	public class ContabilistaViewModel : IxsaVan.viewModel.VmBase {
+	public class ContabilistaViewModel : GRBase.viewModel.VmBase {
 
 		readonly IContabilistaView view;
 		readonly ContabilistaDTO contabilista;

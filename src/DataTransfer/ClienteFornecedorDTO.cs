@@ -1,0 +1,9 @@
+namespace DataTransfer.DTO
+{
+    public class ClienteFornecedorDTO
+    {
+        public int Id { get; set; }
+        public string Nome { get; set; }
+        public string CpfCnpj { get; set; }
+    }
+}

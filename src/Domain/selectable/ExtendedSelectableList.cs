@@ -1,0 +1,6 @@
+namespace Domain.selectable
+{
+    public class ExtendedSelectableList : SelectableList
+    {
+    }
+}

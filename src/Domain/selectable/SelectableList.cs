@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace Domain.selectable
+{
+    public class SelectableList : List<SelectableItem>
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using System.Linq;
+using DataTransfer.DTO;
+using Facilities.classes;
+using WebserviceClients.Services;
+
+namespace Facilities.Caches
+{
+    /// <summary>
+    /// Dados do servidor guardados na sessão, recarregados quando anulados
+    /// </summary>
+    public static class CacheLocal
+    {
+        private static List<GrauDeContaContabilDTO> grausDoPlanoDeContas;
+
+        public static List<GrauDeContaContabilDTO> GrausDoPlanoDeContas
+        {
+            get => grausDoPlanoDeContas ?? (grausDoPlanoDeContas = ContabilidadeGerencial.ListaGrausDeContasContabeis(Login.SessionId).OrderBy(g => g.Grau).ToList());
+            set => grausDoPlanoDeContas = value;
+        }
+
+        public static IEnumerable<GrauDeContaContabilDTO> GrausDeContasContabeisDTO => GrausDoPlanoDeContas;
+    }
+}

@@ -1,0 +1,9 @@
+namespace GRBase.generico
+{
+    /// <summary>
+    /// Tela filha (MDI) da janela principal
+    /// </summary>
+    public class GenericFormChild : GenericForm
+    {
+    }
+}

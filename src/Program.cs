@@ -1,0 +1,28 @@
+using System;
+using System.Configuration;
+using System.Windows.Forms;
+using Facilities.classes;
+
+namespace SOLLANEX
+{
+    static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            try
+            {
+                Login.AbreSessao(ConfigurationManager.AppSettings["Usuario"]);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Não foi possível abrir a sessão no servidor:\r\n" + ex.Message, "SOLLANEX IRPF",
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            Application.Run(new PrincipalView());
+        }
+    }
+}

@@ -1,0 +1,28 @@
+// Substituto (stand-in) do servidor do ERP: serviço de administração (sessão, municípios).
+using System;
+using System.Linq;
+using DataTransfer.DTO;
+
+namespace Servidor
+{
+    public partial class Administracao : Servico
+    {
+        /// <summary>
+        /// Abre a sessão do usuário (entrada no sistema simplificada: sem senha)
+        /// </summary>
+        public SessaoDTO AbreSessao(string nomeDoUsuario)
+        {
+            var usuario = Banco.Usuarios.FirstOrDefault(u => string.Equals(u.Nome, nomeDoUsuario, StringComparison.OrdinalIgnoreCase));
+            if (usuario == null)
+                throw new Exception("Usuário não cadastrado: " + nomeDoUsuario);
+            var sessao = Guid.NewGuid().ToString("N");
+            Banco.Sessoes[sessao] = usuario;
+            return new SessaoDTO { SessionId = sessao, NomeDoUsuario = usuario.Nome, Acessos = usuario.Acessos.ToList() };
+        }
+
+        public MunicipioDTO[] ListaMunicipios(string sessionId)
+        {
+            return Banco.Municipios.OrderBy(m => m.Nome).ToArray();
+        }
+    }
+}
