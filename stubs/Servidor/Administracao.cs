@@ -1,4 +1,4 @@
-// Substituto (stand-in) do servidor do ERP: serviço de administração (sessão, municípios).
+// Substituto (stand-in) do servidor do ERP: serviço de administração (sessão, municípios, empresas, parâmetros).
 using System;
 using System.Linq;
 using DataTransfer.DTO;
@@ -23,6 +23,18 @@ namespace Servidor
         public MunicipioDTO[] ListaMunicipios(string sessionId)
         {
             return Banco.Municipios.OrderBy(m => m.Nome).ToArray();
+        }
+
+        public EmpresaDTO[] ListaEmpresas(string sessionId)
+        {
+            foreach (var endereco in Banco.Empresas.Select(e => e.Endereco).Where(e => e != null))
+                endereco.NomeDoMunicipio = Banco.Municipios.FirstOrDefault(m => m.Id == endereco.IdMunicipio)?.Nome;
+            return Banco.Empresas.ToArray();
+        }
+
+        public ParametroDeSistemaDTO[] ListaParametrosDeSistema(string sessionId)
+        {
+            return Banco.ParametrosDeSistema.ToArray();
         }
     }
 }

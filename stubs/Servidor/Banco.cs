@@ -13,13 +13,24 @@ namespace Servidor
         public List<int> Acessos { get; set; } = new List<int>();
     }
 
-    public class Banco
+    public partial class Banco
     {
         private long ultimoTimeStamp;
 
         public List<Usuario> Usuarios { get; set; } = new List<Usuario>();
         public List<MunicipioDTO> Municipios { get; set; } = new List<MunicipioDTO>();
         public List<ContabilistaDTO> Contabilistas { get; set; } = new List<ContabilistaDTO>();
+        public List<EmpresaDTO> Empresas { get; set; } = new List<EmpresaDTO>();
+        public List<GrauDeContaContabilDTO> GrausDeContas { get; set; } = new List<GrauDeContaContabilDTO>();
+        public List<ContaIRPFDTO> ContasIRPF { get; set; } = new List<ContaIRPFDTO>();
+        public List<ContaIRPFDTO> ContasContabeis { get; set; } = new List<ContaIRPFDTO>();
+        public List<ParametroDeSistemaDTO> ParametrosDeSistema { get; set; } = new List<ParametroDeSistemaDTO>();
+        public List<ClienteFornecedorDTO> ClientesFornecedores { get; set; } = new List<ClienteFornecedorDTO>();
+        public List<ContaCorrente> ContasCorrentes { get; set; } = new List<ContaCorrente>();
+        public List<SaldoInicialIRPF> SaldosIniciais { get; set; } = new List<SaldoInicialIRPF>();
+        public List<Lancamento> Lancamentos { get; set; } = new List<Lancamento>();
+        public List<LancamentoContabil> LancamentosContabeis { get; set; } = new List<LancamentoContabil>();
+        public List<MovimentacaoFinanceira> MovimentacoesFinanceiras { get; set; } = new List<MovimentacaoFinanceira>();
 
         [JsonIgnore]
         public Dictionary<string, Usuario> Sessoes { get; } = new Dictionary<string, Usuario>();

@@ -1,10 +1,11 @@
+using System;
 using DataTransfer.DTO;
 using WebserviceClients.Rest;
 
 namespace WebserviceClients.Services
 {
     /// <summary>
-    /// Operações de administração do ERP no servidor (sessão, municípios, parâmetros, empresas)
+    /// Operações de administração do ERP no servidor (sessão, municípios, empresas, parâmetros)
     /// </summary>
     public static partial class Administracao
     {
@@ -19,5 +20,8 @@ namespace WebserviceClients.Services
 
         public static ParametroDeSistemaDTO[] ListaParametrosDeSistema(string sessionId) =>
             RestClient.Post<ParametroDeSistemaDTO[]>("Administracao/ListaParametrosDeSistema", new object[] { sessionId });
+
+        public static IdentificadorDTO SalvaParametroDeSistema(string sessionId, ParametroDeSistemaDTO parametro) =>
+            RestClient.Post<IdentificadorDTO>("Administracao/SalvaParametroDeSistema", new object[] { sessionId, parametro });
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using DataTransfer.DTO;
 using WebserviceClients.Rest;
 
@@ -10,5 +11,11 @@ namespace WebserviceClients.Services
     {
         public static GrauDeContaContabilDTO[] ListaGrausDeContasContabeis(string sessionId) =>
             RestClient.Post<GrauDeContaContabilDTO[]>("ContabilidadeGerencial/ListaGrausDeContasContabeis", new object[] { sessionId });
+
+        public static LancamentoContabilDTO[] ListaLancamentosContabeisRelacionadasALancamentoFiscal(string sessionId, int idLancamentoFiscal) =>
+            RestClient.Post<LancamentoContabilDTO[]>("ContabilidadeGerencial/ListaLancamentosContabeisRelacionadasALancamentoFiscal", new object[] { sessionId, idLancamentoFiscal });
+
+        public static ContaCorrenteDTO[] ListaContasCorrentesPermitidas(string sessionId) =>
+            RestClient.Post<ContaCorrenteDTO[]>("ContabilidadeGerencial/ListaContasCorrentesPermitidas", new object[] { sessionId });
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using DataTransfer.DTO;
 using WebserviceClients.Rest;
 
@@ -10,5 +11,8 @@ namespace WebserviceClients.Services
     {
         public static ClienteFornecedorDTO[] ListaClientesFornecedores(string sessionId) =>
             RestClient.Post<ClienteFornecedorDTO[]>("Vendas/ListaClientesFornecedores", new object[] { sessionId });
+
+        public static InscricaoEstadualDTO[] ListaInscricoesEstaduais(string sessionId) =>
+            RestClient.Post<InscricaoEstadualDTO[]>("Vendas/ListaInscricoesEstaduais", new object[] { sessionId });
     }
 }
