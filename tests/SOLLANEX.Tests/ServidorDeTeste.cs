@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using Facilities.Caches;
 using Facilities.classes;
 using Servidor;
 using WebserviceClients.Rest;
@@ -9,7 +11,7 @@ using WebserviceClients.Rest;
 namespace SOLLANEX.Tests
 {
     /// <summary>
-    /// Inicia o servidor substituto no próprio processo, numa porta livre, e abre a sessão do usuário ADMIN
+    /// Inicia o servidor substituto no próprio processo, numa porta livre, e abre a sessão do usuário ADMIN e recarrega os caches
     /// </summary>
     public class ServidorDeTeste : IDisposable
     {
@@ -28,6 +30,9 @@ namespace SOLLANEX.Tests
             servidor.Inicia(endereco);
             RestClient.EnderecoDoServidor = endereco;
             Login.AbreSessao("ADMIN");
+            Cache.ContaIRPFCache.Reinicia();
+            Cache.Atualiza(new List<CacheBase> { Cache.EmpresaCache, Cache.ParametroDeSistemaCache, Cache.ClienteFornecedorCache });
+            CacheLocal.GrausDoPlanoDeContas = null;
         }
 
         public void Dispose()
