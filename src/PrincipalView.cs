@@ -23,6 +23,8 @@ namespace SOLLANEX
             menu = new MenuStrip();
             menuIRPF = new ToolStripMenuItem("IRPF");
             menuIRPF.DropDownItems.Add("Contabilistas", null, (s, e) => abre(new ContabilistasView()));
+            menuIRPF.DropDownItems.Add("Livro diário", null, (s, e) => abre(new LivroDiarioIRPFView()));
+            menuIRPF.DropDownItems.Add("Livro razão", null, (s, e) => abre(new LivroRazaoIRPFView()));
             menu.Items.Add(menuIRPF);
             menu.Items.Add(new ToolStripMenuItem("Janelas") { Name = "menuJanelas" });
             MainMenuStrip = menu;

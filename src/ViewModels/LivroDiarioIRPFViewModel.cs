@@ -9,7 +9,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using static WebserviceClients.Services;
+using WebserviceClients.Services;
 
 namespace SOLLANEX.ViewModels
 {

@@ -150,15 +150,15 @@ namespace SOLLANEX.Builders
             AddCell(" ", HORIZONTAL_ALIGN_LEFT);
 
             table.DefaultCell.Colspan = 0;
-            table.DefaultCell.EnableBorderSide(PdfPCell.TOP);
-            table.DefaultCell.EnableBorderSide(PdfPCell.BOTTOM);
+            table.DefaultCell.EnableBorderSide(Rectangle.TOP_BORDER);
+            table.DefaultCell.EnableBorderSide(Rectangle.BOTTOM_BORDER);
             AddCell("Data", HORIZONTAL_ALIGN_CENTER);
             AddCell("Histórico", HORIZONTAL_ALIGN_LEFT);
             AddCell("Débito", HORIZONTAL_ALIGN_RIGHT);
             AddCell("Crédito", HORIZONTAL_ALIGN_RIGHT);
             AddCell("Saldo", HORIZONTAL_ALIGN_RIGHT);
-            table.DefaultCell.DisableBorderSide(PdfPCell.TOP);
-            table.DefaultCell.DisableBorderSide(PdfPCell.BOTTOM);
+            table.DefaultCell.DisableBorderSide(Rectangle.TOP_BORDER);
+            table.DefaultCell.DisableBorderSide(Rectangle.BOTTOM_BORDER);
 
             foreach (var r in livroRazao.Razoes)
             {
@@ -193,15 +193,15 @@ namespace SOLLANEX.Builders
             table.SetWidths(largurasDasColunas);
 
             //Configura a borda das células na tabela
-            table.DefaultCell.BackgroundColor = Color.WHITE;
+            table.DefaultCell.BackgroundColor = BaseColor.White;
             table.DefaultCell.BorderWidth = 0.3f;
             table.DefaultCell.VerticalAlignment = VERTICAL_ALIGN_CENTER;
             table.DefaultCell.HorizontalAlignment = HORIZONTAL_ALIGN_LEFT;
             //Isso remove a borda do campo
-            table.DefaultCell.DisableBorderSide(PdfPCell.LEFT);
-            table.DefaultCell.DisableBorderSide(PdfPCell.TOP);
-            table.DefaultCell.DisableBorderSide(PdfPCell.RIGHT);
-            table.DefaultCell.DisableBorderSide(PdfPCell.BOTTOM);
+            table.DefaultCell.DisableBorderSide(Rectangle.LEFT_BORDER);
+            table.DefaultCell.DisableBorderSide(Rectangle.TOP_BORDER);
+            table.DefaultCell.DisableBorderSide(Rectangle.RIGHT_BORDER);
+            table.DefaultCell.DisableBorderSide(Rectangle.BOTTOM_BORDER);
             //Isso fixa o espaçamento antes da Tabela
             table.SpacingBefore = 4f;
             //Isso coloca o tamanho do campo

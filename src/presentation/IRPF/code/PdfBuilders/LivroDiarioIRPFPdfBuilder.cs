@@ -172,7 +172,7 @@ namespace SOLLANEX.Builders
                 WidthPercentage = 100,
             };
             t.SetWidths(largurasDasColunas);
-            t.DefaultCell.BackgroundColor = Color.WHITE;
+            t.DefaultCell.BackgroundColor = BaseColor.White;
             t.DefaultCell.BorderWidth = 0.3f;
             t.DefaultCell.VerticalAlignment = VERTICAL_ALIGN_CENTER;
             t.DefaultCell.HorizontalAlignment = HORIZONTAL_ALIGN_LEFT;
