@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using DataTransfer.DTO;
@@ -25,6 +26,31 @@ namespace GRBase.generico
         {
             base.OnLoad(e);
             AtribuiPermissoes();
+            if (Type.GetType("Mono.Runtime") != null)
+                repassaNotificacoes();
+        }
+
+        /// <summary>
+        /// O WinForms do Mono não repassa às ligações (DataBindings) os avisos de mudança (INotifyPropertyChanged)
+        /// dos view models: relê o valor das ligações da propriedade avisada, menos a do controle em edição
+        /// </summary>
+        private void repassaNotificacoes()
+        {
+            var ligacoes = controles(this).SelectMany(c => c.DataBindings.Cast<Binding>()).ToList();
+            foreach (var fonte in ligacoes.Select(b => b.DataSource).OfType<INotifyPropertyChanged>().Distinct())
+            {
+                fonte.PropertyChanged += (sender, e) =>
+                {
+                    foreach (var ligacao in ligacoes.Where(b => b.DataSource == sender && !b.Control.ContainsFocus
+                        && (string.IsNullOrEmpty(e.PropertyName) || b.BindingMemberInfo.BindingField == e.PropertyName)))
+                        ligacao.ReadValue();
+                };
+            }
+        }
+
+        private static IEnumerable<Control> controles(Control container)
+        {
+            return container.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(controles(c)));
         }
 
         public void showWaitCursor()
