@@ -37,10 +37,16 @@ namespace PdfUtility
             return memoryStream;
         }
 
+        /// <summary>
+        /// Acrescenta à tabela uma célula com as definições da célula padrão; a altura fixa vale como mínima,
+        /// para que o texto que não cabe nela (com os espaçamentos) não deixe de ser escrito
+        /// </summary>
         protected void AddCell(string text, int horizontalAlignment)
         {
-            table.DefaultCell.HorizontalAlignment = horizontalAlignment;
-            table.AddCell(new Phrase(text, currentFont));
+            var cell = new PdfPCell(table.DefaultCell) { Phrase = new Phrase(text, currentFont), HorizontalAlignment = horizontalAlignment };
+            cell.MinimumHeight = cell.FixedHeight;
+            cell.FixedHeight = 0;
+            table.AddCell(cell);
         }
     }
 }
