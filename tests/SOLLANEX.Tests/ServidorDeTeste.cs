@@ -11,7 +11,7 @@ using WebserviceClients.Rest;
 namespace SOLLANEX.Tests
 {
     /// <summary>
-    /// Inicia o servidor substituto no próprio processo, numa porta livre, e abre a sessão do usuário ADMIN e recarrega os caches
+    /// Inicia o servidor substituto no próprio processo, numa porta livre, e abre a sessão do usuário ADMIN com preferências novas e recarrega os caches
     /// </summary>
     public class ServidorDeTeste : IDisposable
     {
@@ -29,6 +29,7 @@ namespace SOLLANEX.Tests
             servidor = new ServidorHttp(Banco);
             servidor.Inicia(endereco);
             RestClient.EnderecoDoServidor = endereco;
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
             Login.AbreSessao("ADMIN");
             Cache.ContaIRPFCache.Reinicia();
             Cache.Atualiza(new List<CacheBase> { Cache.EmpresaCache, Cache.ParametroDeSistemaCache, Cache.ClienteFornecedorCache });

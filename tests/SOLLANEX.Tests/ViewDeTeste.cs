@@ -18,6 +18,7 @@ namespace SOLLANEX.Tests
         public Func<SelectableList, SelectableItem> SelecaoDeItem { get; set; }
         public Func<ContaIRPFDTO> SelecaoDeConta { get; set; }
         public Func<PeriodoDTO, bool> EdicaoDePeriodo { get; set; }
+        public Func<ExtendedSelectableList, List<int>> SelecaoMultipla { get; set; }
         public LancamentoContabilDTO LancamentoContabilApresentado { get; private set; }
 
         public void showWaitCursor() { }
@@ -28,7 +29,7 @@ namespace SOLLANEX.Tests
         public void Fecha(bool ok) => Fechada = ok;
         public virtual void AtribuiPermissoes() { }
         public SelectableItem SelecionaItem(string titulo, SelectableList selectableList) => SelecaoDeItem?.Invoke(selectableList);
-        public List<int> SelecionaMultiplosItens(string titulo, ExtendedSelectableList lista, List<int> idsSelecionados, bool isSelecaoObrigatoria) => idsSelecionados;
+        public List<int> SelecionaMultiplosItens(string titulo, ExtendedSelectableList lista, List<int> idsSelecionados, bool isSelecaoObrigatoria) => SelecaoMultipla == null ? idsSelecionados : SelecaoMultipla(lista);
         public bool SelecionaOpcoesDeAutoFiltro(SelectableList opcoes) => true;
         public ContaIRPFDTO SelecionaContaIRPF(bool isSinteticasVisiveis, bool isAnaliticasVisiveis, bool isApenasAtivas) => SelecaoDeConta?.Invoke();
         public ClienteFornecedorDTO SelecionaClienteFornecedor(IEnumerable<ClienteFornecedorDTO> clientesFornecedores) => null;
