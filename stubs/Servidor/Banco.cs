@@ -31,6 +31,7 @@ namespace Servidor
         public List<Lancamento> Lancamentos { get; set; } = new List<Lancamento>();
         public List<LancamentoContabil> LancamentosContabeis { get; set; } = new List<LancamentoContabil>();
         public List<MovimentacaoFinanceira> MovimentacoesFinanceiras { get; set; } = new List<MovimentacaoFinanceira>();
+        public List<ImovelRural> ImoveisRurais { get; set; } = new List<ImovelRural>();
 
         [JsonIgnore]
         public Dictionary<string, Usuario> Sessoes { get; } = new Dictionary<string, Usuario>();

@@ -1,5 +1,6 @@
 // Substituto (stand-in) do servidor do ERP: registros do banco em memória que não são DTOs do cliente.
 using System;
+using System.Collections.Generic;
 using DataTransfer.DTO;
 
 namespace Servidor
@@ -55,5 +56,16 @@ namespace Servidor
         public bool IsEntrada { get; set; }
         public int? IdClienteFornecedor { get; set; }
         public int? IdLancamentoContabil { get; set; }
+    }
+
+    /// <summary>
+    /// Imóvel rural e as empresas habilitadas a lançar nele
+    /// </summary>
+    public class ImovelRural
+    {
+        public int Id { get; set; }
+        public string Nome { get; set; }
+        public string Nirf { get; set; }
+        public List<int> IdsEmpresasHabilitadas { get; set; } = new List<int>();
     }
 }
