@@ -23,6 +23,7 @@ namespace SOLLANEX
             menu = new MenuStrip();
             menuIRPF = new ToolStripMenuItem("IRPF");
             menuIRPF.DropDownItems.Add("Contabilistas", null, (s, e) => abre(new ContabilistasView()));
+            menuIRPF.DropDownItems.Add("Lançamentos", null, (s, e) => abre(new LancamentosIRPFView()));
             menu.Items.Add(menuIRPF);
             menu.Items.Add(new ToolStripMenuItem("Janelas") { Name = "menuJanelas" });
             MainMenuStrip = menu;

@@ -9,9 +9,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using WebserviceClients.IRPFService;
 using WebserviceClients.Rest;
-using static WebserviceClients.Services;
+using WebserviceClients.Services;
 
 namespace SOLLANEX.ViewModels
 {

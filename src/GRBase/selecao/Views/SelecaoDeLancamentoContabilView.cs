@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using DataTransfer.DTO;
+using GRBase.generico;
+
+namespace GRBase.selecao.Views
+{
+    /// <summary>
+    /// Seleção de um dos lançamentos da contabilidade gerencial
+    /// </summary>
+    public class SelecaoDeLancamentoContabilView : GenericFormModal
+    {
+        private readonly List<LancamentoContabilDTO> lancamentos;
+        private DataGridView grid;
+
+        public LancamentoContabilDTO LancamentoSelecionado { get; private set; }
+
+        public SelecaoDeLancamentoContabilView(IEnumerable<LancamentoContabilDTO> lancamentos)
+        {
+            this.lancamentos = lancamentos.ToList();
+            InitializeComponent();
+        }
+
+        public override void AtribuiDataSources()
+        {
+            grid.DataSource = lancamentos;
+            grid.Columns["IdEmpresa"].Visible = false;
+            grid.Columns["Data"].DefaultCellStyle.Format = "dd/MM/yyyy";
+            grid.Columns["Valor"].DefaultCellStyle.Format = "N2";
+        }
+
+        private void InitializeComponent()
+        {
+            grid = new DataGridView
+            {
+                Dock = DockStyle.Fill,
+                Name = "grid",
+                ReadOnly = true,
+                AllowUserToAddRows = false,
+                AllowUserToDeleteRows = false,
+                RowHeadersVisible = false,
+                SelectionMode = DataGridViewSelectionMode.FullRowSelect,
+                MultiSelect = false
+            };
+            var btOk = new Button { Text = "OK", Name = "btOk" };
+            var btCancelar = new Button { Text = "Cancelar", Name = "btCancelar", DialogResult = DialogResult.Cancel };
+            var panelBotoes = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
+            panelBotoes.Controls.Add(btCancelar);
+            panelBotoes.Controls.Add(btOk);
+            Controls.Add(grid);
+            Controls.Add(panelBotoes);
+            AcceptButton = btOk;
+            CancelButton = btCancelar;
+            ClientSize = new System.Drawing.Size(760, 300);
+            Text = "Selecione o lançamento contábil";
+            btOk.Click += btOk_Click;
+            grid.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) btOk_Click(s, e); };
+            grid.DataBindingComplete += (s, e) => grid.AutoResizeColumns();
+            Load += (s, e) => AtribuiDataSources();
+        }
+
+        private void btOk_Click(object sender, EventArgs e)
+        {
+            if (grid.CurrentRow == null)
+                return;
+            LancamentoSelecionado = lancamentos[grid.CurrentRow.Index];
+            Fecha(true);
+        }
+    }
+}
