@@ -32,6 +32,7 @@ namespace Servidor
         public List<LancamentoContabil> LancamentosContabeis { get; set; } = new List<LancamentoContabil>();
         public List<MovimentacaoFinanceira> MovimentacoesFinanceiras { get; set; } = new List<MovimentacaoFinanceira>();
         public List<ModeloDeDocumentoDTO> ModelosDeDocumentos { get; set; } = new List<ModeloDeDocumentoDTO>();
+        public List<ImovelRural> ImoveisRurais { get; set; } = new List<ImovelRural>();
 
         [JsonIgnore]
         public Dictionary<string, Usuario> Sessoes { get; } = new Dictionary<string, Usuario>();
