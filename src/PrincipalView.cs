@@ -1,7 +1,13 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
+using Domain.selectable;
+using Facilities.Caches;
+using Facilities.classes;
+using GRBase.selecao.Views;
 using Presentation.Infra.Context;
 using SOLLANEX.Views;
+using WebserviceClients.Services;
 
 namespace SOLLANEX
 {
@@ -23,6 +29,8 @@ namespace SOLLANEX
             menu = new MenuStrip();
             menuIRPF = new ToolStripMenuItem("IRPF");
             menuIRPF.DropDownItems.Add("Contabilistas", null, (s, e) => abre(new ContabilistasView()));
+            menuIRPF.DropDownItems.Add("Plano de contas", null, (s, e) => abre(new PlanoDeContasIRPFView()));
+            menuIRPF.DropDownItems.Add("Saldos iniciais", null, (s, e) => abreSaldosIniciais());
             menu.Items.Add(menuIRPF);
             menu.Items.Add(new ToolStripMenuItem("Janelas") { Name = "menuJanelas" });
             MainMenuStrip = menu;
@@ -39,6 +47,31 @@ namespace SOLLANEX
             tela.MdiParent = this;
             tela.WindowState = FormWindowState.Maximized;
             tela.Show();
+        }
+
+        /// <summary>
+        /// Escolhe a empresa e abre os saldos iniciais dela; saldos guardados até a data de fechamento só podem ser consultados
+        /// </summary>
+        private void abreSaldosIniciais()
+        {
+            try
+            {
+                var empresas = new ExtendedSelectableListFactory().Create(Cache.EmpresaCache.EmpresasAtivas);
+                using (var selecao = new SelecaoDeItensView("Selecione a empresa", empresas, false))
+                {
+                    if (selecao.ShowDialog(this) != DialogResult.OK)
+                        return;
+                    var container = IRPFService.ConsultaSaldosIniciaisIRPF(Login.SessionId, selecao.ItemSelecionado.Id);
+                    var isModoConsulta = container.DataDeReferencia <= Cache.ParametroDeSistemaCache.ValorDeParametroAsDateTime("DATA_FECHAMENTO_IRPF")
+                        && container.SaldosSemHierarquia.Any(s => s.ValorDebito != null || s.ValorCredito != null);
+                    using (var view = new SaldosIniciaisIRPFView(container, isModoConsulta))
+                        view.ShowDialog(this);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using DataTransfer.DTO;
 using Facilities.classes;
+using GRBase.components;
 using GRBase.generico;
 using SOLLANEX.Interfaces;
 using SOLLANEX.ViewModels;
@@ -22,7 +23,7 @@ namespace SOLLANEX.Views
         private ToolStripButton btConsultar;
         private ToolStripButton btAtualizar;
         private TextBox tbBusca;
-        private DataGridView grid;
+        private GridDeLista grid;
 
         public ContabilistasView()
         {
@@ -64,16 +65,8 @@ namespace SOLLANEX.Views
             btConsultar = new ToolStripButton("Consultar");
             btAtualizar = new ToolStripButton("Atualizar");
             tbBusca = new TextBox { Name = "tbBusca", Dock = DockStyle.Top };
-            grid = new DataGridView();
+            grid = new GridDeLista { Name = "grid" };
             toolBar.Items.AddRange(new ToolStripItem[] { btIncluir, btAlterar, btExcluir, btConsultar, btAtualizar});
-            grid.Dock = DockStyle.Fill;
-            grid.Name = "grid";
-            grid.ReadOnly = true;
-            grid.AllowUserToAddRows = false;
-            grid.AllowUserToDeleteRows = false;
-            grid.RowHeadersVisible = false;
-            grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            grid.MultiSelect = false;
             Controls.Add(grid);
             Controls.Add(tbBusca);
             Controls.Add(new Label { Text = "Pesquisar:", Dock = DockStyle.Top, AutoSize = true });
@@ -88,7 +81,6 @@ namespace SOLLANEX.Views
             btAtualizar.Click += btAtualizar_Click;
             grid.ColumnHeaderMouseClick += grid_ColumnHeaderMouseClick;
             grid.CellDoubleClick += grid_CellDoubleClick;
-            grid.DataBindingComplete += (s, e) => grid.AutoResizeColumns();
             Load += view_Load;
             KeyDown += view_KeyDown;
         }

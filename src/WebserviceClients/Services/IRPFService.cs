@@ -24,8 +24,8 @@ namespace WebserviceClients.Services
         public static ContaIRPFDTO[] ListaContasIRPF(string sessionId) =>
             RestClient.Post<ContaIRPFDTO[]>("IRPFService/ListaContasIRPF", new object[] { sessionId });
 
-        public static IdentificadorDTO SalvaContaIRPF(string sessionId, ContaIRPFDTO conta) =>
-            RestClient.Post<IdentificadorDTO>("IRPFService/SalvaContaIRPF", new object[] { sessionId, conta });
+        public static ContaIRPFDTO SalvaContaIRPF(string sessionId, ContaIRPFDTO conta) =>
+            RestClient.Post<ContaIRPFDTO>("IRPFService/SalvaContaIRPF", new object[] { sessionId, conta });
 
         public static void ExcluiContaIRPF(string sessionId, int id) =>
             RestClient.Post("IRPFService/ExcluiContaIRPF", new object[] { sessionId, id });

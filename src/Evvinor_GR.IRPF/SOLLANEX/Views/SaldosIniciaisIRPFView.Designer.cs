@@ -143,7 +143,7 @@ namespace SOLLANEX.Views
             this.panelInterno.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this.panelInterno.ColumnCount = 2;
             this.panelInterno.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-            this.panelInterno.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+            this.panelInterno.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 870F));
             this.panelInterno.Controls.Add(this.lbNomeDaEmpresa, 1, 0);
             this.panelInterno.Controls.Add(this.label1, 0, 0);
             this.panelInterno.Controls.Add(this.panelMovimentos, 0, 2);
@@ -322,7 +322,7 @@ namespace SOLLANEX.Views
             // 
             this.AcceptButton = this.btSalvar;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.AutoSize = true;
             this.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this.CancelButton = this.btCancelar;
