@@ -71,8 +71,6 @@ namespace SOLLANEX.Views
             lbOrigem.Text = "Originado do lançamento gerencial " + viewModel.IdOrigem;
             lbTotalDebitos.DataBindings.Add("Text", viewModel, "TotalDebitos", true, DataSourceUpdateMode.Never, null, "'Débitos: '#,##0.00");
             lbTotalCreditos.DataBindings.Add("Text", viewModel, "TotalCreditos", true, DataSourceUpdateMode.Never, null, "'Créditos: '#,##0.00");
-            // o Mono não relê as ligações simples quando o view model notifica a mudança
-            viewModel.PropertyChanged += (s, e) => { lbTotalDebitos.DataBindings[0].ReadValue(); lbTotalCreditos.DataBindings[0].ReadValue(); };
         }
 
         public override void AplicaModoConsulta()
