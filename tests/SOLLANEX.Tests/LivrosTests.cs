@@ -44,7 +44,7 @@ namespace SOLLANEX.Tests
         /// <summary>
         /// O texto de cada página do PDF, lido dos operadores de texto do conteúdo
         /// </summary>
-        private static List<string> paginas(string arquivo)
+        internal static List<string> paginas(string arquivo)
         {
             var reader = new PdfReader(arquivo);
             return Enumerable.Range(1, reader.NumberOfPages).Select(p =>

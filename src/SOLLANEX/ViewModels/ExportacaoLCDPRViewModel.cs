@@ -7,7 +7,7 @@ using dto = DataTransfer.DTO;
 using SOLLANEX.Interfaces;
 using Infra.TypeExtension;
 using service = WebserviceClients.Services.IRPFService;
-using IxsaVan.viewModel;
+using GRBase.viewModel;
 using Facilities.classes;
 using System.IO;
 using WebserviceClients.Rest;
