@@ -25,6 +25,8 @@ namespace SOLLANEX
             menuIRPF.DropDownItems.Add("Contabilistas", null, (s, e) => abre(new ContabilistasView()));
             menuIRPF.DropDownItems.Add("Livro diário", null, (s, e) => abre(new LivroDiarioIRPFView()));
             menuIRPF.DropDownItems.Add("Livro razão", null, (s, e) => abre(new LivroRazaoIRPFView()));
+            menuIRPF.DropDownItems.Add("Exportações da EFD ICMS/IPI", null, (s, e) => abre(new ExportacoesEFDView()));
+            menuIRPF.DropDownItems.Add("Exportação de lançamentos do IRPF", null, (s, e) => abre(new ExportacoesIRPFView()));
             menu.Items.Add(menuIRPF);
             menu.Items.Add(new ToolStripMenuItem("Janelas") { Name = "menuJanelas" });
             MainMenuStrip = menu;

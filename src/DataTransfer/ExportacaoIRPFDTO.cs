@@ -6,6 +6,10 @@ namespace DataTransfer.DTO
 {
     public class ExportacaoIRPFDTO
     {
+        /// <summary>
+        /// Sistema de destino, que define o leiaute: "Domínio" ou "Nasajon"
+        /// </summary>
+        public string Sistema { get; set; }
         public int IdEmpresa { get; set; }
         public DateTime DataInicial { get; set; }
         public DateTime DataFinal { get; set; }
@@ -16,6 +20,7 @@ namespace DataTransfer.DTO
 
         public static void Copia(ExportacaoIRPFDTO origem, ExportacaoIRPFDTO destino)
         {
+            destino.Sistema = origem.Sistema;
             destino.IdEmpresa = origem.IdEmpresa;
             destino.DataInicial = origem.DataInicial;
             destino.DataFinal = origem.DataFinal;

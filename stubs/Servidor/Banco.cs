@@ -32,6 +32,8 @@ namespace Servidor
         public List<LancamentoContabil> LancamentosContabeis { get; set; } = new List<LancamentoContabil>();
         public List<MovimentacaoFinanceira> MovimentacoesFinanceiras { get; set; } = new List<MovimentacaoFinanceira>();
         public List<ModeloDeDocumentoDTO> ModelosDeDocumentos { get; set; } = new List<ModeloDeDocumentoDTO>();
+        public List<InscricaoEstadualDTO> InscricoesEstaduais { get; set; } = new List<InscricaoEstadualDTO>();
+        public List<ExportacoesEFDDTO.Item> ExportacoesEFD { get; set; } = new List<ExportacoesEFDDTO.Item>();
 
         [JsonIgnore]
         public Dictionary<string, Usuario> Sessoes { get; } = new Dictionary<string, Usuario>();

@@ -1,6 +1,6 @@
 using constants = Constants;
 using dto = DataTransfer.DTO;
-using IxsaVan.viewModel;
+using GRBase.viewModel;
 using SOLLANEX.Interfaces;
 using service = WebserviceClients.Services.IRPFService;
 using vendas = WebserviceClients.Services.Vendas;

@@ -1,7 +1,7 @@
 using DataTransfer.DTO;
 using Facilities.Caches;
 using Facilities.classes;
-using IxsaVan.viewModel;
+using GRBase.viewModel;
 using SOLLANEX.Interfaces;
 using Infra.TypeExtension;
 using System;

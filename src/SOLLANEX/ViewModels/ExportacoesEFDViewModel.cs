@@ -9,7 +9,7 @@ using SOLLANEX.Interfaces;
 using Facilities.classes;
 using DataTransfer.DTO;
 using Facilities.Caches;
-using IxsaVan.viewModel;
+using GRBase.viewModel;
 
 namespace SOLLANEX.ViewModels
 {
