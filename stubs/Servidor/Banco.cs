@@ -33,6 +33,8 @@ namespace Servidor
         public List<MovimentacaoFinanceira> MovimentacoesFinanceiras { get; set; } = new List<MovimentacaoFinanceira>();
         public List<ModeloDeDocumentoDTO> ModelosDeDocumentos { get; set; } = new List<ModeloDeDocumentoDTO>();
         public List<ImovelRural> ImoveisRurais { get; set; } = new List<ImovelRural>();
+        public List<InscricaoEstadualDTO> InscricoesEstaduais { get; set; } = new List<InscricaoEstadualDTO>();
+        public List<ExportacoesEFDDTO.Item> ExportacoesEFD { get; set; } = new List<ExportacoesEFDDTO.Item>();
 
         [JsonIgnore]
         public Dictionary<string, Usuario> Sessoes { get; } = new Dictionary<string, Usuario>();
