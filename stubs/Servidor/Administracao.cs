@@ -36,5 +36,16 @@ namespace Servidor
         {
             return Banco.ParametrosDeSistema.ToArray();
         }
+
+        /// <summary>
+        /// Grava o valor do parâmetro, que passa a valer de imediato nas regras do servidor
+        /// </summary>
+        public IdentificadorDTO SalvaParametroDeSistema(string sessionId, ParametroDeSistemaDTO dto)
+        {
+            var parametro = Banco.ParametrosDeSistema.FirstOrDefault(p => p.Id == dto.Id) ?? throw new Exception("Parâmetro não encontrado!");
+            parametro.Valor = dto.Valor;
+            parametro.TimeStamp = Banco.NovoTimeStamp();
+            return new IdentificadorDTO { Id = parametro.Id, TimeStamp = parametro.TimeStamp };
+        }
     }
 }

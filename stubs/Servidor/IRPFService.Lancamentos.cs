@@ -76,6 +76,8 @@ namespace Servidor
             if (dto.DataReferencia == DateTime.MinValue)
                 throw new Exception("Data de referência não informada!");
             verificaPeriodoAberto(dto.DataReferencia);
+            if (dto.AnoDeEncerramento is int ano && encerramento(ano, dto.IdEmpresa) is Lancamento encerrado && encerrado.Id != dto.Id)
+                throw new Exception($"O exercício de {ano} da empresa já foi encerrado pelo lançamento {encerrado.Id}!");
             if (dto.Partidas == null || dto.Partidas.Count < 2)
                 throw new Exception("O lançamento deve ter ao menos duas partidas!");
 
