@@ -34,6 +34,9 @@ namespace SOLLANEX
             menuIRPF.DropDownItems.Add("Livro diário", null, (s, e) => abre(new LivroDiarioIRPFView()));
             menuIRPF.DropDownItems.Add("Livro razão", null, (s, e) => abre(new LivroRazaoIRPFView()));
             menuIRPF.DropDownItems.Add("Lançamentos", null, (s, e) => abre(new LancamentosIRPFView()));
+            menuIRPF.DropDownItems.Add("Encerramento de exercício", null, (s, e) => abreDialogo(new EncerramentoDeExercicioIRPFView()));
+            menuIRPF.DropDownItems.Add("Data de fechamento", null, (s, e) => abreDialogo(new DataDeFechamentoIRPFView()));
+            menuIRPF.DropDownItems.Add("Lançamentos retroativos", null, (s, e) => abreDialogo(new GeracaoDeLancamentosIRPFRetroativosView()));
             menu.Items.Add(menuIRPF);
             menu.Items.Add(new ToolStripMenuItem("Janelas") { Name = "menuJanelas" });
             MainMenuStrip = menu;
@@ -50,6 +53,12 @@ namespace SOLLANEX
             tela.MdiParent = this;
             tela.WindowState = FormWindowState.Maximized;
             tela.Show();
+        }
+
+        private void abreDialogo(Form dialogo)
+        {
+            using (dialogo)
+                dialogo.ShowDialog(this);
         }
 
         /// <summary>
