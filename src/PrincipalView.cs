@@ -36,6 +36,9 @@ namespace SOLLANEX
             menuIRPF.DropDownItems.Add("Lançamentos", null, (s, e) => abre(new LancamentosIRPFView()));
             menuIRPF.DropDownItems.Add("Exportações da EFD ICMS/IPI", null, (s, e) => abre(new ExportacoesEFDView()));
             menuIRPF.DropDownItems.Add("Exportação de lançamentos do IRPF", null, (s, e) => abre(new ExportacoesIRPFView()));
+            menuIRPF.DropDownItems.Add("Encerramento de exercício", null, (s, e) => abreDialogo(new EncerramentoDeExercicioIRPFView()));
+            menuIRPF.DropDownItems.Add("Data de fechamento", null, (s, e) => abreDialogo(new DataDeFechamentoIRPFView()));
+            menuIRPF.DropDownItems.Add("Lançamentos retroativos", null, (s, e) => abreDialogo(new GeracaoDeLancamentosIRPFRetroativosView()));
             menu.Items.Add(menuIRPF);
             menu.Items.Add(new ToolStripMenuItem("Janelas") { Name = "menuJanelas" });
             MainMenuStrip = menu;
@@ -52,6 +55,12 @@ namespace SOLLANEX
             tela.MdiParent = this;
             tela.WindowState = FormWindowState.Maximized;
             tela.Show();
+        }
+
+        private void abreDialogo(Form dialogo)
+        {
+            using (dialogo)
+                dialogo.ShowDialog(this);
         }
 
         /// <summary>
