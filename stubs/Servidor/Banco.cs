@@ -33,6 +33,7 @@ namespace Servidor
         public List<MovimentacaoFinanceira> MovimentacoesFinanceiras { get; set; } = new List<MovimentacaoFinanceira>();
         public List<ModeloDeDocumentoDTO> ModelosDeDocumentos { get; set; } = new List<ModeloDeDocumentoDTO>();
         public List<ImovelRural> ImoveisRurais { get; set; } = new List<ImovelRural>();
+        public List<PermissaoDeContasCorrentes> PermissoesDeContasCorrentes { get; set; } = new List<PermissaoDeContasCorrentes>();
 
         [JsonIgnore]
         public Dictionary<string, Usuario> Sessoes { get; } = new Dictionary<string, Usuario>();

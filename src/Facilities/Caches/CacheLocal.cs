@@ -12,6 +12,7 @@ namespace Facilities.Caches
     public static class CacheLocal
     {
         private static List<GrauDeContaContabilDTO> grausDoPlanoDeContas;
+        private static List<ContaCorrenteDTO> contasCorrentesPermitidas;
 
         public static List<GrauDeContaContabilDTO> GrausDoPlanoDeContas
         {
@@ -20,5 +21,11 @@ namespace Facilities.Caches
         }
 
         public static IEnumerable<GrauDeContaContabilDTO> GrausDeContasContabeisDTO => GrausDoPlanoDeContas;
+
+        /// <summary>
+        /// Contas correntes que o usuário da sessão pode movimentar
+        /// </summary>
+        public static List<ContaCorrenteDTO> ContasCorrentesPermitidas =>
+            contasCorrentesPermitidas ?? (contasCorrentesPermitidas = ContabilidadeGerencial.ListaContasCorrentesPermitidas(Login.SessionId).ToList());
     }
 }

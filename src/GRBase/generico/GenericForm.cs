@@ -41,7 +41,7 @@ namespace GRBase.generico
             {
                 fonte.PropertyChanged += (sender, e) =>
                 {
-                    foreach (var ligacao in ligacoes.Where(b => b.DataSource == sender && !b.Control.ContainsFocus
+                    foreach (var ligacao in ligacoes.Where(b => b.DataSource == sender && !(b.Control.ContainsFocus && b.PropertyName != "Visible" && b.PropertyName != "Enabled")
                         && (string.IsNullOrEmpty(e.PropertyName) || b.BindingMemberInfo.BindingField == e.PropertyName)))
                         ligacao.ReadValue();
                 };
@@ -135,9 +135,17 @@ namespace GRBase.generico
 
         public IEnumerable<EmpresaDTO> SelecionaEmpresas(IEnumerable<EmpresaDTO> empresas, IEnumerable<int> idsSelecionados)
         {
-            var lista = new ExtendedSelectableListFactory().Create(empresas, idsSelecionados);
-            var ids = SelecionaMultiplosItens("Selecione as empresas", lista, idsSelecionados?.ToList(), true);
-            return ids == null ? null : empresas.Where(e => ids.Contains(e.Id)).ToList();
+            return SelecionaVarios("Selecione as empresas", empresas, idsSelecionados);
+        }
+
+        /// <summary>
+        /// Marca ao menos um dos itens (pela propriedade Id); nulo se cancelado
+        /// </summary>
+        protected List<T> SelecionaVarios<T>(string titulo, IEnumerable<T> itens, IEnumerable<int> idsSelecionados)
+        {
+            var lista = new ExtendedSelectableListFactory().Create(itens, idsSelecionados);
+            var ids = SelecionaMultiplosItens(titulo, lista, idsSelecionados?.ToList(), true);
+            return ids == null ? null : lista.Where(i => i.Selected).Select(i => (T)i.Objeto).ToList();
         }
 
         public bool EditaPeriodo(BasicPeriodoDTO periodo)

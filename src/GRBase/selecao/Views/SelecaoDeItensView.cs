@@ -50,12 +50,20 @@ namespace GRBase.selecao.Views
             };
             grid.Columns.Add(new DataGridViewCheckBoxColumn { Name = "colSelecionado", Visible = isMultiplaSelecao, FillWeight = 10 });
             grid.Columns.Add(new DataGridViewTextBoxColumn { Name = "colCaption", ReadOnly = true, FillWeight = 90 });
+            var ckTodos = new CheckBox { Text = "Marcar/desmarcar todos", Name = "ckTodos", Dock = DockStyle.Top, Visible = isMultiplaSelecao, Checked = itens.All(i => i.Selected) };
+            ckTodos.CheckedChanged += (s, e) =>
+            {
+                grid.EndEdit();
+                foreach (var row in grid.Rows.Cast<DataGridViewRow>().Where(r => r.Visible))
+                    row.Cells[0].Value = ckTodos.Checked;
+            };
             btOk = new Button { Text = "OK", Name = "btOk" };
             btCancelar = new Button { Text = "Cancelar", Name = "btCancelar", DialogResult = DialogResult.Cancel };
             var panelBotoes = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
             panelBotoes.Controls.Add(btCancelar);
             panelBotoes.Controls.Add(btOk);
             Controls.Add(grid);
+            Controls.Add(ckTodos);
             Controls.Add(tbBusca);
             Controls.Add(panelBotoes);
             AcceptButton = btOk;

@@ -13,11 +13,11 @@ using WebserviceClients.Services;
 using SOLLANEX.Classes;
 using Microsoft.Win32;
 using System.Drawing.Imaging;
-using IxsaVan.viewModel;
+using GRBase.viewModel;
 using Presentation.Infra;
 using Presentation.Infra.Images;
 using Infra.Type;
-using IxsaVan.Properties;
+using GRBase.Properties;
 using Infra.TypeExtension;
 
 namespace SOLLANEX.ViewModels
@@ -556,7 +556,7 @@ namespace SOLLANEX.ViewModels
             if (IdsContasCorrentes == null || !IdsContasCorrentes.Any()) {
                 sb.AppendLine("Conta(s) corrente(s) não informada(s)!");
             }
-            bool dataInicialInformada = DataInicial != null;
+            bool dataInicialInformada = Filtro.DataInicial != null;
             if (!dataInicialInformada) {
                 sb.AppendLine("Data inicial não informada!");
             }
