@@ -39,6 +39,7 @@ namespace SOLLANEX
             menuIRPF.DropDownItems.Add("Encerramento de exercício", null, (s, e) => abreDialogo(new EncerramentoDeExercicioIRPFView()));
             menuIRPF.DropDownItems.Add("Data de fechamento", null, (s, e) => abreDialogo(new DataDeFechamentoIRPFView()));
             menuIRPF.DropDownItems.Add("Lançamentos retroativos", null, (s, e) => abreDialogo(new GeracaoDeLancamentosIRPFRetroativosView()));
+            menuIRPF.DropDownItems.Add("Conciliação financeiro x IRPF", null, (s, e) => abre(new ConciliacaoFinanceiroIRPFView()));
             menu.Items.Add(menuIRPF);
             menu.Items.Add(new ToolStripMenuItem("Janelas") { Name = "menuJanelas" });
             MainMenuStrip = menu;

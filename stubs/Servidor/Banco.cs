@@ -35,6 +35,7 @@ namespace Servidor
         public List<ImovelRural> ImoveisRurais { get; set; } = new List<ImovelRural>();
         public List<InscricaoEstadualDTO> InscricoesEstaduais { get; set; } = new List<InscricaoEstadualDTO>();
         public List<ExportacoesEFDDTO.Item> ExportacoesEFD { get; set; } = new List<ExportacoesEFDDTO.Item>();
+        public List<PermissaoDeContasCorrentes> PermissoesDeContasCorrentes { get; set; } = new List<PermissaoDeContasCorrentes>();
 
         [JsonIgnore]
         public Dictionary<string, Usuario> Sessoes { get; } = new Dictionary<string, Usuario>();
