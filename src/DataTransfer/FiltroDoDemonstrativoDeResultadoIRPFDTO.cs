@@ -5,6 +5,9 @@ namespace DataTransfer.DTO
 {
     public class FiltroDoDemonstrativoDeResultadoIRPFDTO
     {
+        public const string GRAU_ANALITICO = "Analítico";
+        public static readonly string[] Ordens = { "Classificação das contas no plano de contas", "Nome das contas" };
+
         public int Ano { get; set; }
         public string Grau { get; set; }
         public string Ordem { get; set; }

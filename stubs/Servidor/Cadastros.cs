@@ -18,6 +18,21 @@ namespace Servidor
         {
             return Banco.GrausDeContas.OrderBy(g => g.Grau).ToArray();
         }
+
+        public ContaIRPFDTO[] ListaContasContabeis(string sessionId)
+        {
+            return Banco.ContasContabeis.OrderBy(c => c.Classificacao).ToArray();
+        }
+
+        public UnidadeDeNegocioDTO[] ListaUnidadesDeNegocio(string sessionId)
+        {
+            return Banco.UnidadesDeNegocio.OrderBy(u => u.Nome).ToArray();
+        }
+
+        public AnoAgricolaDTO[] ListaAnosAgricolas(string sessionId)
+        {
+            return Banco.AnosAgricolas.OrderBy(a => a.DataInicial).ToArray();
+        }
     }
 
     public partial class Vendas : Servico

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using DataTransfer.DTO;
+using WebserviceClients.Services;
 
 namespace Facilities.Caches
 {
@@ -11,6 +13,9 @@ namespace Facilities.Caches
         public static ContaIRPFCache ContaIRPFCache { get; } = new ContaIRPFCache();
         public static ParametroDeSistemaCache ParametroDeSistemaCache { get; } = new ParametroDeSistemaCache();
         public static ClienteFornecedorCache ClienteFornecedorCache { get; } = new ClienteFornecedorCache();
+        public static ContaContabilCache ContaContabilCache { get; } = new ContaContabilCache();
+        public static CacheDeLista<UnidadeDeNegocioDTO> UnidadeDeNegocioCache { get; } = new CacheDeLista<UnidadeDeNegocioDTO>(ContabilidadeGerencial.ListaUnidadesDeNegocio);
+        public static CacheDeLista<AnoAgricolaDTO> AnoAgricolaCache { get; } = new CacheDeLista<AnoAgricolaDTO>(ContabilidadeGerencial.ListaAnosAgricolas);
 
         /// <summary>
         /// Recarrega os caches informados

@@ -17,5 +17,14 @@ namespace WebserviceClients.Services
 
         public static ContaCorrenteDTO[] ListaContasCorrentesPermitidas(string sessionId) =>
             RestClient.Post<ContaCorrenteDTO[]>("ContabilidadeGerencial/ListaContasCorrentesPermitidas", new object[] { sessionId });
+
+        public static ContaIRPFDTO[] ListaContasContabeis(string sessionId) =>
+            RestClient.Post<ContaIRPFDTO[]>("ContabilidadeGerencial/ListaContasContabeis", new object[] { sessionId });
+
+        public static UnidadeDeNegocioDTO[] ListaUnidadesDeNegocio(string sessionId) =>
+            RestClient.Post<UnidadeDeNegocioDTO[]>("ContabilidadeGerencial/ListaUnidadesDeNegocio", new object[] { sessionId });
+
+        public static AnoAgricolaDTO[] ListaAnosAgricolas(string sessionId) =>
+            RestClient.Post<AnoAgricolaDTO[]>("ContabilidadeGerencial/ListaAnosAgricolas", new object[] { sessionId });
     }
 }
