@@ -34,6 +34,9 @@ namespace SOLLANEX
             menuIRPF.DropDownItems.Add("Livro diário", null, (s, e) => abre(new LivroDiarioIRPFView()));
             menuIRPF.DropDownItems.Add("Livro razão", null, (s, e) => abre(new LivroRazaoIRPFView()));
             menuIRPF.DropDownItems.Add("Lançamentos", null, (s, e) => abre(new LancamentosIRPFView()));
+            menuIRPF.DropDownItems.Add("Balancete", null, (s, e) => abre(new BalanceteIRPFView()));
+            menuIRPF.DropDownItems.Add("Razão", null, (s, e) => abre(new RazaoIRPFView(RazaoIRPFView.FiltroDaUltimaConta())));
+            menuIRPF.DropDownItems.Add("Demonstrativo de resultado", null, (s, e) => abre(new DemonstrativoDeResultadoIRPFView()));
             menu.Items.Add(menuIRPF);
             menu.Items.Add(new ToolStripMenuItem("Janelas") { Name = "menuJanelas" });
             MainMenuStrip = menu;

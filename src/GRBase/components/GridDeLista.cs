@@ -1,4 +1,6 @@
+using System;
 using System.Windows.Forms;
+using Facilities.classes;
 
 namespace GRBase.components
 {
@@ -17,6 +19,16 @@ namespace GRBase.components
             SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             MultiSelect = false;
             DataBindingComplete += (s, e) => AutoResizeColumns();
+        }
+
+        /// <summary>
+        /// Põe em negrito as linhas indicadas e ajusta a largura das colunas a elas
+        /// </summary>
+        public void DestacaLinhas(Func<int, bool> isDestacada)
+        {
+            foreach (DataGridViewRow linha in Rows)
+                linha.DefaultCellStyle.Font = isDestacada(linha.Index) ? Fontes.Bold : null;
+            AutoResizeColumns();
         }
     }
 }
