@@ -40,6 +40,9 @@ namespace SOLLANEX
             menuIRPF.DropDownItems.Add("Data de fechamento", null, (s, e) => abreDialogo(new DataDeFechamentoIRPFView()));
             menuIRPF.DropDownItems.Add("Lançamentos retroativos", null, (s, e) => abreDialogo(new GeracaoDeLancamentosIRPFRetroativosView()));
             menuIRPF.DropDownItems.Add("Conciliação financeiro x IRPF", null, (s, e) => abre(new ConciliacaoFinanceiroIRPFView()));
+            menuIRPF.DropDownItems.Add("Balancete", null, (s, e) => abre(new BalanceteIRPFView()));
+            menuIRPF.DropDownItems.Add("Razão", null, (s, e) => abre(new RazaoIRPFView(RazaoIRPFView.FiltroDaUltimaConta())));
+            menuIRPF.DropDownItems.Add("Demonstrativo de resultado", null, (s, e) => abre(new DemonstrativoDeResultadoIRPFView()));
             menu.Items.Add(menuIRPF);
             menu.Items.Add(new ToolStripMenuItem("Janelas") { Name = "menuJanelas" });
             MainMenuStrip = menu;

@@ -36,6 +36,8 @@ namespace Servidor
         public List<InscricaoEstadualDTO> InscricoesEstaduais { get; set; } = new List<InscricaoEstadualDTO>();
         public List<ExportacoesEFDDTO.Item> ExportacoesEFD { get; set; } = new List<ExportacoesEFDDTO.Item>();
         public List<PermissaoDeContasCorrentes> PermissoesDeContasCorrentes { get; set; } = new List<PermissaoDeContasCorrentes>();
+        public List<UnidadeDeNegocioDTO> UnidadesDeNegocio { get; set; } = new List<UnidadeDeNegocioDTO>();
+        public List<AnoAgricolaDTO> AnosAgricolas { get; set; } = new List<AnoAgricolaDTO>();
 
         [JsonIgnore]
         public Dictionary<string, Usuario> Sessoes { get; } = new Dictionary<string, Usuario>();
