@@ -34,6 +34,7 @@ namespace SOLLANEX
             menuIRPF.DropDownItems.Add("Livro diário", null, (s, e) => abre(new LivroDiarioIRPFView()));
             menuIRPF.DropDownItems.Add("Livro razão", null, (s, e) => abre(new LivroRazaoIRPFView()));
             menuIRPF.DropDownItems.Add("Lançamentos", null, (s, e) => abre(new LancamentosIRPFView()));
+            menuIRPF.DropDownItems.Add("LCDPR", null, (s, e) => abre(new LCDPRView()));
             menu.Items.Add(menuIRPF);
             menu.Items.Add(new ToolStripMenuItem("Janelas") { Name = "menuJanelas" });
             MainMenuStrip = menu;

@@ -63,5 +63,21 @@ namespace Servidor
         /// Lançamentos com data até a de fechamento não podem ser incluídos, alterados nem excluídos
         /// </summary>
         public DateTime DataDeFechamento => Parametro("DATA_FECHAMENTO_IRPF").Valor.FormatAndParse();
+
+        public void VerificaPeriodoAberto(DateTime data)
+        {
+            if (data.Date <= DataDeFechamento)
+                throw new Exception($"Período fechado até {DataDeFechamento:dd/MM/yyyy}!");
+        }
+
+        /// <summary>
+        /// O lançamento, se existir e estiver no período aberto
+        /// </summary>
+        public Lancamento LancamentoAberto(int id)
+        {
+            var lancamento = Lancamentos.FirstOrDefault(l => l.Id == id) ?? throw new Exception("Lançamento não encontrado!");
+            VerificaPeriodoAberto(lancamento.DataReferencia);
+            return lancamento;
+        }
     }
 }

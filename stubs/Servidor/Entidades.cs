@@ -11,6 +11,11 @@ namespace Servidor
         public string NomeDoBanco { get; set; }
         public string Agencia { get; set; }
         public string Numero { get; set; }
+
+        /// <summary>
+        /// Código da conta no LCDPR: 000 para o caixa, um número para cada conta bancária
+        /// </summary>
+        public int CodigoLCDPR { get; set; }
     }
 
     public class SaldoInicialIRPF
@@ -59,13 +64,10 @@ namespace Servidor
     }
 
     /// <summary>
-    /// Imóvel rural e as empresas habilitadas a lançar nele
+    /// Imóvel rural (com os dados que o LCDPR declara) e as empresas habilitadas a lançar nele
     /// </summary>
-    public class ImovelRural
+    public class ImovelRural : LCDPRDTO.ImovelRural
     {
-        public int Id { get; set; }
-        public string Nome { get; set; }
-        public string Nirf { get; set; }
         public List<int> IdsEmpresasHabilitadas { get; set; } = new List<int>();
     }
 }

@@ -20,9 +20,7 @@ namespace Servidor
         /// </summary>
         public LancamentoIRPFDTO SalvaLancamento(string sessionId, LancamentoIRPFDTO dto)
         {
-            var anterior = dto.Id == 0 ? null : lancamento(dto.Id);
-            if (anterior != null)
-                verificaPeriodoAberto(anterior.DataReferencia);
+            var anterior = dto.Id == 0 ? null : Banco.LancamentoAberto(dto.Id);
             valida(dto);
 
             var salvo = new Lancamento
@@ -53,20 +51,7 @@ namespace Servidor
 
         public void ExcluiLancamento(string sessionId, int id)
         {
-            var excluido = lancamento(id);
-            verificaPeriodoAberto(excluido.DataReferencia);
-            Banco.Lancamentos.Remove(excluido);
-        }
-
-        private Lancamento lancamento(int id)
-        {
-            return Banco.Lancamentos.FirstOrDefault(l => l.Id == id) ?? throw new Exception("Lançamento não encontrado!");
-        }
-
-        private void verificaPeriodoAberto(DateTime data)
-        {
-            if (data.Date <= Banco.DataDeFechamento)
-                throw new Exception($"Período fechado até {Banco.DataDeFechamento:dd/MM/yyyy}!");
+            Banco.Lancamentos.Remove(Banco.LancamentoAberto(id));
         }
 
         private void valida(LancamentoIRPFDTO dto)
@@ -75,7 +60,7 @@ namespace Servidor
                 throw new Exception("Empresa não encontrada!");
             if (dto.DataReferencia == DateTime.MinValue)
                 throw new Exception("Data de referência não informada!");
-            verificaPeriodoAberto(dto.DataReferencia);
+            Banco.VerificaPeriodoAberto(dto.DataReferencia);
             if (dto.Partidas == null || dto.Partidas.Count < 2)
                 throw new Exception("O lançamento deve ter ao menos duas partidas!");
 

@@ -14,6 +14,7 @@ namespace SOLLANEX.Tests
         public List<string> Mensagens { get; } = new List<string>();
         public List<string> Informacoes { get; } = new List<string>();
         public bool RespostaDaConfirmacao { get; set; } = true;
+        public string Confirmacao { get; private set; }
         public bool? Fechada { get; private set; }
         public Func<SelectableList, SelectableItem> SelecaoDeItem { get; set; }
         public Func<ContaIRPFDTO> SelecaoDeConta { get; set; }
@@ -25,7 +26,11 @@ namespace SOLLANEX.Tests
         public void showDefaultCursor() { }
         public void showMessage(Exception ex) => Mensagens.Add(ex.Message);
         public void showInfo(string mensagem) => Informacoes.Add(mensagem);
-        public bool Confirma(string mensagem) => RespostaDaConfirmacao;
+        public bool Confirma(string mensagem)
+        {
+            Confirmacao = mensagem;
+            return RespostaDaConfirmacao;
+        }
         public void Fecha(bool ok) => Fechada = ok;
         public virtual void AtribuiPermissoes() { }
         public SelectableItem SelecionaItem(string titulo, SelectableList selectableList) => SelecaoDeItem?.Invoke(selectableList);

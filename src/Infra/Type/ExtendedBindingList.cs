@@ -7,7 +7,7 @@ namespace Infra.Type
 {
     // Lista com duas camadas: a lista mestra (os dados, já com os autofiltros aplicados)
     // e a lista visível (o conteúdo do BindingList: a mestra filtrada pelo texto de busca).
-    public class ExtendedBindingList<T> : BindingList<T>
+    public class ExtendedBindingList<T> : BindingList<T>, ITypedList
     {
         private readonly List<T> listaMestra = new List<T>();
         private bool repopulando;
@@ -30,6 +30,18 @@ namespace Infra.Type
             {
                 Add(item);
             }
+        }
+
+        // As colunas vêm das propriedades de T: o Mono as leria do primeiro item, que pode ser de um tipo derivado
+        // (ex.: a linha de saldo inicial), e falharia nos itens dos outros tipos
+        public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors)
+        {
+            return TypeDescriptor.GetProperties(typeof(T));
+        }
+
+        public string GetListName(PropertyDescriptor[] listAccessors)
+        {
+            return typeof(T).Name;
         }
 
         public int LastIndex

@@ -85,9 +85,9 @@ namespace SOLLANEX.Views
             this.miEditarArquivo = new System.Windows.Forms.ToolStripMenuItem();
             this.layoutPanel = new System.Windows.Forms.TableLayoutPanel();
             this.panelFiltros = new System.Windows.Forms.FlowLayoutPanel();
-            this.lbEmpresas = new IxsaVan.components.FilterButton();
-            this.lbAbrangencia = new IxsaVan.components.FilterButton();
-            this.lbPeriodo = new IxsaVan.components.FilterButton();
+            this.lbEmpresas = new GRBase.components.FilterButton();
+            this.lbAbrangencia = new GRBase.components.FilterButton();
+            this.lbPeriodo = new GRBase.components.FilterButton();
             this.panelBotoesDoFiltro = new System.Windows.Forms.FlowLayoutPanel();
             this.btAplicarFiltro = new System.Windows.Forms.Button();
             this.btCancelarFiltro = new System.Windows.Forms.Button();
@@ -696,7 +696,7 @@ namespace SOLLANEX.Views
             this.lbEmpresas.Name = "lbEmpresas";
             this.lbEmpresas.Size = new System.Drawing.Size(73, 30);
             this.lbEmpresas.TabIndex = 15;
-            this.lbEmpresas.TextClick += new IxsaVan.components.FilterButton.TextClickHandler(this.lbEmpresa_TextClick);
+            this.lbEmpresas.TextClick += new GRBase.components.FilterButton.TextClickHandler(this.lbEmpresa_TextClick);
             // 
             // lbAbrangencia
             // 
@@ -708,7 +708,7 @@ namespace SOLLANEX.Views
             this.lbAbrangencia.Name = "lbAbrangencia";
             this.lbAbrangencia.Size = new System.Drawing.Size(73, 30);
             this.lbAbrangencia.TabIndex = 16;
-            this.lbAbrangencia.TextClick += new IxsaVan.components.FilterButton.TextClickHandler(this.lbAbrangencia_TextClick);
+            this.lbAbrangencia.TextClick += new GRBase.components.FilterButton.TextClickHandler(this.lbAbrangencia_TextClick);
             // 
             // lbPeriodo
             // 
@@ -720,7 +720,7 @@ namespace SOLLANEX.Views
             this.lbPeriodo.Name = "lbPeriodo";
             this.lbPeriodo.Size = new System.Drawing.Size(73, 30);
             this.lbPeriodo.TabIndex = 13;
-            this.lbPeriodo.TextClick += new IxsaVan.components.FilterButton.TextClickHandler(this.lbPeriodo_TextClick);
+            this.lbPeriodo.TextClick += new GRBase.components.FilterButton.TextClickHandler(this.lbPeriodo_TextClick);
             // 
             // panelBotoesDoFiltro
             // 
@@ -844,14 +844,14 @@ namespace SOLLANEX.Views
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
         private System.Windows.Forms.TableLayoutPanel layoutPanel;
         private System.Windows.Forms.FlowLayoutPanel panelFiltros;
-        private IxsaVan.components.FilterButton lbEmpresas;
-        private IxsaVan.components.FilterButton lbPeriodo;
+        private GRBase.components.FilterButton lbEmpresas;
+        private GRBase.components.FilterButton lbPeriodo;
         private System.Windows.Forms.FlowLayoutPanel panelBotoesDoFiltro;
         private System.Windows.Forms.Button btAplicarFiltro;
         private System.Windows.Forms.Button btCancelarFiltro;
         private System.Windows.Forms.TextBox tbLocalizar;
         private System.Windows.Forms.Timer timer;
-        private IxsaVan.components.FilterButton lbAbrangencia;
+        private GRBase.components.FilterButton lbAbrangencia;
         private System.Windows.Forms.DataGridViewTextBoxColumn IdLancamento;
         private System.Windows.Forms.DataGridViewTextBoxColumn DataReferencia;
         private System.Windows.Forms.DataGridViewTextBoxColumn NomeDaEmpresa;

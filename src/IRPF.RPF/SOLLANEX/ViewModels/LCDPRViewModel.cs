@@ -9,7 +9,7 @@ using SOLLANEX.Interfaces;
 using DataTransfer.Command;
 using Facilities.classes;
 using Domain.selectable;
-using WebserviceClients;
+using Services = WebserviceClients.Services;
 using Newtonsoft.Json;
 using WebserviceClients.Rest;
 using SOLLANEX.Writers;
