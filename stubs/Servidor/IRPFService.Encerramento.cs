@@ -35,7 +35,7 @@ namespace Servidor
             if (encerramento(ano, idEmpresa) != null)
                 throw new Exception("Ano exercício já encerrado!");
             var data = new DateTime(ano, 12, 31);
-            verificaPeriodoAberto(data);
+            Banco.VerificaPeriodoAberto(data);
             int.TryParse(Banco.Parametro("CONTA_IRPF_LUCROS").Valor, out var codigo);
             var contaDeLucros = ConsultaContaPeloCodigoReduzido(sessionId, codigo)
                 ?? throw new Exception("A conta de lucros e prejuízos (parâmetro CONTA_IRPF_LUCROS) não está definida!");
@@ -80,7 +80,7 @@ namespace Servidor
         /// </summary>
         public void GeraLancamentosRetroativos(string sessionId, DateTime data)
         {
-            verificaPeriodoAberto(data);
+            Banco.VerificaPeriodoAberto(data);
             var origens = Banco.Lancamentos.Select(l => l.IdOrigem).ToList();
             var gerados = Banco.LancamentosContabeis
                 .Where(c => c.Data >= data.Date && c.IdMovimentacaoFinanceira != null && !origens.Contains(c.Id))
@@ -108,7 +108,7 @@ namespace Servidor
                 .ToList();
 
             foreach (var (gerado, idMovimentacaoFinanceira) in gerados)
-                lancamento(SalvaLancamento(sessionId, gerado).Id).IdMovimentacaoFinanceira = idMovimentacaoFinanceira;
+                Banco.LancamentoAberto(SalvaLancamento(sessionId, gerado).Id).IdMovimentacaoFinanceira = idMovimentacaoFinanceira;
         }
 
         private Lancamento encerramento(int ano, int idEmpresa)
