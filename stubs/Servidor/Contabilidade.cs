@@ -54,6 +54,14 @@ namespace Servidor
                     saldos.Sum(s => s.ValorCredito ?? 0) + partidas.Sum(p => p.Partida.ValorCredito ?? 0));
         }
 
+        /// <summary>
+        /// Código da conta nas exportações: a classificação de destino quando MAPEAR_CONTAS_IRPF_PARA_EXPORTACAO = S, senão o código reduzido
+        /// </summary>
+        public string CodigoDeExportacao(int idConta)
+        {
+            return Parametro("MAPEAR_CONTAS_IRPF_PARA_EXPORTACAO").Valor == "S" ? Conta(idConta).ClassificacaoDestino : Conta(idConta).CodigoReduzido.ToString();
+        }
+
         public ParametroDeSistemaDTO Parametro(string nome)
         {
             return ParametrosDeSistema.First(p => p.Nome == nome);

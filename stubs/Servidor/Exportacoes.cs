@@ -26,13 +26,11 @@ namespace Servidor
         {
             if (!Banco.Empresas.Any(e => e.Id == exportacao.IdEmpresa))
                 throw new Exception("Empresa não informada!");
-            var mapear = Banco.Parametro("MAPEAR_CONTAS_IRPF_PARA_EXPORTACAO").Valor == "S";
-            Func<int, string> codigo = id => mapear ? Banco.Conta(id).ClassificacaoDestino : Banco.Conta(id).CodigoReduzido.ToString();
             var linhas = Banco.Partidas(new[] { exportacao.IdEmpresa }, exportacao.DataInicial, exportacao.DataFinal)
                 .OrderBy(p => p.Lancamento.DataReferencia).ThenBy(p => p.Lancamento.Id)
                 .Select(p => string.Join(";", p.Lancamento.DataReferencia.ToString("dd/MM/yyyy"),
-                    p.Partida.ValorDebito > 0 ? codigo(p.Partida.IdContaIRPF) : "",
-                    p.Partida.ValorCredito > 0 ? codigo(p.Partida.IdContaIRPF) : "",
+                    p.Partida.ValorDebito > 0 ? Banco.CodigoDeExportacao(p.Partida.IdContaIRPF) : "",
+                    p.Partida.ValorCredito > 0 ? Banco.CodigoDeExportacao(p.Partida.IdContaIRPF) : "",
                     (p.Partida.ValorDebito ?? p.Partida.ValorCredito ?? 0).ToString("0.00", new CultureInfo("pt-BR")),
                     p.Lancamento.NumeroDocumento, p.Lancamento.Historico));
             var cabecalho = exportacao.Sistema == "Domínio"

@@ -165,6 +165,37 @@ namespace Servidor
                     && Banco.ContaCorrenteDoLCDPR(p.IdContaIRPF, lancamento.IdEmpresa) == null))
                     partida.IdImovelRural = command.IdImovelRural;
         }
+
+        /// <summary>
+        /// Os lançamentos do LCDPR do filtro com as suas partidas no leiaute AlterData: cada receita ou despesa contra a conta
+        /// de caixa ou banco (entrada: débito no caixa/banco, crédito na receita; saída: o inverso), com os códigos de exportação
+        /// </summary>
+        [Rota("IrpfAPI/LCDPR/ListaLCDPRLayoutAlterData")]
+        public LCDPRLayoutAlterDataDTO ListaLCDPRLayoutAlterData(FiltroDoLCDPRDTO filtro)
+        {
+            var livro = new LCDPRLayoutAlterDataDTO();
+            foreach (var itens in Banco.ItensDoLCDPR(filtro).GroupBy(i => i.Lancamento))
+                livro.Lancamentos.Add(new LCDPRLayoutAlterDataDTO.Lancamento
+                {
+                    DataReferencia = itens.Key.DataReferencia,
+                    Historico = itens.Key.Historico,
+                    NumeroDocumento = itens.Key.NumeroDocumento,
+                    CodigoDoTipoDeDocumento = itens.Key.CodigoDoTipoDeDocumento ?? 0,
+                    Partidas = itens.Select(i =>
+                    {
+                        var isEntrada = i.Partida.ValorCredito > 0;
+                        return new LCDPRLayoutAlterDataDTO.Partida
+                        {
+                            CodigoDaContaDebito = Banco.CodigoDeExportacao(isEntrada ? i.Conta.IdContaIRPF.Value : i.Partida.IdContaIRPF),
+                            CodigoDaContaCredito = Banco.CodigoDeExportacao(isEntrada ? i.Partida.IdContaIRPF : i.Conta.IdContaIRPF.Value),
+                            Valor = (isEntrada ? i.Partida.ValorCredito : i.Partida.ValorDebito).Value,
+                            IdImovelRural = i.Partida.IdImovelRural,
+                            CnpjCpfDoParticipante = Banco.ClientesFornecedores.FirstOrDefault(c => c.Id == i.Partida.IdClienteFornecedor)?.CpfCnpj
+                        };
+                    }).ToList()
+                });
+            return livro;
+        }
     }
 
     public partial class Imobilizado : Servico

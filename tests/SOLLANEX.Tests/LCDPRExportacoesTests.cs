@@ -11,7 +11,6 @@ using NPOI.HSSF.UserModel;
 using PdfUtility;
 using SOLLANEX.Interfaces;
 using SOLLANEX.ViewModels;
-using SOLLANEX.Writers;
 using Xunit;
 
 namespace SOLLANEX.Tests
@@ -55,58 +54,15 @@ namespace SOLLANEX.Tests
             public void ShowInfo(string mensagem) => Informacoes.Add(mensagem);
         }
 
-        private static LCDPRDTO.Item item(string data, decimal? entrada, decimal? saida, decimal saldo, string cpf = null)
-        {
-            return new LCDPRDTO.Item
-            {
-                DataReferencia = DateTime.ParseExact(data, "dd/MM/yyyy", CultureInfo.InvariantCulture), CodConta = 1,
-                NumeroDocumento = "NF " + data.Substring(0, 2), CodigoDoTipoDeDocumento = 1, IdImovelRural = 1, Historico = "VENDA DE SOJA Nº " + data,
-                CnpjCpfDoClienteFornecedor = cpf, TipoLanc = entrada == null ? 2 : 1, ValorEntrada = entrada, ValorSaida = saida,
-                Saldo = saldo, NaturezaDoSaldo = saldo < 0 ? "N" : "P"
-            };
-        }
-
-        private static EmpresaDTO empresa(string cpf, string email)
-        {
-            return new EmpresaDTO
-            {
-                Id = 1, Nome = "FAZENDA BOA VISTA", RazaoSocial = "JOÃO DA SILVA", CnpjCpf = cpf, CpfProdutorRural = cpf,
-                Endereco = new EnderecoDTO { Logradouro = "Rodovia GO-174", Numero = "Km 12", Bairro = "Zona Rural", SiglaDoEstado = "GO", CodigoIbgeDoMunicipio = "5218805", Cep = "75900-000", Telefone = "(64) 3621-5000", Email = email }
-            };
-        }
-
         /// <summary>
-        /// O livro caixa como ConsultaLCDPR o devolve: um produtor, um imóvel com contraparte, uma conta bancária e o caixa, dois meses
+        /// A tela do LCDPR do filtro exporta no leiaute da Receita Federal: o diálogo de exportação com o contabilista 1 grava lcdpr.txt
         /// </summary>
-        private static LCDPRDTO livroCaixa(params EmpresaDTO[] empresas)
+        private ExportacaoViewDeTeste exportaRFB(FiltroDoLCDPRDTO filtro, Action<ExportacaoLCDPRViewModel> preenchimento = null)
         {
-            return new LCDPRDTO
-            {
-                Empresas = empresas.ToList(),
-                ImoveisRurais = { new LCDPRDTO.ImovelRural
-                {
-                    Id = 1, Nirf = "1234567", Caepf = "123.456.789/001-23", NumeroDaInscricaoEstadual = "10.123.456-7", Nome = "FAZENDA BOA VISTA", Endereco = "RODOVIA GO-174",
-                    Numero = "KM 12", Bairro = "ZONA RURAL", SiglaDoEstado = "GO", CodigoIbgeDoMunicipio = "5218805", Cep = "75900000", CodigoDoTipoDeExploracao = 2, PercentagemDeParticipacao = 50,
-                    Contrapartes = { new LCDPRDTO.Contraparte { CodigoDoTipo = 1, CnpjCpf = "11144477735", Nome = "MARIA OLIVEIRA", PercentagemDeParticipacao = 50 } }
-                } },
-                ContasCorrentes =
-                {
-                    [1] = new LCDPRDTO.ContaCorrente { Id = 1, CodigoDoBanco = "748", NomeDoBanco = "SICREDI", CodigoAgenciaSemDigitoVerificador = "0812", Numero = "12345-6" },
-                    [2] = new LCDPRDTO.ContaCorrente { Id = 2, TipoDeConta = "CAIXA" }
-                },
-                Itens = { item("10/01/2025", 1500m, null, 1500m, "111.444.777-35"), item("20/01/2025", null, 2000.5m, -500.5m), item("05/02/2025", 800m, null, 299.5m) },
-                ResumosDosMeses =
-                {
-                    new LCDPRDTO.ResumoDoMes { DataReferencia = new DateTime(2025, 1, 31), ValorEntrada = 1500m, ValorSaida = 2000.5m, Saldo = -500.5m, NaturezaDoSaldo = "N" },
-                    new LCDPRDTO.ResumoDoMes { DataReferencia = new DateTime(2025, 2, 28), ValorEntrada = 800m, ValorSaida = 0m, Saldo = 299.5m, NaturezaDoSaldo = "P" }
-                }
-            };
-        }
-
-        private ExportacaoViewDeTeste exporta(LCDPRDTO livro, Action<ExportacaoLCDPRViewModel> preenchimento = null)
-        {
+            var tela = new LCDPRTests.LCDPRViewDeTeste();
+            LCDPRTests.abreTela(tela, filtro).ExportaLayoutRFB();
             var view = new ExportacaoViewDeTeste { Arquivo = Path.Combine(pasta, "lcdpr.txt") };
-            var viewModel = new ExportacaoLCDPRViewModel(view, livro) { IdContabilista = 1 };
+            var viewModel = new ExportacaoLCDPRViewModel(view, tela.LivroExportado) { IdContabilista = 1 };
             preenchimento?.Invoke(viewModel);
             viewModel.Exporta();
             return view;
@@ -115,31 +71,29 @@ namespace SOLLANEX.Tests
         [Fact]
         public void ExportacaoRFBGravaOsRegistrosDoLivroCaixa()
         {
-            var view = exporta(livroCaixa(empresa("529.982.247-25", "joao@fazenda.com.br")));
+            var view = exportaRFB(LCDPRTests.filtro("Individual", 1));
 
             Assert.Empty(view.Mensagens);
             Assert.Equal("LCDPR 2025 - JOÃO DA SILVA.txt", view.NomeSugerido);
             Assert.True(view.Fechada);
             var linhas = File.ReadAllLines(view.Arquivo);
-            Assert.Equal(new[] { "0000", "0010", "0030", "0040", "0045", "0050", "Q100", "Q100", "Q100", "Q200", "Q200", "9999" }, linhas.Select(l => l.Substring(0, 4)));
-            Assert.Equal("0000|LCDPR|0012|52998224725|JOAO DA SILVA|0|0||10012025|05022025", linhas[0]);
-            Assert.Equal("0030|Rodovia GO-174|Km 12||Zona Rural|GO|5218805|75900000|6436215000|joao@fazenda.com.br", linhas[2]);
-            Assert.Equal("0040|001|BR|BRL|01234567|12345678900123|00000101234567|FAZENDA BOA VISTA|RODOVIA GO-174|KM 12||ZONA RURAL|GO|5218805|75900000|2|05000", linhas[3]);
-            Assert.Equal("0045|001|1|11144477735|MARIA OLIVEIRA|05000", linhas[4]);
-            Assert.Equal("0050|001|BR|748|SICREDI|0812|0000000000123456", linhas[5]);
-            Assert.Equal("Q100|10012025|001|001|NF 10|1|VENDA DE SOJA No 10/01/2025|11144477735|1|150000|000|150000|P", linhas[6]);
-            Assert.Equal("Q100|20012025|001|001|NF 20|1|VENDA DE SOJA No 20/01/2025|00000000000000|2|000|200050|50050|N", linhas[7]);
-            Assert.Equal("9999|MARIA APARECIDA SOUZA|11222333000181|GO-012345/O-6|maria@contabilrv.com.br|6436211000|12", linhas[11]);
-            // as entradas e saídas de cada mês do Q200 são a soma dos Q100 do mês
-            var q100 = linhas.Where(l => l.StartsWith("Q100")).Select(l => l.Split('|'));
+            Assert.Equal(new[] { "0000", "0010", "0030", "0040", "0040", "0045", "0050" }.Concat(Enumerable.Repeat("Q100", 10)).Concat(Enumerable.Repeat("Q200", 12)).Concat(new[] { "9999" }),
+                linhas.Select(l => l.Substring(0, 4)));
+            Assert.Equal("0000|LCDPR|0012|52998224725|JOAO DA SILVA|0|0||10022025|03112025", linhas[0]);
+            Assert.Equal("0045|002|1|39053344705|ANTONIO PEREIRA DOS SANTOS|05000", linhas[5]);
+            Assert.Equal("0050|001|BR|001|BANCO DO BRASIL|1234|0000000000102030", linhas[6]);
+            Assert.Equal("Q100|08052025|000|000|1015|1|ABASTECIMENTO DE MAQUINAS NF 1015|33000167000101|2|000|506194|4035003|P", linhas[11]);
+            Assert.Equal($"9999|MARIA APARECIDA SOUZA|11222333000181|GO-012345/O-6|maria@contabilrv.com.br|6436211000|{linhas.Length}", linhas.Last());
+            // as entradas e saídas de cada mês do Q200 são a soma dos Q100 do mês; o saldo final é o do último Q100
+            var q100 = linhas.Where(l => l.StartsWith("Q100")).Select(l => l.Split('|')).ToList();
             var q200 = linhas.Where(l => l.StartsWith("Q200")).Select(l => l.Split('|')).ToList();
-            Assert.Equal(new[] { "012025", "022025" }, q200.Select(c => c[1]));
             foreach (var mes in q200)
             {
                 var doMes = q100.Where(c => c[1].Substring(2) == mes[1]).ToList();
                 Assert.Equal(doMes.Sum(c => decimal.Parse(c[9])), decimal.Parse(mes[2]));
                 Assert.Equal(doMes.Sum(c => decimal.Parse(c[10])), decimal.Parse(mes[3]));
             }
+            Assert.Equal(q100.Last()[11], q200.Last()[4]);
         }
 
         [Theory]
@@ -148,10 +102,10 @@ namespace SOLLANEX.Tests
         [InlineData("situacao", "Data da situação especial não informada!")]
         public void ExportacaoRFBRecusaOLivroCaixaIncompleto(string caso, string mensagem)
         {
-            var declarante = empresa("52998224725", caso == "email" ? null : "joao@fazenda.com.br");
-            var livro = caso == "cpfs" ? livroCaixa(declarante, empresa("11144477735", "maria@sitio.com.br")) : livroCaixa(declarante);
+            if (caso == "email")
+                servidor.Banco.Empresas.Single(e => e.Id == 1).Endereco.Email = null;
 
-            var view = exporta(livro, vm => vm.CodigoSituacao = caso == "situacao" ? "1" : "0");
+            var view = exportaRFB(caso == "cpfs" ? LCDPRTests.filtro("Individual", 1, 3) : LCDPRTests.filtro("Individual", 1), vm => vm.CodigoSituacao = caso == "situacao" ? "1" : "0");
 
             Assert.Equal(mensagem, Assert.Single(view.Mensagens).Trim());
             Assert.Null(view.NomeSugerido);
@@ -161,66 +115,64 @@ namespace SOLLANEX.Tests
         [Fact]
         public void ArquivoLCDPRRecalculaOsSaldosDepoisDeUmaAlteracaoEGravaOutroArquivo()
         {
-            var exportacao = exporta(livroCaixa(empresa("52998224725", "joao@fazenda.com.br")));
+            var exportacao = exportaRFB(LCDPRTests.filtro("Individual", 1));
             var original = File.ReadAllLines(exportacao.Arquivo);
             var view = new ExportacaoViewDeTeste();
             var viewModel = new ArquivoLCDPRViewModel(view, exportacao.Arquivo);
-            Assert.Equal(new[] { "0040", "0045" }, viewModel.Registros0040.Select(r => r.TipoDeRegistro));
-            Assert.Equal(2, viewModel.RegistrosQ200.Count);
+            Assert.Equal(new[] { "0040", "0040", "0045" }, viewModel.Registros0040.Select(r => r.TipoDeRegistro));
+            Assert.Equal(12, viewModel.RegistrosQ200.Count);
 
-            viewModel.RegistrosQ100[1].ValorSaida = 1000m;
+            viewModel.RegistrosQ100[1].ValorSaida = 300000m;
             viewModel.NomeDoArquivoDeSaida = Path.Combine(pasta, "alterado.txt");
 
-            Assert.Equal(new[] { 1500m, 500m, 1300m }, viewModel.RegistrosQ100.Select(r => r.ValorSaldo));
-            Assert.Equal(1000m, viewModel.RegistrosQ200[0].ValorSaida);
-            Assert.Equal(500m, viewModel.RegistrosQ200[0].ValorSaldo);
+            Assert.Equal(new[] { 194250m, -105750m, -170325m }, viewModel.RegistrosQ100.Take(3).Select(r => r.ValorSaldo));
+            Assert.Equal(new[] { 364575m, -170325m }, new[] { viewModel.RegistrosQ200[2].ValorSaida, viewModel.RegistrosQ200[2].ValorSaldo });
             Assert.True(viewModel.Salva());
             Assert.Empty(view.Mensagens);
             var alterado = File.ReadAllLines(viewModel.NomeDoArquivoDeSaida);
-            Assert.Equal("Q100|20012025|001|001|NF 20|1|VENDA DE SOJA No 20/01/2025|00000000000000|2|000|100000|50000|P", alterado[7]);
-            Assert.Equal("Q200|012025|150000|100000|50000|P", alterado[9]);
-            Assert.Equal("Q200|022025|80000|000|130000|P", alterado[10]);
-            Assert.Equal(original.Take(7).Concat(original.Skip(11)), alterado.Take(7).Concat(alterado.Skip(11)));
+            Assert.Equal("Q100|05032025|000|001|1012|1|COMPRA DE SEMENTES NF 1012|60746948000112|2|000|30000000|10575000|N", alterado[8]);
+            Assert.Equal("Q200|032025|000|36457500|17032500|N", alterado[19]);
+            Assert.Equal(original.Take(8).Append(original.Last()), alterado.Take(8).Append(alterado.Last()));
         }
 
         [Fact]
-        public void LeiauteAlterDataTemOCabecalhoEUmaLinhaPorPartida()
+        public void LeiauteAlterDataTemOCabecalhoEUmaLinhaPorItemDoLivroCaixa()
         {
-            var lcdpr = new LCDPRLayoutAlterDataDTO
-            {
-                Lancamentos =
-                {
-                    new LCDPRLayoutAlterDataDTO.Lancamento
-                    {
-                        DataReferencia = new DateTime(2025, 2, 10), Historico = "VENDA DE SOJA", NumeroDocumento = "1026", CodigoDoTipoDeDocumento = 1,
-                        Partidas =
-                        {
-                            new LCDPRLayoutAlterDataDTO.Partida { CodigoDaContaDebito = "3", CodigoDaContaCredito = "12", Valor = 77000m, IdImovelRural = 1, CnpjCpfDoParticipante = "11144477735" },
-                            new LCDPRLayoutAlterDataDTO.Partida { CodigoDaContaDebito = "3", CodigoDaContaCredito = "13", Valor = 700m }
-                        }
-                    }
-                }
-            };
-            var arquivo = Path.Combine(pasta, "alterdata.xls");
+            var tela = new LCDPRTests.LCDPRViewDeTeste { Arquivo = Path.Combine(pasta, "alterdata.xls") };
+            var viewModel = LCDPRTests.abreTela(tela, LCDPRTests.filtro("Individual", 1));
 
-            new LCDPRLayoutAlterDataExcelWriter().Write(lcdpr, arquivo);
+            viewModel.ExportaLayoutAlterData();
 
-            using (var stream = File.OpenRead(arquivo))
+            Assert.Equal("Concluído!", Assert.Single(tela.Informacoes));
+            using (var stream = File.OpenRead(tela.Arquivo))
             {
                 var planilha = new HSSFWorkbook(stream).GetSheetAt(0);
-                Assert.Equal(2, planilha.LastRowNum);
-                Assert.Equal("CodLancAutom", planilha.GetRow(0).GetCell(0).StringCellValue);
+                Assert.Equal(new[] { "CodLancAutom", "Conta Débito", "Conta Crédito", "Data", "Valor" }, Enumerable.Range(0, 5).Select(c => planilha.GetRow(0).GetCell(c).StringCellValue));
                 Assert.Equal("CPF", planilha.GetRow(0).GetCell(12).StringCellValue);
-                var linha = planilha.GetRow(1);
-                Assert.Equal("12", linha.GetCell(2).StringCellValue);
-                Assert.Equal(new DateTime(2025, 2, 10), linha.GetCell(3).DateCellValue);
-                Assert.Equal(77000d, linha.GetCell(4).NumericCellValue);
-                Assert.Equal("VENDA DE SOJA", linha.GetCell(6).StringCellValue);
-                Assert.Equal(1d, linha.GetCell(10).NumericCellValue);
-                Assert.Equal("11144477735", linha.GetCell(12).StringCellValue);
-                Assert.Equal(700d, planilha.GetRow(2).GetCell(4).NumericCellValue);
-                Assert.Equal(NPOI.SS.UserModel.CellType.Blank, planilha.GetRow(2).GetCell(10).CellType);
+                Assert.Equal(viewModel.Itens.Count(i => i.IdLancamento != null), planilha.LastRowNum);
+                // entrada: débito no banco, crédito na receita; saída: débito na despesa, crédito no banco ou caixa (classificação de destino)
+                var linhas = Enumerable.Range(1, planilha.LastRowNum).Select(planilha.GetRow).ToList();
+                var venda = linhas[0];
+                Assert.Equal(new[] { "1101002", "3101001", "VENDA DE SOJA NF 1011", "1011", "11222333000181" },
+                    new[] { 1, 2, 6, 9, 12 }.Select(c => venda.GetCell(c).StringCellValue));
+                Assert.Equal(new object[] { new DateTime(2025, 2, 10), 194250d, 1d, NPOI.SS.UserModel.CellType.Blank },
+                    new object[] { venda.GetCell(3).DateCellValue, venda.GetCell(4).NumericCellValue, venda.GetCell(11).NumericCellValue, venda.GetCell(10).CellType });
+                Assert.Equal(new[] { "4101004", "1101001" }, new[] { 1, 2 }.Select(c => linhas[4].GetCell(c).StringCellValue));
+                Assert.Equal(5061.94d, linhas[4].GetCell(4).NumericCellValue);
             }
+        }
+
+        [Theory]
+        [InlineData("Individual", new[] { 1, 3 }, "Para esta operação, selecione apenas um contribuinte!")]
+        [InlineData("Grupo", new[] { 1 }, "Para esta operação, selecione a opção INDIVIDUAL!")]
+        public void LeiauteAlterDataSoParaUmContribuinteIndividual(string abrangencia, int[] idsEmpresas, string mensagem)
+        {
+            var tela = new LCDPRTests.LCDPRViewDeTeste { Arquivo = Path.Combine(pasta, "alterdata.xls") };
+
+            LCDPRTests.abreTela(tela, LCDPRTests.filtro(abrangencia, idsEmpresas)).ExportaLayoutAlterData();
+
+            Assert.Equal(mensagem, Assert.Single(tela.Mensagens).Trim());
+            Assert.False(File.Exists(tela.Arquivo));
         }
 
         [Fact]

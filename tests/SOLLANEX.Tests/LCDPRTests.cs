@@ -20,10 +20,14 @@ namespace SOLLANEX.Tests
         public void Dispose() => servidor.Dispose();
 
         /// <summary>
-        /// A tela do LCDPR: o editor do lançamento altera o histórico e salva, a consulta da origem escolhe o primeiro
+        /// A tela do LCDPR: o editor do lançamento altera o histórico e salva, a consulta da origem escolhe o primeiro,
+        /// a exportação guarda o livro e o diálogo de gravação responde Arquivo
         /// </summary>
-        private class LCDPRViewDeTeste : ViewDeTeste, ILCDPRView
+        internal class LCDPRViewDeTeste : ViewDeTeste, ILCDPRView
         {
+            public string Arquivo { get; set; }
+            public LCDPRDTO LivroExportado { get; private set; }
+
             public bool EditaLancamentoFiscal(LancamentoIRPFDTO lancamento, bool isModoConsulta)
             {
                 var viewModel = new LancamentoIRPFViewModel(this, lancamento, isModoConsulta) { Historico = "VENDA DE SOJA ALTERADA" };
@@ -32,13 +36,13 @@ namespace SOLLANEX.Tests
             }
 
             public LancamentoContabilDTO SelecionaLancamentoContabil(IEnumerable<LancamentoContabilDTO> lancamentos) => lancamentos.First();
-            public void Exporta(LCDPRDTO livroCaixa) { }
+            public void Exporta(LCDPRDTO livroCaixa) => LivroExportado = livroCaixa;
             public string SelecionaArquivo() => null;
             public void EditaArquivo(string nomeDoArquivo) { }
-            public string ApresentaSaveDialog(string defaultFileName) => null;
+            public string ApresentaSaveDialog(string defaultFileName) => Arquivo;
         }
 
-        private static FiltroDoLCDPRDTO filtro(string abrangencia, params int[] idsEmpresas) => new FiltroDoLCDPRDTO
+        internal static FiltroDoLCDPRDTO filtro(string abrangencia, params int[] idsEmpresas) => new FiltroDoLCDPRDTO
         {
             IdsEmpresas = idsEmpresas.ToList(), Abrangencia = abrangencia, Periodo = new BasicPeriodoDTO(new DateTime(2025, 1, 1), new DateTime(2025, 12, 31))
         };
@@ -50,7 +54,7 @@ namespace SOLLANEX.Tests
             return livro;
         }
 
-        private static LCDPRViewModel abreTela(LCDPRViewDeTeste view, FiltroDoLCDPRDTO filtro)
+        internal static LCDPRViewModel abreTela(LCDPRViewDeTeste view, FiltroDoLCDPRDTO filtro)
         {
             Login.SetPreferencia("FiltroDoLCDPR", JsonConvert.SerializeObject(filtro));
             return new LCDPRViewModel(view);
