@@ -25,7 +25,7 @@ namespace Facilities.Caches
 
         public override void Carrega()
         {
-            empresas = Administracao.ListaEmpresas(Login.SessionId).OrderBy(e => e.Nome).ToList();
+            empresas = Administracao.ListaEmpresas(Login.SessionId).ToList();
             IsCarregado = true;
         }
 
