@@ -7,7 +7,6 @@ namespace DataTransfer.DTO
         public string Complemento { get; set; }
         public string Bairro { get; set; }
         public int IdMunicipio { get; set; }
-        public string NomeDoMunicipio { get; set; }
         public string SiglaDoEstado { get; set; }
         public string CodigoIbgeDoMunicipio { get; set; }
         public string Cep { get; set; }

@@ -27,8 +27,6 @@ namespace Servidor
 
         public EmpresaDTO[] ListaEmpresas(string sessionId)
         {
-            foreach (var endereco in Banco.Empresas.Select(e => e.Endereco).Where(e => e != null))
-                endereco.NomeDoMunicipio = Banco.Municipios.FirstOrDefault(m => m.Id == endereco.IdMunicipio)?.Nome;
             return Banco.Empresas.ToArray();
         }
 

@@ -56,10 +56,8 @@ namespace Servidor
         public int IdEmpresa { get; set; }
         public DateTime Data { get; set; }
         public string Historico { get; set; }
-        public string NumeroDocumento { get; set; }
         public decimal Valor { get; set; }
         public bool IsEntrada { get; set; }
-        public int? IdClienteFornecedor { get; set; }
         public int? IdLancamentoContabil { get; set; }
     }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DataTransfer.DTO;
-using Domain.selectable;
 using Facilities.classes;
 using Newtonsoft.Json;
 using SOLLANEX.Interfaces;

@@ -1,4 +1,3 @@
-using System;
 using DataTransfer.DTO;
 using WebserviceClients.Rest;
 
