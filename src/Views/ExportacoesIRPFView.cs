@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using DataTransfer.DTO;
+using GRBase.components;
 using GRBase.generico;
 using SOLLANEX.Interfaces;
 using SOLLANEX.ViewModels;
@@ -17,7 +18,7 @@ namespace SOLLANEX.Views
         private ToolStrip toolBar;
         private ToolStripButton btExportarParaDominio;
         private ToolStripButton btExportarParaNasajon;
-        private DataGridView grid;
+        private GridDeLista grid;
 
         public ExportacoesIRPFView()
         {
@@ -47,20 +48,14 @@ namespace SOLLANEX.Views
             toolBar = new ToolStrip();
             btExportarParaDominio = new ToolStripButton("Exportar para Domínio");
             btExportarParaNasajon = new ToolStripButton("Exportar para Nasajon");
-            grid = new DataGridView();
+            grid = new GridDeLista { Name = "grid" };
             toolBar.Items.AddRange(new ToolStripItem[] { btExportarParaDominio, btExportarParaNasajon });
-            grid.Dock = DockStyle.Fill;
-            grid.Name = "grid";
-            grid.ReadOnly = true;
-            grid.AllowUserToAddRows = false;
-            grid.RowHeadersVisible = false;
             Controls.Add(grid);
             Controls.Add(toolBar);
             ClientSize = new System.Drawing.Size(900, 500);
             Text = "Exportação de Lançamentos do IRPF";
             btExportarParaDominio.Click += btExportarParaDominio_Click;
             btExportarParaNasajon.Click += btExportarParaNasajon_Click;
-            grid.DataBindingComplete += (s, e) => grid.AutoResizeColumns();
             Load += view_Load;
         }
 

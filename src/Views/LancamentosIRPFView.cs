@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using DataTransfer.DTO;
 using Facilities.classes;
+using GRBase.components;
 using GRBase.generico;
 using GRBase.selecao.Views;
 using SOLLANEX.Interfaces;
@@ -27,7 +28,7 @@ namespace SOLLANEX.Views
         private ToolStripButton btLancamentosContabeis;
         private ToolStripButton btAtualizar;
         private TextBox tbBusca;
-        private DataGridView grid;
+        private GridDeLista grid;
 
         public LancamentosIRPFView()
         {
@@ -91,16 +92,8 @@ namespace SOLLANEX.Views
             btLancamentosContabeis = new ToolStripButton("Lançamentos contábeis");
             btAtualizar = new ToolStripButton("Atualizar");
             tbBusca = new TextBox { Name = "tbBusca", Dock = DockStyle.Top };
-            grid = new DataGridView();
+            grid = new GridDeLista { Name = "grid" };
             toolBar.Items.AddRange(new ToolStripItem[] { btFiltrar, btIncluir, btAlterar, btCopiar, btExcluir, btConsultar, btLancamentosContabeis, btAtualizar });
-            grid.Dock = DockStyle.Fill;
-            grid.Name = "grid";
-            grid.ReadOnly = true;
-            grid.AllowUserToAddRows = false;
-            grid.AllowUserToDeleteRows = false;
-            grid.RowHeadersVisible = false;
-            grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            grid.MultiSelect = false;
             grid.Columns.Add(new DataGridViewImageColumn { Name = "Imagem", DataPropertyName = "Imagem", HeaderText = "" });
             Controls.Add(grid);
             Controls.Add(tbBusca);
@@ -119,7 +112,6 @@ namespace SOLLANEX.Views
             grid.ColumnHeaderMouseClick += (s, e) => viewModel.Ordena(grid.Columns[e.ColumnIndex].DataPropertyName);
             grid.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) viewModel.Altera(e.RowIndex); };
             grid.CellFormatting += grid_CellFormatting;
-            grid.DataBindingComplete += (s, e) => grid.AutoResizeColumns();
             grid.CellToolTipTextNeeded += (s, e) => { if (e.RowIndex >= 0) e.ToolTipText = viewModel.Detalhes[e.RowIndex].Mensagem; };
             Load += view_Load;
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using DataTransfer.DTO;
+using GRBase.components;
 using GRBase.generico;
 
 namespace GRBase.selecao.Views
@@ -13,7 +14,7 @@ namespace GRBase.selecao.Views
     public class SelecaoDeLancamentoContabilView : GenericFormModal
     {
         private readonly List<LancamentoContabilDTO> lancamentos;
-        private DataGridView grid;
+        private GridDeLista grid;
 
         public LancamentoContabilDTO LancamentoSelecionado { get; private set; }
 
@@ -33,17 +34,7 @@ namespace GRBase.selecao.Views
 
         private void InitializeComponent()
         {
-            grid = new DataGridView
-            {
-                Dock = DockStyle.Fill,
-                Name = "grid",
-                ReadOnly = true,
-                AllowUserToAddRows = false,
-                AllowUserToDeleteRows = false,
-                RowHeadersVisible = false,
-                SelectionMode = DataGridViewSelectionMode.FullRowSelect,
-                MultiSelect = false
-            };
+            grid = new GridDeLista { Name = "grid" };
             var btOk = new Button { Text = "OK", Name = "btOk" };
             var btCancelar = new Button { Text = "Cancelar", Name = "btCancelar", DialogResult = DialogResult.Cancel };
             var panelBotoes = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
@@ -57,7 +48,6 @@ namespace GRBase.selecao.Views
             Text = "Selecione o lançamento contábil";
             btOk.Click += btOk_Click;
             grid.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) btOk_Click(s, e); };
-            grid.DataBindingComplete += (s, e) => grid.AutoResizeColumns();
             Load += (s, e) => AtribuiDataSources();
         }
 
