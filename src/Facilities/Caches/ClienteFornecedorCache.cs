@@ -1,31 +1,15 @@
 using System.Collections.Generic;
 using System.Linq;
 using DataTransfer.DTO;
-using Facilities.classes;
 using WebserviceClients.Services;
 
 namespace Facilities.Caches
 {
-    public class ClienteFornecedorCache : CacheBase
+    public class ClienteFornecedorCache : CacheDeLista<ClienteFornecedorDTO>
     {
-        private List<ClienteFornecedorDTO> clientesFornecedores;
+        public ClienteFornecedorCache() : base(Vendas.ListaClientesFornecedores) { }
 
-        public IEnumerable<ClienteFornecedorDTO> ClientesFornecedores
-        {
-            get
-            {
-                garanteCarga();
-                return clientesFornecedores;
-            }
-        }
-
-        protected override object Dados => clientesFornecedores;
-
-        public override void Carrega()
-        {
-            clientesFornecedores = Vendas.ListaClientesFornecedores(Login.SessionId).ToList();
-            IsCarregado = true;
-        }
+        public IEnumerable<ClienteFornecedorDTO> ClientesFornecedores => Itens;
 
         public ClienteFornecedorDTO Consulta(int? id)
         {

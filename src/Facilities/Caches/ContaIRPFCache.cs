@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using DataTransfer.DTO;
-using Facilities.classes;
 using WebserviceClients.Services;
 
 namespace Facilities.Caches
@@ -9,18 +8,11 @@ namespace Facilities.Caches
     /// <summary>
     /// Plano de contas do IRPF
     /// </summary>
-    public class ContaIRPFCache : CacheBase
+    public class ContaIRPFCache : CacheDeLista<ContaIRPFDTO>
     {
-        private List<ContaIRPFDTO> contas;
+        public ContaIRPFCache() : base(sessionId => IRPFService.ListaContasIRPF(sessionId).OrderBy(c => c.Classificacao).ToArray()) { }
 
-        public List<ContaIRPFDTO> Contas
-        {
-            get
-            {
-                garanteCarga();
-                return contas;
-            }
-        }
+        public List<ContaIRPFDTO> Contas => Itens;
 
         public List<ContaIRPFDTO> ContasAtivas => Contas.Where(c => c.Ativa).ToList();
         public List<ContaIRPFDTO> ContasSinteticas => Contas.Where(c => c.Grau < MaiorGrau).ToList();
@@ -31,18 +23,9 @@ namespace Facilities.Caches
         /// </summary>
         public int MaiorGrau => Contas.Select(c => c.Grau).DefaultIfEmpty(0).Max();
 
-        protected override object Dados => contas;
-
-        public override void Carrega()
-        {
-            contas = IRPFService.ListaContasIRPF(Login.SessionId).OrderBy(c => c.Classificacao).ToList();
-            IsCarregado = true;
-        }
-
         public void Reinicia()
         {
             IsCarregado = false;
-            contas = null;
         }
 
         public ContaIRPFDTO ConsultaContaPorId(int id)
@@ -63,7 +46,7 @@ namespace Facilities.Caches
         public void AdicionaConta(ContaIRPFDTO conta)
         {
             Contas.Add(conta);
-            contas.Sort((a, b) => string.CompareOrdinal(a.Classificacao, b.Classificacao));
+            Contas.Sort((a, b) => string.CompareOrdinal(a.Classificacao, b.Classificacao));
         }
 
         public void ExcluiConta(ContaIRPFDTO conta)

@@ -1,33 +1,17 @@
 using System.Collections.Generic;
 using System.Linq;
 using DataTransfer.DTO;
-using Facilities.classes;
 using WebserviceClients.Services;
 
 namespace Facilities.Caches
 {
-    public class EmpresaCache : CacheBase
+    public class EmpresaCache : CacheDeLista<EmpresaDTO>
     {
-        private List<EmpresaDTO> empresas;
+        public EmpresaCache() : base(sessionId => Administracao.ListaEmpresas(sessionId).OrderBy(e => e.Nome).ToArray()) { }
 
-        public List<EmpresaDTO> Empresas
-        {
-            get
-            {
-                garanteCarga();
-                return empresas;
-            }
-        }
+        public List<EmpresaDTO> Empresas => Itens;
 
         public IEnumerable<EmpresaDTO> EmpresasAtivas => Empresas.Where(e => e.Ativa);
-
-        protected override object Dados => empresas;
-
-        public override void Carrega()
-        {
-            empresas = Administracao.ListaEmpresas(Login.SessionId).OrderBy(e => e.Nome).ToList();
-            IsCarregado = true;
-        }
 
         public EmpresaDTO Consulta(int id)
         {

@@ -1,29 +1,18 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using DataTransfer.DTO;
-using Facilities.classes;
 using Infra.TypeExtension;
 using WebserviceClients.Services;
 
 namespace Facilities.Caches
 {
-    public class ParametroDeSistemaCache : CacheBase
+    public class ParametroDeSistemaCache : CacheDeLista<ParametroDeSistemaDTO>
     {
-        private List<ParametroDeSistemaDTO> parametros;
-
-        protected override object Dados => parametros;
-
-        public override void Carrega()
-        {
-            parametros = Administracao.ListaParametrosDeSistema(Login.SessionId).ToList();
-            IsCarregado = true;
-        }
+        public ParametroDeSistemaCache() : base(Administracao.ListaParametrosDeSistema) { }
 
         public ParametroDeSistemaDTO Consulta(string nome)
         {
-            garanteCarga();
-            return parametros.FirstOrDefault(p => p.Nome == nome);
+            return Itens.FirstOrDefault(p => p.Nome == nome);
         }
 
         public DateTime ValorDeParametroAsDateTime(string nome)
