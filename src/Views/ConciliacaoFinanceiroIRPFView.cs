@@ -172,13 +172,11 @@ namespace SOLLANEX.Views
         }
 
         /// <summary>
-        /// Põe em negrito a última linha, o sumário, antes de ajustar as colunas ao conteúdo
+        /// Põe em negrito a última linha, o sumário
         /// </summary>
         private void destacaSumario()
         {
-            foreach (DataGridViewRow row in grid.Rows)
-                row.DefaultCellStyle.Font = row.Index == grid.Rows.Count - 1 ? Fontes.Bold : null;
-            grid.AutoResizeColumns();
+            grid.DestacaLinhas(i => i == grid.Rows.Count - 1);
         }
 
         /// <summary>

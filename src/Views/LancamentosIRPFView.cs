@@ -40,7 +40,7 @@ namespace SOLLANEX.Views
         {
             grid.DataSource = viewModel.Detalhes;
             // o Mono não avisa o fim da ligação quando a lista é recarregada
-            viewModel.Detalhes.ListChanged += (s, e) => grid.AutoResizeColumns();
+            viewModel.Detalhes.ListChanged += (s, e) => destacaTotal();
             foreach (var coluna in new[] { "Lancamento", "IdOrigem", "Mensagem", "IsContemMensagem" })
                 grid.Columns[coluna].Visible = false;
             grid.Columns["DataReferencia"].HeaderText = "Data";
@@ -48,6 +48,7 @@ namespace SOLLANEX.Views
             grid.Columns["NumeroDocumento"].HeaderText = "Documento";
             grid.Columns["DataReferencia"].DefaultCellStyle.Format = "dd/MM/yyyy";
             grid.Columns["Valor"].DefaultCellStyle.Format = "N2";
+            destacaTotal();
         }
 
         public override void AtribuiDataBindings()
@@ -111,7 +112,6 @@ namespace SOLLANEX.Views
             btAtualizar.Click += (s, e) => viewModel.Atualiza();
             grid.ColumnHeaderMouseClick += (s, e) => viewModel.Ordena(grid.Columns[e.ColumnIndex].DataPropertyName);
             grid.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) viewModel.Altera(e.RowIndex); };
-            grid.CellFormatting += grid_CellFormatting;
             grid.CellToolTipTextNeeded += (s, e) => { if (e.RowIndex >= 0) e.ToolTipText = viewModel.Detalhes[e.RowIndex].Mensagem; };
             Load += view_Load;
         }
@@ -122,10 +122,12 @@ namespace SOLLANEX.Views
             AtribuiDataBindings();
         }
 
-        private void grid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        /// <summary>
+        /// Põe em negrito a última linha, o total
+        /// </summary>
+        private void destacaTotal()
         {
-            if (e.RowIndex == viewModel.Detalhes.Count - 1)
-                e.CellStyle.Font = Fontes.Bold;
+            grid.DestacaLinhas(i => i == grid.Rows.Count - 1);
         }
     }
 }
