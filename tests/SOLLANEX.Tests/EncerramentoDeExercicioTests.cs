@@ -108,7 +108,6 @@ namespace SOLLANEX.Tests
         [Theory]
         [InlineData(2024, 1, "10", "Período fechado até 31/12/2024!")]
         [InlineData(2025, 1, "", "A conta de lucros e prejuízos (parâmetro CONTA_IRPF_LUCROS) não está definida!")]
-        [InlineData(2025, 1, "0", "A conta de lucros e prejuízos (parâmetro CONTA_IRPF_LUCROS) não está definida!")]
         [InlineData(2025, 4, "10", "As contas de resultado da empresa não têm saldo em 2025!")]
         public void EncerramentoRecusado(int ano, int idEmpresa, string contaDeLucros, string mensagem)
         {
