@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using DataTransfer.DTO;
 using Facilities.classes;
+using GRBase.components;
 using GRBase.generico;
 using SOLLANEX.Interfaces;
 using SOLLANEX.ViewModels;
@@ -21,7 +22,7 @@ namespace SOLLANEX.Views
         private ToolStripDropDownButton btFiltrar;
         private ToolStripButton btAtualizar;
         private ComboBox cbEmpresa;
-        private DataGridView grid;
+        private GridDeLista grid;
 
         public ExportacoesEFDView()
         {
@@ -62,15 +63,8 @@ namespace SOLLANEX.Views
             btFiltrar = new ToolStripDropDownButton("Filtrar");
             btAtualizar = new ToolStripButton("Atualizar");
             cbEmpresa = new ComboBox { Name = "cbEmpresa", Dock = DockStyle.Top, DropDownStyle = ComboBoxStyle.DropDownList, DisplayMember = "Nome", ValueMember = "Id" };
-            grid = new DataGridView();
+            grid = new GridDeLista { Name = "grid", MultiSelect = true };
             toolBar.Items.AddRange(new ToolStripItem[] { btExportar, btExcluir, btFiltrar, btAtualizar });
-            grid.Dock = DockStyle.Fill;
-            grid.Name = "grid";
-            grid.ReadOnly = true;
-            grid.AllowUserToAddRows = false;
-            grid.AllowUserToDeleteRows = false;
-            grid.RowHeadersVisible = false;
-            grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             Controls.Add(grid);
             Controls.Add(cbEmpresa);
             Controls.Add(new Label { Text = "Empresa:", Dock = DockStyle.Top, AutoSize = true });
@@ -83,7 +77,6 @@ namespace SOLLANEX.Views
             btFiltrar.DropDownOpening += btFiltrar_DropDownOpening;
             btFiltrar.DropDownItemClicked += btFiltrar_DropDownItemClicked;
             grid.ColumnHeaderMouseClick += grid_ColumnHeaderMouseClick;
-            grid.DataBindingComplete += (s, e) => grid.AutoResizeColumns();
             Load += view_Load;
         }
 
