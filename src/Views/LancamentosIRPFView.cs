@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using DataTransfer.DTO;
 using Facilities.classes;
+using GRBase.components;
 using GRBase.generico;
 using GRBase.selecao.Views;
 using SOLLANEX.Interfaces;
@@ -27,7 +28,7 @@ namespace SOLLANEX.Views
         private ToolStripButton btLancamentosContabeis;
         private ToolStripButton btAtualizar;
         private TextBox tbBusca;
-        private DataGridView grid;
+        private GridDeLista grid;
 
         public LancamentosIRPFView()
         {
@@ -39,7 +40,7 @@ namespace SOLLANEX.Views
         {
             grid.DataSource = viewModel.Detalhes;
             // o Mono não avisa o fim da ligação quando a lista é recarregada
-            viewModel.Detalhes.ListChanged += (s, e) => grid.AutoResizeColumns();
+            viewModel.Detalhes.ListChanged += (s, e) => destacaTotal();
             foreach (var coluna in new[] { "Lancamento", "IdOrigem", "Mensagem", "IsContemMensagem" })
                 grid.Columns[coluna].Visible = false;
             grid.Columns["DataReferencia"].HeaderText = "Data";
@@ -47,6 +48,7 @@ namespace SOLLANEX.Views
             grid.Columns["NumeroDocumento"].HeaderText = "Documento";
             grid.Columns["DataReferencia"].DefaultCellStyle.Format = "dd/MM/yyyy";
             grid.Columns["Valor"].DefaultCellStyle.Format = "N2";
+            destacaTotal();
         }
 
         public override void AtribuiDataBindings()
@@ -91,16 +93,8 @@ namespace SOLLANEX.Views
             btLancamentosContabeis = new ToolStripButton("Lançamentos contábeis");
             btAtualizar = new ToolStripButton("Atualizar");
             tbBusca = new TextBox { Name = "tbBusca", Dock = DockStyle.Top };
-            grid = new DataGridView();
+            grid = new GridDeLista { Name = "grid" };
             toolBar.Items.AddRange(new ToolStripItem[] { btFiltrar, btIncluir, btAlterar, btCopiar, btExcluir, btConsultar, btLancamentosContabeis, btAtualizar });
-            grid.Dock = DockStyle.Fill;
-            grid.Name = "grid";
-            grid.ReadOnly = true;
-            grid.AllowUserToAddRows = false;
-            grid.AllowUserToDeleteRows = false;
-            grid.RowHeadersVisible = false;
-            grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            grid.MultiSelect = false;
             grid.Columns.Add(new DataGridViewImageColumn { Name = "Imagem", DataPropertyName = "Imagem", HeaderText = "" });
             Controls.Add(grid);
             Controls.Add(tbBusca);
@@ -118,8 +112,6 @@ namespace SOLLANEX.Views
             btAtualizar.Click += (s, e) => viewModel.Atualiza();
             grid.ColumnHeaderMouseClick += (s, e) => viewModel.Ordena(grid.Columns[e.ColumnIndex].DataPropertyName);
             grid.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) viewModel.Altera(e.RowIndex); };
-            grid.CellFormatting += grid_CellFormatting;
-            grid.DataBindingComplete += (s, e) => grid.AutoResizeColumns();
             grid.CellToolTipTextNeeded += (s, e) => { if (e.RowIndex >= 0) e.ToolTipText = viewModel.Detalhes[e.RowIndex].Mensagem; };
             Load += view_Load;
         }
@@ -130,10 +122,12 @@ namespace SOLLANEX.Views
             AtribuiDataBindings();
         }
 
-        private void grid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        /// <summary>
+        /// Põe em negrito a última linha, o total
+        /// </summary>
+        private void destacaTotal()
         {
-            if (e.RowIndex == viewModel.Detalhes.Count - 1)
-                e.CellStyle.Font = Fontes.Bold;
+            grid.DestacaLinhas(i => i == grid.Rows.Count - 1);
         }
     }
 }
