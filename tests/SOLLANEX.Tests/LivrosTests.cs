@@ -5,6 +5,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using DataTransfer.DTO;
 using GRBase.viewModel;
+using Infra.Service;
 using iTextSharp.text.pdf;
 using SOLLANEX.Interfaces;
 using SOLLANEX.ViewModels;
@@ -125,6 +126,19 @@ namespace SOLLANEX.Tests
             Assert.Contains("05/03/2025 COMPRA DE SEMENTES NF 1027 17,640.00 107,359.80", texto);
             Assert.DoesNotContain("CAIXA", texto);
             Assert.Contains("Página 1/1", texto);
+        }
+
+        [Theory]
+        [InlineData(1, "UM REAL")]
+        [InlineData(3, "TRÊS REAIS")]
+        [InlineData(21, "VINTE E UM REAIS")]
+        [InlineData(100, "CEM REAIS")]
+        [InlineData(115, "CENTO E QUINZE REAIS")]
+        [InlineData(2345, "DOIS MIL TREZENTOS E QUARENTA E CINCO REAIS")]
+        [InlineData(1000000, "UM MILHÃO DE REAIS")]
+        public void ConversorParaExtensoEscreveOValorPorExtenso(int valor, string extenso)
+        {
+            Assert.Equal(extenso, new ConversorParaExtenso().Converte(valor));
         }
     }
 }

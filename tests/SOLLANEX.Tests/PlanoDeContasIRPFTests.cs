@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using DataTransfer.DTO;
 using Facilities.classes;
+using Presentation.Infra.Factory;
 using SOLLANEX.Interfaces;
 using SOLLANEX.ViewModels;
 using WebserviceClients.Services;
@@ -92,6 +93,21 @@ namespace SOLLANEX.Tests
                 Assert.Contains(esperada, mensagem);
             Assert.Null(view.Fechada);
             Assert.Equal(40, IRPFService.ListaContasIRPF(Login.SessionId).Length);
+        }
+
+        [Theory]
+        [InlineData("1.1", 3, 2, 3, "1.1.03")]
+        [InlineData("4.1.01", 4, 3, 12, "4.1.01.012")]
+        public void FabricaMontaAClassificacaoDaFilhaComOsDigitosDoGrau(string classificacaoDaMae, int grau, int digitos, int sequencia, string esperada)
+        {
+            var mae = new ContaIRPFDTO { Id = 7, Classificacao = classificacaoDaMae, Natureza = "CREDORA", GrupoDoDRE = "DESPESAS DE CUSTEIO" };
+            var conta = new ContaIRPFFactory().Cria(mae, new GrauDeContaContabilDTO { Grau = grau, QuantidadeDeDigitos = digitos }, sequencia);
+            Assert.Equal(esperada, conta.Classificacao);
+            Assert.Equal(grau, conta.Grau);
+            Assert.Equal(7, conta.IdContaMae);
+            Assert.Equal("CREDORA", conta.Natureza);
+            Assert.Equal("DESPESAS DE CUSTEIO", conta.GrupoDoDRE);
+            Assert.True(conta.Ativa);
         }
 
         [Theory]
