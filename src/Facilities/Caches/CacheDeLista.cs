@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DataTransfer.DTO;
 using Facilities.classes;
+using WebserviceClients.Services;
 
 namespace Facilities.Caches
 {
