@@ -5,5 +5,6 @@ namespace DataTransfer.DTO
         public int Id { get; set; }
         public string Nome { get; set; }
         public string SiglaDoEstado { get; set; }
+        public string CodigoIbge { get; set; }
     }
 }

@@ -40,7 +40,7 @@ namespace GRBase.Views
             painel.Children.Add(lista);
             Content = painel;
             tbBusca.TextChanged += (s, e) => lista.ItemsSource = municipios
-                .Where(m => m.Nome.IndexOf(tbBusca.Text, StringComparison.CurrentCultureIgnoreCase) >= 0).ToArray();
+                .Where(m => m.Nome.IndexOf(tbBusca.Text, StringComparison.CurrentCultureIgnoreCase) >= 0 || m.CodigoIbge == tbBusca.Text).ToArray();
             btOk.Click += (s, e) => { if (MunicipioSelecionado != null) DialogResult = true; };
             lista.MouseDoubleClick += (s, e) => { if (MunicipioSelecionado != null) DialogResult = true; };
         }
