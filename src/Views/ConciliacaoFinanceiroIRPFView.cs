@@ -94,17 +94,11 @@ namespace SOLLANEX.Views
             return SelecionaVarios("Selecione as contas correntes", contasCorrentes, idsContasCorrentes);
         }
 
-        public bool EditaLancamento(LancamentoIRPFDTO lancamento, bool isModoConsulta)
-        {
-            using (var view = new LancamentoIRPFView(lancamento, isModoConsulta))
-                return view.ShowDialog(this) == DialogResult.OK;
-        }
+        public bool EditaLancamento(LancamentoIRPFDTO lancamento, bool isModoConsulta) =>
+            LancamentoIRPFView.Edita(this, lancamento, isModoConsulta);
 
-        public LancamentoContabilDTO SelecionaLancamentoContabil(IEnumerable<LancamentoContabilDTO> lancamentos)
-        {
-            using (var view = new SelecaoDeLancamentoContabilView(lancamentos))
-                return view.ShowDialog(this) == DialogResult.OK ? view.LancamentoSelecionado : null;
-        }
+        public LancamentoContabilDTO SelecionaLancamentoContabil(IEnumerable<LancamentoContabilDTO> lancamentos) =>
+            SelecaoDeLancamentoContabilView.Seleciona(this, lancamentos);
 
         private void InitializeComponent()
         {

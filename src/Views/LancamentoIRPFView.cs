@@ -34,6 +34,15 @@ namespace SOLLANEX.Views
         private Button btSalvar;
         private Button btCancelar;
 
+        /// <summary>
+        /// Abre o lançamento no editor; true se foi gravado
+        /// </summary>
+        public static bool Edita(IWin32Window dono, LancamentoIRPFDTO lancamento, bool isModoConsulta)
+        {
+            using (var view = new LancamentoIRPFView(lancamento, isModoConsulta))
+                return view.ShowDialog(dono) == DialogResult.OK;
+        }
+
         public LancamentoIRPFView(LancamentoIRPFDTO lancamento, bool isModoConsulta)
         {
             InitializeComponent();

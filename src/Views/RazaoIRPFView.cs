@@ -97,20 +97,14 @@ namespace SOLLANEX.Views
         /// </summary>
         public bool EditaLancamentoFiscal(LancamentoIRPFDTO lancamento, bool isModoConsulta)
         {
-            using (var view = new LancamentoIRPFView(lancamento, isModoConsulta))
-            {
-                if (view.ShowDialog(this) != DialogResult.OK)
-                    return false;
-            }
+            if (!LancamentoIRPFView.Edita(this, lancamento, isModoConsulta))
+                return false;
             viewModel.CarregaRazao();
             return true;
         }
 
-        public LancamentoContabilDTO SelecionaLancamentoContabil(IEnumerable<LancamentoContabilDTO> lancamentos)
-        {
-            using (var view = new SelecaoDeLancamentoContabilView(lancamentos))
-                return view.ShowDialog(this) == DialogResult.OK ? view.LancamentoSelecionado : null;
-        }
+        public LancamentoContabilDTO SelecionaLancamentoContabil(IEnumerable<LancamentoContabilDTO> lancamentos) =>
+            SelecaoDeLancamentoContabilView.Seleciona(this, lancamentos);
 
         private void InitializeComponent()
         {

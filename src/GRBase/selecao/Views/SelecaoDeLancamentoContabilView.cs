@@ -18,6 +18,15 @@ namespace GRBase.selecao.Views
 
         public LancamentoContabilDTO LancamentoSelecionado { get; private set; }
 
+        /// <summary>
+        /// Abre a seleção e devolve o lançamento escolhido, ou null se cancelada
+        /// </summary>
+        public static LancamentoContabilDTO Seleciona(IWin32Window dono, IEnumerable<LancamentoContabilDTO> lancamentos)
+        {
+            using (var view = new SelecaoDeLancamentoContabilView(lancamentos))
+                return view.ShowDialog(dono) == DialogResult.OK ? view.LancamentoSelecionado : null;
+        }
+
         public SelecaoDeLancamentoContabilView(IEnumerable<LancamentoContabilDTO> lancamentos)
         {
             this.lancamentos = lancamentos.ToList();
