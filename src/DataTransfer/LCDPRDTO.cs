@@ -12,35 +12,22 @@ namespace DataTransfer.DTO
         public Dictionary<int, ContaCorrente> ContasCorrentes { get; set; } = new Dictionary<int, ContaCorrente>();
         public List<ResumoDoMes> ResumosDosMeses { get; set; } = new List<ResumoDoMes>();
 
-        public DateTime? MenorData => Itens == null || !Itens.Any() ? (DateTime?)null : Itens.Min(i => i.DataReferencia);
+        public DateTime? MenorData => !Itens.Any() ? (DateTime?)null : Itens.Min(i => i.DataReferencia);
 
-        public DateTime? MaiorData => Itens == null || !Itens.Any() ? (DateTime?)null : Itens.Max(i => i.DataReferencia);
+        public DateTime? MaiorData => !Itens.Any() ? (DateTime?)null : Itens.Max(i => i.DataReferencia);
 
         public void Denormaliza()
         {
-            if (Itens == null)
-                Itens = new List<Item>();
-
             foreach (var item in Itens)
             {
-                var empresa = Empresas?.FirstOrDefault(e => e != null && e.Id == item.IdEmpresa);
-                if (empresa != null)
-                    item.NomeDaEmpresa = empresa.Nome ?? empresa.RazaoSocial ?? item.NomeDaEmpresa;
-
-                ContaCorrente conta = null;
-                if (ContasCorrentes != null && ContasCorrentes.TryGetValue(item.CodConta, out conta) && conta != null)
+                item.NomeDaEmpresa = Empresas.FirstOrDefault(e => e.Id == item.IdEmpresa)?.Nome;
+                if (ContasCorrentes.TryGetValue(item.CodConta, out var conta))
                 {
-                    item.NomeDoBanco = conta.NomeDoBanco ?? item.NomeDoBanco;
-                    item.NumeroDaContaCorrente = conta.Numero ?? item.NumeroDaContaCorrente;
-                    item.TipoDeConta = conta.TipoDeConta ?? item.TipoDeConta;
+                    item.NomeDoBanco = conta.NomeDoBanco;
+                    item.NumeroDaContaCorrente = conta.Numero;
+                    item.TipoDeConta = conta.TipoDeConta;
                 }
-
-                if (item.IdImovelRural != null)
-                {
-                    var imovel = ImoveisRurais?.FirstOrDefault(r => r != null && r.Id == item.IdImovelRural.Value);
-                    if (imovel != null)
-                        item.NomeDoImovelRural = imovel.Nome ?? item.NomeDoImovelRural;
-                }
+                item.NomeDoImovelRural = ImoveisRurais.FirstOrDefault(r => r.Id == item.IdImovelRural)?.Nome;
             }
         }
 

@@ -40,9 +40,6 @@ namespace DataTransfer.DTO
 
         private static Partida clonaPartida(Partida origem)
         {
-            if (origem == null)
-                return null;
-
             return new Partida
             {
                 Id = origem.Id,

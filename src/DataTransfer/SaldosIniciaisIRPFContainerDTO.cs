@@ -23,23 +23,14 @@ namespace DataTransfer.DTO
 
         public void Calcula()
         {
-            if (Saldos == null)
-                return;
-
             foreach (var saldo in Saldos)
                 calcula(saldo);
         }
 
         private static void adicionaSemHierarquia(IEnumerable<Saldo> saldos, List<Saldo> lista)
         {
-            if (saldos == null)
-                return;
-
             foreach (var saldo in saldos)
             {
-                if (saldo == null)
-                    continue;
-
                 lista.Add(saldo);
                 adicionaSemHierarquia(saldo.Saldos, lista);
             }
@@ -47,13 +38,13 @@ namespace DataTransfer.DTO
 
         private static void calcula(Saldo saldo)
         {
-            if (saldo == null || saldo.Saldos == null || !saldo.Saldos.Any())
+            if (!saldo.Saldos.Any())
                 return;
 
             foreach (var filho in saldo.Saldos)
                 calcula(filho);
 
-            var filhos = saldo.Saldos.Where(s => s != null).ToList();
+            var filhos = saldo.Saldos;
             var liquido = filhos.Sum(s => s.ValorDebito ?? 0) - filhos.Sum(s => s.ValorCredito ?? 0);
 
             if (liquido > 0)

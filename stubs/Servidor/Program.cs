@@ -10,7 +10,7 @@ namespace Servidor
     {
         static void Main(string[] args)
         {
-            var endereco = args.Length > 0 ? args[0] : ConfigurationManager.AppSettings["Endereco"] ?? "http://127.0.0.1:5080/";
+            var endereco = args.Length > 0 ? args[0] : ConfigurationManager.AppSettings["Endereco"];
             var dados = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "dados.json");
             using (var servidor = new ServidorHttp(Banco.Carrega(dados)))
             {

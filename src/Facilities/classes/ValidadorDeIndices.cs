@@ -21,7 +21,7 @@ namespace Facilities.classes
 
         public static void Valida(IEnumerable<int> indices, int indiceMaximo, bool apenasUm)
         {
-            var lista = indices?.ToList() ?? new List<int>();
+            var lista = indices.ToList();
             if (lista.Count == 0)
                 throw new Exception("Nenhum registro selecionado!");
             if (apenasUm && lista.Count > 1)

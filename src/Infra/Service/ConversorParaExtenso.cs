@@ -35,10 +35,6 @@ namespace Infra.Service
             valor = Math.Round(Math.Abs(valor), 2);
             decimal parteInteira = decimal.Truncate(valor);
             int centavos = (int)((valor - parteInteira) * 100);
-            if (parteInteira >= 1000000000000000m)
-            {
-                throw new ArgumentOutOfRangeException(nameof(valor), "Valor muito grande para ser escrito por extenso!");
-            }
             long reais = (long)parteInteira;
 
             string texto;

@@ -21,7 +21,7 @@ namespace Infra.Type
 
         public FilterManager(List<T> originalData)
         {
-            dadosOriginais = originalData == null ? new List<T>() : new List<T>(originalData);
+            dadosOriginais = new List<T>(originalData);
             dadosFiltrados = new List<T>(dadosOriginais);
         }
 
@@ -39,14 +39,6 @@ namespace Infra.Type
 
         public static void Copy(FilterManager<T> origem, FilterManager<T> destino)
         {
-            if (origem == null)
-            {
-                throw new ArgumentNullException(nameof(origem));
-            }
-            if (destino == null)
-            {
-                throw new ArgumentNullException(nameof(destino));
-            }
             destino.dadosOriginais = new List<T>(origem.dadosOriginais);
             destino.dadosFiltrados = new List<T>(origem.dadosFiltrados);
             destino.opcoesPorPropriedade = new Dictionary<string, SelectableList>();
@@ -115,7 +107,7 @@ namespace Infra.Type
 
         public void ReplaceOriginalData(List<T> data)
         {
-            dadosOriginais = data == null ? new List<T>() : new List<T>(data);
+            dadosOriginais = new List<T>(data);
             ApplyFilters();
         }
 

@@ -40,14 +40,7 @@ namespace Infra.Type
 
         public static object Valor(object item, PropertyInfo propriedade)
         {
-            try
-            {
-                return propriedade.GetValue(item, null);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            return propriedade.GetValue(item, null);
         }
 
         public static bool IsTipoSimples(System.Type tipo)

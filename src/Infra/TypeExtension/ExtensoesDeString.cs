@@ -98,7 +98,7 @@ namespace Infra.TypeExtension
             {
                 return s;
             }
-            return s.Substring(0, max < 0 ? 0 : max);
+            return s.Substring(0, max);
         }
 
         public static string RemoveNonNumericChars(this string s)
@@ -117,7 +117,7 @@ namespace Infra.TypeExtension
             {
                 return s;
             }
-            return s.Substring(s.Length - (n < 0 ? 0 : n));
+            return s.Substring(s.Length - n);
         }
 
         public static int ToInt(this string s)

@@ -15,7 +15,7 @@ namespace WebserviceClients.Rest
     public static class RestClient
     {
         public static string EnderecoDoServidor { get; set; } =
-            ConfigurationManager.AppSettings["EnderecoDoServidor"] ?? "http://127.0.0.1:5080/";
+            ConfigurationManager.AppSettings["EnderecoDoServidor"];
 
         public static T Get<T>(string rota, object argumento)
         {
