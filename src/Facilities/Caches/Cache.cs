@@ -23,10 +23,7 @@ namespace Facilities.Caches
         public static void Atualiza(List<CacheBase> caches)
         {
             foreach (var cache in caches)
-            {
                 cache.Carrega();
-                cache.CalculaVersao();
-            }
         }
     }
 }

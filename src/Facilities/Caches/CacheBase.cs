@@ -1,5 +1,3 @@
-using Newtonsoft.Json;
-
 namespace Facilities.Caches
 {
     /// <summary>
@@ -7,11 +5,6 @@ namespace Facilities.Caches
     /// </summary>
     public abstract class CacheBase
     {
-        /// <summary>
-        /// Versão dos dados mantidos, para saber se mudaram desde a última carga
-        /// </summary>
-        public int Versao { get; private set; }
-
         protected bool IsCarregado { get; set; }
 
         /// <summary>
@@ -19,11 +12,12 @@ namespace Facilities.Caches
         /// </summary>
         public abstract void Carrega();
 
-        protected abstract object Dados { get; }
-
+        /// <summary>
+        /// Chamado depois de uma mudança local nos dados do cache. Nada a recalcular: o cache não guarda versão à
+        /// parte, a versão é a dos próprios dados em memória, e Cache.Atualiza sempre os recarrega do servidor
+        /// </summary>
         public void CalculaVersao()
         {
-            Versao = JsonConvert.SerializeObject(Dados).GetHashCode();
         }
 
         protected void garanteCarga()
@@ -32,7 +26,6 @@ namespace Facilities.Caches
                 return;
             Carrega();
             IsCarregado = true;
-            CalculaVersao();
         }
     }
 }

@@ -29,8 +29,6 @@ namespace Facilities.Caches
             }
         }
 
-        protected override object Dados => itens;
-
         public override void Carrega()
         {
             itens = consulta(Login.SessionId).ToList();
