@@ -20,11 +20,23 @@ namespace Servidor
         public int MaiorGrau => ContasIRPF.Select(c => c.Grau).DefaultIfEmpty(0).Max();
 
         /// <summary>
+        /// As contas analíticas (as do maior grau)
+        /// </summary>
+        public IEnumerable<ContaIRPFDTO> ContasAnaliticas
+        {
+            get
+            {
+                var maiorGrau = MaiorGrau;
+                return ContasIRPF.Where(c => c.Grau == maiorGrau);
+            }
+        }
+
+        /// <summary>
         /// As contas analíticas sob a conta (ela mesma, se analítica)
         /// </summary>
         public List<ContaIRPFDTO> ContasAnaliticasDe(ContaIRPFDTO conta)
         {
-            return ContasIRPF.Where(c => c.Grau == MaiorGrau && (c.Id == conta.Id || c.Classificacao.StartsWith(conta.Classificacao + "."))).ToList();
+            return ContasAnaliticas.Where(c => c.Id == conta.Id || c.Classificacao.StartsWith(conta.Classificacao + ".")).ToList();
         }
 
         public IEnumerable<(Lancamento Lancamento, LancamentoIRPFDTO.Partida Partida)> Partidas(IEnumerable<int> idsEmpresas, DateTime? de, DateTime? ate)

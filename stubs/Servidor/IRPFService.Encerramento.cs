@@ -40,7 +40,7 @@ namespace Servidor
             var contaDeLucros = ConsultaContaPeloCodigoReduzido(sessionId, codigo)
                 ?? throw new Exception("A conta de lucros e prejuízos (parâmetro CONTA_IRPF_LUCROS) não está definida!");
 
-            var partidas = Banco.ContasIRPF.Where(c => c.Grau == Banco.MaiorGrau && c.GrupoDoDRE != "NÃO SE APLICA")
+            var partidas = Banco.ContasAnaliticas.Where(c => c.GrupoDoDRE != "NÃO SE APLICA")
                 .Select(c => (Conta: c, Movimento: Banco.MovimentoAnterior(c, new[] { idEmpresa }, data.AddDays(1))))
                 .Select(s => (s.Conta, Saldo: s.Movimento.Debitos - s.Movimento.Creditos))
                 .Where(s => s.Saldo != 0)

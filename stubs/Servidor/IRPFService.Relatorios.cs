@@ -106,10 +106,10 @@ namespace Servidor
             foreach (var grupo in contasDeResultado.Select(c => c.GrupoDoDRE).Distinct())
             {
                 var contas = contasDeResultado.Where(c => c.GrupoDoDRE == grupo).ToList();
-                dre.Detalhes.Add(itemDoDRE(0, grupo, contas.Where(c => c.Grau == Banco.MaiorGrau), partidas));
+                dre.Detalhes.Add(itemDoDRE(0, grupo, contas.Intersect(Banco.ContasAnaliticas), partidas));
                 adicionaContasDoDRE(dre, contas, contas.Where(c => contas.All(m => m.Id != c.IdContaMae)), grauMaximo, filtro.Ordem, partidas);
             }
-            dre.Detalhes.Add(itemDoDRE(0, "RESULTADO DO PERÍODO", contasDeResultado.Where(c => c.Grau == Banco.MaiorGrau), partidas));
+            dre.Detalhes.Add(itemDoDRE(0, "RESULTADO DO PERÍODO", contasDeResultado.Intersect(Banco.ContasAnaliticas), partidas));
             return dre;
         }
 

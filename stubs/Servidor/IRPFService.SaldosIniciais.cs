@@ -40,7 +40,7 @@ namespace Servidor
             if (container.DataDeReferencia <= fechamento || Banco.SaldosIniciais.Any(s => s.IdEmpresa == container.IdEmpresa && s.DataDeReferencia <= fechamento))
                 throw new Exception("Saldos iniciais até a data de fechamento do IRPF (" + fechamento.ToString("dd/MM/yyyy") + ") não podem ser incluídos nem alterados!");
 
-            var analiticas = Banco.ContasIRPF.Where(c => c.Grau == Banco.MaiorGrau).ToDictionary(c => c.Classificacao);
+            var analiticas = Banco.ContasAnaliticas.ToDictionary(c => c.Classificacao);
             Banco.SaldosIniciais.RemoveAll(s => s.IdEmpresa == container.IdEmpresa);
             Banco.SaldosIniciais.AddRange(container.SaldosSemHierarquia
                 .Where(s => analiticas.ContainsKey(s.Classificacao) && ((s.ValorDebito ?? 0) != 0 || (s.ValorCredito ?? 0) != 0))

@@ -64,7 +64,7 @@ namespace Servidor
 
         public LivroRazaoIRPFDTO ConsultaLivroRazaoParaIRPF(string sessionId, FiltroDoLivroRazaoIRPFDTO filtro)
         {
-            var contas = Banco.ContasIRPF.Where(c => c.Grau == Banco.MaiorGrau && (filtro.IdsContas == null || filtro.IdsContas.Count == 0 || filtro.IdsContas.Contains(c.Id)))
+            var contas = Banco.ContasAnaliticas.Where(c => (filtro.IdsContas == null || filtro.IdsContas.Count == 0 || filtro.IdsContas.Contains(c.Id)))
                 .OrderBy(c => c.Classificacao).ToList();
             var livro = new LivroRazaoIRPFDTO
             {
