@@ -19,37 +19,52 @@ namespace Servidor
     public partial class IRPFService : Servico
     {
         /// <summary>
-        /// Uma linha por movimentação das contas correntes até a data final, em ordem de data, com o débito/crédito que os lançamentos
-        /// do IRPF dela fazem na conta do IRPF da conta corrente e os saldos acumulados; as movimentações anteriores à data inicial
-        /// ficam resumidas na linha do saldo anterior
+        /// Uma linha por movimentação das contas correntes no período, com o débito/crédito que os lançamentos do IRPF dela fazem
+        /// na conta do IRPF da conta corrente, e uma por partida dessas contas do IRPF (nas empresas da conta corrente e das
+        /// movimentações dela) que nenhuma movimentação explica, em ordem de data, com os saldos acumulados; a linha do saldo
+        /// anterior traz as movimentações anteriores à data inicial e o saldo das contas do IRPF antes dela (com os saldos iniciais)
         /// </summary>
         public ConciliacaoFinanceiroIRPFDTO ConsultaConciliacaoFinanceiroIRPF(string sessionId, int[] idsContasCorrentes, DateTime? dataInicial, DateTime? dataFinal)
         {
             var ids = idsContasCorrentes ?? new int[0];
-            var semMovimentacao = Banco.Lancamentos.Where(l => l.IdMovimentacaoFinanceira == null).ToList();
-            var linhas = Banco.MovimentacoesFinanceiras
+            var movimentacoes = Banco.MovimentacoesFinanceiras
                 .Where(m => ids.Contains(m.IdContaCorrente) && (dataFinal == null || m.Data.Date <= dataFinal.Value.Date))
-                .OrderBy(m => m.Data).ThenBy(m => m.Id)
-                .Select(m => linhaDaConciliacao(m, semMovimentacao))
-                .ToList();
-            decimal saldoFinanceiro = 0, saldoContabil = 0;
+                .OrderBy(m => m.Data).ThenBy(m => m.Id).ToList();
+            var contasIRPF = Banco.ContasCorrentes.Where(c => ids.Contains(c.Id))
+                .SelectMany(c => Banco.MovimentacoesFinanceiras.Where(m => m.IdContaCorrente == c.Id).Select(m => m.IdEmpresa).Append(c.IdEmpresa)
+                    .Select(idEmpresa => (IdConta: c.IdContaIRPF, IdEmpresa: idEmpresa)))
+                .Distinct().ToList();
+            var inicio = dataInicial?.Date ?? DateTime.MinValue;
+            var semMovimentacao = Banco.Lancamentos.Where(l => l.IdMovimentacaoFinanceira == null).ToList();
+            var linhas = movimentacoes.Where(m => m.Data.Date >= inicio).Select(m => linhaDaConciliacao(m, semMovimentacao)).ToList();
+            var idsMovimentacoes = linhas.Select(l => l.IdMovimentacao).ToList();
+            linhas = linhas.Concat(Banco.Partidas(contasIRPF.Select(c => c.IdEmpresa), dataInicial?.Date, dataFinal?.Date)
+                    .Where(p => contasIRPF.Contains((p.Partida.IdContaIRPF, p.Lancamento.IdEmpresa)) && (p.Lancamento.IdMovimentacaoFinanceira == null
+                        ? semMovimentacao.Contains(p.Lancamento) : !idsMovimentacoes.Contains(p.Lancamento.IdMovimentacaoFinanceira)))
+                    .Select(p => linhaDoIRPF(p.Lancamento, new[] { p.Partida })))
+                .OrderBy(l => l.Data).ToList();
+
+            decimal saldoFinanceiro = movimentacoes.TakeWhile(m => m.Data.Date < inicio).Sum(m => m.IsEntrada ? m.Valor : -m.Valor);
+            decimal saldoContabil = dataInicial == null ? 0 : contasIRPF.GroupBy(c => c.IdConta).Sum(g =>
+            {
+                var anterior = Banco.MovimentoAnterior(Banco.Conta(g.Key.Value), g.Select(c => c.IdEmpresa), inicio);
+                return anterior.Debitos - anterior.Creditos;
+            });
+            var conciliacao = new ConciliacaoFinanceiroIRPFDTO();
+            if (dataInicial != null && ids.Any())
+                conciliacao.Lancamentos.Add(new ConciliacaoFinanceiroIRPFDTO.Lancamento
+                {
+                    Data = inicio,
+                    Historico = "SALDO ANTERIOR",
+                    ValorSaldoFinanceiro = saldoFinanceiro,
+                    ValorSaldoContabil = saldoContabil
+                });
             foreach (var linha in linhas)
             {
                 linha.ValorSaldoFinanceiro = saldoFinanceiro += (linha.ValorEntrada ?? 0) - (linha.ValorSaida ?? 0);
                 linha.ValorSaldoContabil = saldoContabil += (linha.ValorDebito ?? 0) - (linha.ValorCredito ?? 0);
             }
-
-            var conciliacao = new ConciliacaoFinanceiroIRPFDTO();
-            var anteriores = linhas.TakeWhile(l => l.Data < dataInicial?.Date).ToList();
-            if (dataInicial != null && ids.Any())
-                conciliacao.Lancamentos.Add(new ConciliacaoFinanceiroIRPFDTO.Lancamento
-                {
-                    Data = dataInicial.Value.Date,
-                    Historico = "SALDO ANTERIOR",
-                    ValorSaldoFinanceiro = anteriores.LastOrDefault()?.ValorSaldoFinanceiro ?? 0,
-                    ValorSaldoContabil = anteriores.LastOrDefault()?.ValorSaldoContabil ?? 0
-                });
-            conciliacao.Lancamentos.AddRange(linhas.Skip(anteriores.Count));
+            conciliacao.Lancamentos.AddRange(linhas);
             return conciliacao;
         }
 
@@ -70,15 +85,24 @@ namespace Servidor
                 lancamentos.Add(equivalente);
                 semMovimentacao.Remove(equivalente);
             }
-            var partidas = lancamentos.SelectMany(naConta).ToList();
-            var lancamento = lancamentos.FirstOrDefault();
+            var linha = linhaDoIRPF(lancamentos.FirstOrDefault(), lancamentos.SelectMany(naConta));
+            linha.IdMovimentacao = movimentacao.Id;
+            linha.Data = movimentacao.Data.Date;
+            linha.Historico = movimentacao.Historico;
+            linha.ValorEntrada = movimentacao.IsEntrada ? movimentacao.Valor : (decimal?)null;
+            linha.ValorSaida = movimentacao.IsEntrada ? (decimal?)null : movimentacao.Valor;
+            return linha;
+        }
+
+        /// <summary>
+        /// O lado do IRPF de uma linha: o lançamento e o débito/crédito das partidas
+        /// </summary>
+        private ConciliacaoFinanceiroIRPFDTO.Lancamento linhaDoIRPF(Lancamento lancamento, IEnumerable<LancamentoIRPFDTO.Partida> partidas)
+        {
             return new ConciliacaoFinanceiroIRPFDTO.Lancamento
             {
-                IdMovimentacao = movimentacao.Id,
-                Data = movimentacao.Data.Date,
-                Historico = movimentacao.Historico,
-                ValorEntrada = movimentacao.IsEntrada ? movimentacao.Valor : (decimal?)null,
-                ValorSaida = movimentacao.IsEntrada ? (decimal?)null : movimentacao.Valor,
+                Data = lancamento?.DataReferencia,
+                Historico = lancamento?.Historico,
                 ValorDebito = soma(partidas.Select(p => p.ValorDebito)),
                 ValorCredito = soma(partidas.Select(p => p.ValorCredito)),
                 IdLancamento = lancamento?.Id,

@@ -2,6 +2,7 @@
 // para os métodos das classes de serviço (IRPFService, Administracao, IrpfAPI, ...).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -66,6 +67,7 @@ namespace Servidor
 
         private void atende()
         {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
             while (listener.IsListening)
             {
                 HttpListenerContext contexto;

@@ -69,8 +69,8 @@ namespace SOLLANEX.Tests
             var viewModel = abre(view, "01/01/2026");
             Assert.Equal("BB 1234-5 C/C 10.203-0", viewModel.NomesDasContasCorrentes);
             Assert.False(viewModel.IsBotoesDoFiltroVisiveis);
-            Assert.Equal(1 + 13 + 1, viewModel.Detalhes.Count);
-            Assert.Equal(new int?[] { 57, 58 }, viewModel.Detalhes.Where(d => d.IsDiferenca).Select(d => d.IdMovimentacao));
+            Assert.Equal(1 + 13 + 1 + 1, viewModel.Detalhes.Count);
+            Assert.Equal(new int?[] { null, 57, 58, null }, viewModel.Detalhes.Where(d => d.IsDiferenca).Select(d => d.IdMovimentacao));
 
             view.Preenchimento = vm =>
             {
@@ -99,21 +99,24 @@ namespace SOLLANEX.Tests
         }
 
         [Theory]
-        [InlineData(new[] { 3 }, "2026-01-01", null, 97309.27, 9, new[] { 59 }, 178008.72, 181128.72)]
-        [InlineData(new[] { 2 }, "2026-01-01", "2026-10-10", 654368.18, 13, new[] { 57 }, 1165121.40, 1165206.80)]
-        [InlineData(new[] { 1, 4 }, "2026-06-01", null, -38987.84, 3, new int[0], -53771.84, -53771.84)]
-        [InlineData(new int[0], "2026-01-01", null, 0, 0, new int[0], 0, 0)]
-        public void SaldosAcumuladosEDiferencasDoServidor(int[] ids, string de, string ate, double saldoAnterior, int linhas, int[] diferencas, double saldoFinanceiro, double saldoContabil)
+        [InlineData(new[] { 3 }, "2026-01-01", null, 97309.27, 177709.27, 10, new[] { 0, 59, 0 }, 178008.72, 314328.72)]
+        [InlineData(new[] { 2 }, "2026-01-01", "2026-10-10", 654368.18, 860368.18, 13, new[] { 0, 57 }, 1165121.40, 1371206.80)]
+        [InlineData(new[] { 1, 4 }, "2026-06-01", null, -38987.84, -31987.84, 3, new[] { 0 }, -53771.84, -46771.84)]
+        [InlineData(new int[0], "2026-01-01", null, 0, 0, 0, new int[0], 0, 0)]
+        public void SaldosAcumuladosEDiferencasDoServidor(int[] ids, string de, string ate, double saldoAnteriorFinanceiro, double saldoAnteriorContabil, int linhas, int[] diferencas, double saldoFinanceiro, double saldoContabil)
         {
             var lancamentos = IRPFService.ConsultaConciliacaoFinanceiroIRPF(Login.SessionId, ids, DateTime.Parse(de), ate == null ? (DateTime?)null : DateTime.Parse(ate)).Lancamentos;
             Assert.Equal(linhas, lancamentos.Count);
             if (linhas == 0)
                 return;
             var anterior = lancamentos[0];
-            Assert.Equal(new object[] { "SALDO ANTERIOR", (decimal)saldoAnterior, (decimal)saldoAnterior }, new object[] { anterior.Historico, anterior.ValorSaldoFinanceiro, anterior.ValorSaldoContabil });
-            Assert.Equal(diferencas.Select(i => (int?)i), lancamentos.Where(l => new ConciliacaoFinanceiroIRPFViewModel.Detalhe(l).IsDiferenca).Select(l => l.IdMovimentacao));
+            Assert.Equal(new object[] { "SALDO ANTERIOR", (decimal)saldoAnteriorFinanceiro, (decimal)saldoAnteriorContabil }, new object[] { anterior.Historico, anterior.ValorSaldoFinanceiro, anterior.ValorSaldoContabil });
+            Assert.Equal(diferencas, lancamentos.Where(l => new ConciliacaoFinanceiroIRPFViewModel.Detalhe(l).IsDiferenca).Select(l => l.IdMovimentacao ?? 0));
+            Assert.All(lancamentos.Skip(1).Zip(lancamentos, (linha, anteriorDela) => (linha, anteriorDela)), par => Assert.Equal(
+                new[] { par.anteriorDela.ValorSaldoFinanceiro + (par.linha.ValorEntrada ?? 0) - (par.linha.ValorSaida ?? 0), par.anteriorDela.ValorSaldoContabil + (par.linha.ValorDebito ?? 0) - (par.linha.ValorCredito ?? 0) },
+                new[] { par.linha.ValorSaldoFinanceiro, par.linha.ValorSaldoContabil }));
             Assert.Equal(new[] { (decimal)saldoFinanceiro, (decimal)saldoContabil }, new[] { lancamentos.Last().ValorSaldoFinanceiro, lancamentos.Last().ValorSaldoContabil });
-            Assert.Equal(lancamentos.OrderBy(l => l.Data).Select(l => l.IdMovimentacao), lancamentos.Select(l => l.IdMovimentacao));
+            Assert.Equal(lancamentos.OrderBy(l => l.Data).Select(l => l.Data), lancamentos.Select(l => l.Data));
         }
 
         [Fact]
@@ -148,17 +151,17 @@ namespace SOLLANEX.Tests
             var view = new ConciliacaoViewDeTeste { IdsEscolhidos = new[] { 2, 3 }, OpcaoMarcada = caption => caption == "Sim" };
             var viewModel = abre(view, "01/01/2026");
             var sumario = viewModel.Detalhes.Last();
-            Assert.Equal(1 + 13 + 8 + 1, viewModel.Detalhes.Count);
+            Assert.Equal(1 + 13 + 8 + 2 + 1, viewModel.Detalhes.Count);
 
             viewModel.Filtra("IsDiferenca");
             Assert.Equal(new[] { "Não", "Sim" }, view.OpcoesOferecidas);
             Assert.True(viewModel.FiltroAtivado("IsDiferenca"));
-            Assert.Equal(new int?[] { 59, 57, 58, null }, viewModel.Detalhes.Select(d => d.IdMovimentacao));
+            Assert.Equal(new int?[] { null, 59, 57, 58, null, null, null }, viewModel.Detalhes.Select(d => d.IdMovimentacao));
             Assert.Same(sumario, viewModel.Detalhes.Last());
 
             view.OpcaoMarcada = caption => caption != "TARIFA BANCÁRIA";
             viewModel.Filtra("Historico");
-            Assert.Equal(new[] { "COMPRA DE PEÇAS NF 7788", "TARIFA BANCÁRIA", "VENDA DE SOJA NF 9001" }, view.OpcoesOferecidas);
+            Assert.Equal(new[] { "COMPRA DE PEÇAS NF 7788", "RECEBIMENTO DE FINANCIAMENTO DE CUSTEIO 1045", "RECEBIMENTO DE FINANCIAMENTO DE CUSTEIO 1060", "SALDO ANTERIOR", "TARIFA BANCÁRIA", "VENDA DE SOJA NF 9001" }, view.OpcoesOferecidas);
             viewModel.TextoBusca = "soja";
             Assert.Equal(new int?[] { 58, null }, viewModel.Detalhes.Select(d => d.IdMovimentacao));
 
@@ -167,7 +170,7 @@ namespace SOLLANEX.Tests
             viewModel.Filtra("Historico");
             Assert.False(viewModel.FiltroAtivado("IsDiferenca") || viewModel.FiltroAtivado("Historico"));
             Assert.Equal(string.Empty, viewModel.TextoBusca);
-            Assert.Equal(1 + 13 + 8 + 1, viewModel.Detalhes.Count);
+            Assert.Equal(1 + 13 + 8 + 2 + 1, viewModel.Detalhes.Count);
             Assert.Same(sumario, viewModel.Detalhes.Last());
         }
 

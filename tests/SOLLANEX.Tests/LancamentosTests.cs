@@ -148,7 +148,7 @@ namespace SOLLANEX.Tests
             Assert.Equal(new[] { 900M, 800M }, new[] { viewModel.TotalDebitos, viewModel.TotalCreditos });
 
             viewModel.Salva();
-            Assert.Equal("O total dos débitos (900.00) é diferente do total dos créditos (800.00)!", Assert.Single(view.Mensagens).Replace(',', '.'));
+            Assert.Equal("O total dos débitos (900,00) é diferente do total dos créditos (800,00)!", Assert.Single(view.Mensagens));
             Assert.Null(view.Fechada);
 
             viewModel.Partidas[1].ValorCredito = 900M;
@@ -160,7 +160,7 @@ namespace SOLLANEX.Tests
         }
 
         [Theory]
-        [InlineData("desbalanceado", "O total dos débitos (100.00) é diferente do total dos créditos (90.00)!")]
+        [InlineData("desbalanceado", "O total dos débitos (1.000,00) é diferente do total dos créditos (100,00)!")]
         [InlineData("sintetica", "Partida 1: informe uma conta analítica ativa!")]
         [InlineData("inativa", "Partida 2: informe uma conta analítica ativa!")]
         [InlineData("semValor", "Partida 2: informe um valor a débito ou a crédito!")]
@@ -174,7 +174,7 @@ namespace SOLLANEX.Tests
             var lancamento = lancamentoValido();
             switch (caso)
             {
-                case "desbalanceado": lancamento.Partidas[1].ValorCredito = 90M; break;
+                case "desbalanceado": lancamento.Partidas[0].ValorDebito = 1000M; break;
                 case "sintetica": lancamento.Partidas[0].IdContaIRPF = 3; break;
                 case "inativa": lancamento.Partidas[1].IdContaIRPF = 28; break;
                 case "semValor": lancamento.Partidas[1].ValorCredito = 0M; break;
@@ -185,7 +185,7 @@ namespace SOLLANEX.Tests
                 case "origemNoPeriodoFechado": lancamento.Id = 1; break;
             }
             var erro = Assert.Throws<Exception>(() => IRPFService.SalvaLancamento(Login.SessionId, lancamento));
-            Assert.Equal(mensagem, erro.Message.Replace(',', '.'));
+            Assert.Equal(mensagem, erro.Message);
             Assert.Equal(60, servidor.Banco.Lancamentos.Count);
         }
 
