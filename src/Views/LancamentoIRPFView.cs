@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using DataTransfer.DTO;
@@ -67,6 +69,9 @@ namespace SOLLANEX.Views
             grid.Columns["ValorCredito"].HeaderText = "Crédito";
             grid.Columns["ValorDebito"].DefaultCellStyle.Format = "N2";
             grid.Columns["ValorCredito"].DefaultCellStyle.Format = "N2";
+            grid.Columns["ValorDebito"].CellTemplate = new CelulaDeValor();
+            grid.Columns["ValorCredito"].CellTemplate = new CelulaDeValor();
+            viewModel.Partidas.ResetBindings();
         }
 
         public override void AtribuiDataBindings()
@@ -138,14 +143,15 @@ namespace SOLLANEX.Views
             CancelButton = btCancelar;
             ClientSize = new System.Drawing.Size(900, 420);
             Text = "Lançamento do IRPF";
-            btIncluirPartida.Click += (s, e) => viewModel.IncluiPartida();
-            btExcluirPartida.Click += (s, e) => viewModel.ExcluiPartida(DataGridFacilities.SelectedIndex(grid));
-            btSelecionarConta.Click += (s, e) => viewModel.SelecionaConta(DataGridFacilities.SelectedIndex(grid));
-            btSelecionarImovelRural.Click += (s, e) => viewModel.SelecionaIMovelRural(DataGridFacilities.SelectedIndex(grid));
-            btSelecionarClienteFornecedor.Click += (s, e) => viewModel.SelecionaClienteFornecedor(DataGridFacilities.SelectedIndex(grid));
+            btIncluirPartida.Click += (s, e) => { terminaEdicao(); viewModel.IncluiPartida(); };
+            btExcluirPartida.Click += (s, e) => { terminaEdicao(); viewModel.ExcluiPartida(DataGridFacilities.SelectedIndex(grid)); };
+            btSelecionarConta.Click += (s, e) => { terminaEdicao(); viewModel.SelecionaConta(DataGridFacilities.SelectedIndex(grid)); };
+            btSelecionarImovelRural.Click += (s, e) => { terminaEdicao(); viewModel.SelecionaIMovelRural(DataGridFacilities.SelectedIndex(grid)); };
+            btSelecionarClienteFornecedor.Click += (s, e) => { terminaEdicao(); viewModel.SelecionaClienteFornecedor(DataGridFacilities.SelectedIndex(grid)); };
             btSalvar.Click += btSalvar_Click;
             grid.CellFormatting += grid_CellFormatting;
             grid.DataBindingComplete += (s, e) => grid.AutoResizeColumns();
+            grid.CellClick += (s, e) => grid.Focus(); // no Mono, a grade não retoma o foco do teclado depois que o Tab o leva para fora dela
             Load += view_Load;
         }
 
@@ -160,8 +166,30 @@ namespace SOLLANEX.Views
         private void btSalvar_Click(object sender, EventArgs e)
         {
             ValidateChildren();
-            grid.EndEdit();
+            terminaEdicao();
             viewModel.Salva();
+        }
+
+        /// <summary>
+        /// Grava a célula em edição antes de um comando; se o valor não for aceito, desfaz a edição
+        /// </summary>
+        private void terminaEdicao()
+        {
+            if (!grid.EndEdit())
+                grid.CancelEdit();
+        }
+
+        /// <summary>
+        /// Célula de valor que aceita o valor escrito como o programa o mostra, com separador de milhar (1.500,00);
+        /// o Mono não passa pelo evento CellParsing
+        /// </summary>
+        private class CelulaDeValor : DataGridViewTextBoxCell
+        {
+            public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+            {
+                return decimal.TryParse(formattedValue as string, NumberStyles.Number, CultureInfo.CurrentCulture, out var valor)
+                    ? valor : base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+            }
         }
 
         /// <summary>

@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using DataTransfer.DTO;
 using Facilities.classes;
 using Newtonsoft.Json;
 using SOLLANEX.Interfaces;
 using SOLLANEX.ViewModels;
+using SOLLANEX.Views;
 using WebserviceClients.Services;
 using Xunit;
 
@@ -157,6 +161,47 @@ namespace SOLLANEX.Tests
             Assert.True(lancamento.Id > 0);
             Assert.Equal(new object[] { 900M, "FAZENDA BOA VISTA" }, new object[] { lancamento.Valor, lancamento.NomeDaEmpresa });
             Assert.Equal(2, IRPFService.ConsultaLancamento(Login.SessionId, lancamento.Id).Partidas[0].IdImovelRural);
+        }
+
+        /// <summary>
+        /// O editor como o programa o abre: o valor escrito como a grade o mostra (1.500,00) é aceito, e os comandos da barra
+        /// gravam a célula em edição antes de rodar, ou desfazem a edição que não é um valor
+        /// </summary>
+        [Fact]
+        public void EditorAceitaValorComSeparadorDeMilharEGravaACelulaEmEdicaoAntesDosComandos()
+        {
+            var cultura = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
+            try
+            {
+                var lancamento = lancamentoValido();
+                lancamento.Partidas[0].ValorDebito = 1500M;
+                using (var view = new LancamentoIRPFView(lancamento, false))
+                {
+                    view.Show();
+                    var grid = (DataGridView)view.Controls.Find("grid", true).Single();
+                    Action<int, string> digita = (linha, texto) =>
+                    {
+                        grid.CurrentCell = grid.Rows[linha].Cells["ValorCredito"];
+                        grid.BeginEdit(true);
+                        grid.EditingControl.Text = texto;
+                    };
+                    Action<string> clica = texto => view.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => i.Text == texto).PerformClick();
+
+                    digita(1, "1.500,00");
+                    clica("Incluir partida");
+                    Assert.Equal(new object[] { 3, 1500M }, new[] { grid.Rows.Count, grid.Rows[1].Cells["ValorCredito"].Value });
+                    digita(2, "abc");
+                    clica("Excluir partida");
+                    Assert.Equal(2, grid.Rows.Count);
+                    ((Button)view.Controls.Find("btSalvar", true).Single()).PerformClick();
+                }
+                Assert.Equal(1500M, IRPFService.ConsultaLancamento(Login.SessionId, lancamento.Id).Partidas[1].ValorCredito);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = cultura;
+            }
         }
 
         [Theory]
