@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using DataTransfer.DTO;
 using Facilities.classes;
@@ -36,6 +37,12 @@ namespace SOLLANEX.Views
             grid.DataSource = viewModel.Contabilistas;
             grid.Columns["Contabilista"].Visible = false;
             grid.Columns["Id"].Visible = false;
+            grid.DefineTitulos(new Dictionary<string, string>
+            {
+                { "Cpf", "CPF" }, { "Crc", "CRC" }, { "Cnpj", "CNPJ" }, { "Cep", "CEP" }, { "NumeroDoImovel", "Número" },
+                { "ComplementoDoEndereco", "Complemento" }, { "Email", "E-mail" }, { "NomeDoMunicipio", "Município" }, { "SiglaDoEstado", "UF" },
+                { "Situacao", "Situação" }
+            });
         }
 
         public override void AtribuiDataBindings()

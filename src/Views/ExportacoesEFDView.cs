@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using DataTransfer.DTO;
 using Facilities.classes;
@@ -36,6 +37,11 @@ namespace SOLLANEX.Views
             grid.DataSource = viewModel.Itens;
             grid.Columns["Item"].Visible = false;
             grid.Columns["NomeDaEmpresa"].Visible = false;
+            grid.DefineTitulos(new Dictionary<string, string>
+            {
+                { "DataDeRealizacao", "Data de realização" }, { "RazaoSocialEmpresa", "Razão social" }, { "NumeroInscricaoEstadual", "Inscrição estadual" },
+                { "DescricaoDoPeriodo", "Período" }, { "DescricaoFinalidade", "Finalidade" }, { "IsIncluirBlocoK", "Bloco K" }
+            });
         }
 
         public override void AtribuiDataBindings()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using DataTransfer.DTO;
 using GRBase.components;
@@ -29,6 +30,10 @@ namespace SOLLANEX.Views
         public override void AtribuiDataSources()
         {
             grid.DataSource = viewModel.Itens;
+            grid.DefineTitulos(new Dictionary<string, string>
+            {
+                { "DataDeRealizacao", "Data de realização" }, { "NomeDaEmpresa", "Empresa" }, { "DescricaoDoPeriodo", "Período" }, { "QuantidadeDeLinhas", "Linhas" }
+            });
         }
 
         public bool ExportaParaDominio(ExportacaoIRPFDTO exportacao)

@@ -43,9 +43,10 @@ namespace SOLLANEX.Views
             viewModel.Detalhes.ListChanged += (s, e) => destacaTotal();
             foreach (var coluna in new[] { "Lancamento", "IdOrigem", "Mensagem", "IsContemMensagem" })
                 grid.Columns[coluna].Visible = false;
-            grid.Columns["DataReferencia"].HeaderText = "Data";
-            grid.Columns["NomeDaEmpresa"].HeaderText = "Empresa";
-            grid.Columns["NumeroDocumento"].HeaderText = "Documento";
+            grid.DefineTitulos(new Dictionary<string, string>
+            {
+                { "DataReferencia", "Data" }, { "NomeDaEmpresa", "Empresa" }, { "Historico", "Histórico" }, { "NumeroDocumento", "Documento" }
+            });
             grid.Columns["DataReferencia"].DefaultCellStyle.Format = "dd/MM/yyyy";
             grid.Columns["Valor"].DefaultCellStyle.Format = "N2";
             destacaTotal();

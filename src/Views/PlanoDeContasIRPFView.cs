@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using DataTransfer.DTO;
@@ -42,6 +43,11 @@ namespace SOLLANEX.Views
             grid.Columns["GrupoDeOrcamentoAgricola"].Visible = false;
             grid.Columns["GrupoDoIRPF"].Visible = false;
             grid.Columns["ClassificacaoDestino"].Visible = viewModel.IsMapeamentoEntreContasVisivel;
+            grid.DefineTitulos(new Dictionary<string, string>
+            {
+                { "CodigoReduzido", "Código" }, { "Classificacao", "Classificação" }, { "GrupoDoDRE", "Grupo do DRE" }, { "Situacao", "Situação" },
+                { "ClassificacaoDestino", "Classificação de destino" }
+            });
         }
 
         public override void AtribuiDataBindings()

@@ -70,13 +70,11 @@ namespace SOLLANEX.Views
             grid.Columns["Data"].DefaultCellStyle.Format = "dd/MM/yyyy";
             foreach (var coluna in new[] { "ValorDebito", "ValorCredito", "ValorSaldo" })
                 grid.Columns[coluna].DefaultCellStyle.Format = "N2";
-            var cabecalhos = new Dictionary<string, string>
+            grid.DefineTitulos(new Dictionary<string, string>
             {
                 { "IdLancamento", "Lançamento" }, { "ContraPartidas", "Contrapartidas" }, { "NumeroDocumento", "Documento" },
                 { "Historico", "Histórico" }, { "ValorDebito", "Débito" }, { "ValorCredito", "Crédito" }, { "ValorSaldo", "Saldo" }
-            };
-            foreach (var cabecalho in cabecalhos)
-                grid.Columns[cabecalho.Key].HeaderText = cabecalho.Value;
+            });
         }
 
         public override void AtribuiDataBindings()

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using DataTransfer.DTO;
 using SOLLANEX.Interfaces;
 using SOLLANEX.ViewModels;
+using SOLLANEX.Views;
 using WebserviceClients.Services;
 using Facilities.classes;
 using Xunit;
@@ -78,6 +81,49 @@ namespace SOLLANEX.Tests
             viewModel.TextoBusca = "";
             viewModel.Ordena("Nome");
             Assert.Equal("ANA LIMA", viewModel.Contabilistas[0].Nome);
+        }
+
+        /// <summary>
+        /// A lista abre o editor de verdade, que o usuário preenche pelas caixas de texto (o município, escolhido numa janela WPF, vem no DTO)
+        /// </summary>
+        private class ContabilistasComEditorViewDeTeste : ViewDeTeste, IContabilistasView
+        {
+            public Dictionary<string, string> Textos { get; set; }
+
+            public bool EditaContabilista(ContabilistaDTO contabilista, bool isModoConsulta)
+            {
+                contabilista.IdMunicipio = 1;
+                using (var view = new ContabilistaView(contabilista, isModoConsulta))
+                {
+                    view.Show();
+                    foreach (var texto in Textos)
+                    {
+                        var caixa = view.Controls.Find(texto.Key, true).Single();
+                        caixa.Focus();
+                        caixa.Text = texto.Value;
+                    }
+                    ((Button)view.Controls.Find("btSalvar", true).Single()).PerformClick();
+                    return view.DialogResult == DialogResult.OK;
+                }
+            }
+        }
+
+        [Fact]
+        public void ListaMostraOCepDigitadoNoEditorLogoDepoisDeAlterarEDeIncluir()
+        {
+            var view = new ContabilistasComEditorViewDeTeste { Textos = new Dictionary<string, string> { { "tbNome", "MARIA APARECIDA SOUZA LIMA" } } };
+            var viewModel = new ContabilistasViewModel(view);
+            viewModel.AlteraContabilsta(0);
+            Assert.Equal(new[] { "MARIA APARECIDA SOUZA LIMA", "75901-000" }, new[] { viewModel.Contabilistas[0].Nome, viewModel.Contabilistas[0].Cep });
+
+            view.Textos = new Dictionary<string, string>
+            {
+                { "tbNome", "ANA LIMA" }, { "tbCpf", "52998224725" }, { "tbCrc", "GO-1/O-1" }, { "tbLogradouro", "Rua A" }, { "tbNumeroDoImovel", "10" },
+                { "tbBairro", "Centro" }, { "tbCep", "74000100" }, { "tbTelefone", "(64) 3000-0000" }, { "tbEmail", "ana@lima.com.br" }
+            };
+            viewModel.IncluiContabilista();
+            Assert.Equal("74000-100", viewModel.Contabilistas.Single(c => c.Nome == "ANA LIMA").Cep);
+            Assert.Empty(view.Mensagens);
         }
 
         [Fact]

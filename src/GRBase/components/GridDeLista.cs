@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Facilities.classes;
 
@@ -19,6 +20,15 @@ namespace GRBase.components
             SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             MultiSelect = false;
             DataBindingComplete += (s, e) => AutoResizeColumns();
+        }
+
+        /// <summary>
+        /// Dá às colunas os títulos em português, pelo nome da propriedade
+        /// </summary>
+        public void DefineTitulos(IDictionary<string, string> titulos)
+        {
+            foreach (var titulo in titulos)
+                Columns[titulo.Key].HeaderText = titulo.Value;
         }
 
         /// <summary>

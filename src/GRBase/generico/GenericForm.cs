@@ -32,11 +32,20 @@ namespace GRBase.generico
 
         /// <summary>
         /// O WinForms do Mono não repassa às ligações (DataBindings) os avisos de mudança (INotifyPropertyChanged)
-        /// dos view models: relê o valor das ligações da propriedade avisada, menos a do controle em edição
+        /// dos view models: relê o valor das ligações da propriedade avisada, menos a do controle em edição.
+        /// E a caixa com máscara do Mono entrega, durante o seu TextChanged, o texto com os literais da máscara:
+        /// as ligações dela gravam o texto no formato pedido (TextMaskFormat)
         /// </summary>
         private void repassaNotificacoes()
         {
             var ligacoes = controles(this).SelectMany(c => c.DataBindings.Cast<Binding>()).ToList();
+            foreach (var ligacao in ligacoes.Where(b => b.Control is MaskedTextBox))
+            {
+                var caixa = (MaskedTextBox)ligacao.Control;
+                ligacao.Parse += (sender, e) => e.Value = caixa.MaskedTextProvider.ToString(
+                    caixa.TextMaskFormat.HasFlag(MaskFormat.IncludePrompt), caixa.TextMaskFormat.HasFlag(MaskFormat.IncludeLiterals));
+                ligacao.WriteValue();
+            }
             foreach (var fonte in ligacoes.Select(b => b.DataSource).OfType<INotifyPropertyChanged>().Distinct())
             {
                 fonte.PropertyChanged += (sender, e) =>
