@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using DataTransfer.DTO;
 using Facilities.classes;
@@ -41,13 +42,11 @@ namespace SOLLANEX.Views
             grid.Columns["IdConta"].Visible = false;
             foreach (var coluna in new[] { "SaldoInicial", "Debitos", "Creditos", "SaldoAtual" })
                 grid.Columns[coluna].DefaultCellStyle.Format = "N2";
-            grid.Columns["ClassificacaoConta"].HeaderText = "Classificação";
-            grid.Columns["CodigoReduzidoConta"].HeaderText = "Código";
-            grid.Columns["NomeConta"].HeaderText = "Conta";
-            grid.Columns["SaldoInicial"].HeaderText = "Saldo anterior";
-            grid.Columns["SaldoAtual"].HeaderText = "Saldo atual";
-            grid.Columns["Debitos"].HeaderText = "Débitos";
-            grid.Columns["Creditos"].HeaderText = "Créditos";
+            grid.DefineTitulos(new Dictionary<string, string>
+            {
+                { "ClassificacaoConta", "Classificação" }, { "CodigoReduzidoConta", "Código" }, { "NomeConta", "Conta" }, { "SaldoInicial", "Saldo anterior" },
+                { "SaldoAtual", "Saldo atual" }, { "Debitos", "Débitos" }, { "Creditos", "Créditos" }
+            });
         }
 
         public override void AtribuiDataBindings()

@@ -53,10 +53,9 @@ namespace SOLLANEX.Views
                 { "ValorSaldoFinanceiro", "Saldo financeiro" }, { "ValorDebito", "Débito IRPF" }, { "ValorCredito", "Crédito IRPF" },
                 { "ValorSaldoContabil", "Saldo IRPF" }, { "IsDiferenca", "Diferença" }
             };
+            grid.DefineTitulos(titulos);
             foreach (DataGridViewColumn coluna in grid.Columns)
             {
-                if (titulos.ContainsKey(coluna.DataPropertyName))
-                    coluna.HeaderText = titulos[coluna.DataPropertyName];
                 if (coluna.DataPropertyName.StartsWith("Valor"))
                     coluna.DefaultCellStyle.Format = "N2";
                 if (coluna.Visible && coluna.DataPropertyName != "Imagem")
