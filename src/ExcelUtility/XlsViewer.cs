@@ -36,7 +36,7 @@ namespace ExcelUtility
             var titulos = sheet.CreateRow(++linha);
             for (var i = 0; i < colunas.Count; i++)
                 WriteCellValue(colunas[i].HeaderText, titulos, i, texto);
-            foreach (DataGridViewRow r in grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow))
+            foreach (DataGridViewRow r in grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow && r.Visible))
             {
                 var row = sheet.CreateRow(++linha);
                 for (var i = 0; i < colunas.Count; i++)

@@ -39,7 +39,7 @@ namespace PdfUtility
             b.currentFont = ARIAL_6_NORMAL;
             foreach (DataGridViewRow linha in grid.Rows)
             {
-                for (var i = 0; i < colunas.Count && !linha.IsNewRow; i++)
+                for (var i = 0; i < colunas.Count && !linha.IsNewRow && linha.Visible; i++)
                     b.AddCell(linha.Cells[colunas[i].Index].FormattedValue?.ToString(), alinhamentos[i]);
             }
             b.document.Add(b.table);

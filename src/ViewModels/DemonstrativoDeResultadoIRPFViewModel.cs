@@ -119,6 +119,7 @@ namespace SOLLANEX.ViewModels
             }
             catch (Exception ex)
             {
+                demonstrativo = new DemonstrativoDeResultadoIRPFDTO();
                 view.showMessage(ex);
             }
             finally

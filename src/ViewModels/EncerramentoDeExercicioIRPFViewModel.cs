@@ -225,6 +225,7 @@ namespace SOLLANEX.ViewModels
             }
             catch (Exception ex)
             {
+                encerramentos = new List<EncerramentoDeExercicioIRPFDTO>();
                 view.showMessage(ex);
             }
             finally

@@ -93,7 +93,8 @@ namespace SOLLANEX.ViewModels
           return;
 
         filtro.IncluirTermosDeAberturaEEncerramento = value;
-        livroDiario.IncluirTermosDeAberturaEEncerramento = value;
+        if (livroDiario != null)
+          livroDiario.IncluirTermosDeAberturaEEncerramento = value;
         Login.SetPreferencia("LivroDiarioIRPFIncluirTermosDeAberturaEEncerramento", Filtro.IncluirTermosDeAberturaEEncerramento);
         geraPdf();
         notify(nameof(this.IncluirTermosDeAberturaEEncerramento));
@@ -145,6 +146,7 @@ namespace SOLLANEX.ViewModels
 
         Filtro.IdsEmpresas = result;
         IsBotoesDoFiltroVisiveis = true;
+        notify(nameof(this.NomesDasEmpresas));
       }
       catch (Exception ex) { view.showMessage(ex); }
       finally { view.showDefaultCursor(); }
@@ -176,6 +178,7 @@ namespace SOLLANEX.ViewModels
 
       notify("DataInicial");
       notify("DataFinal");
+      notify("NomesDasEmpresas");
     }
 
     public void AlteraModeloDoTermoDeAbertura()
@@ -230,7 +233,7 @@ namespace SOLLANEX.ViewModels
         view.showWaitCursor();
         livroDiario = IRPFService.ConsultaLivroDiarioParaIRPF(Login.SessionId, Filtro);
       }
-      catch (Exception ex) { view.showMessage(ex); }
+      catch (Exception ex) { livroDiario = null; view.showMessage(ex); }
       finally { view.showDefaultCursor(); }
     }
 
@@ -238,6 +241,9 @@ namespace SOLLANEX.ViewModels
     {
       try
       {
+        if (livroDiario == null)
+          return;
+
         view.showWaitCursor();
         var path = FileWriter.Write(LivroDiarioIRPFPdfBuilder.GeraPdf(livroDiario));
         view.ExibeDiario(path);

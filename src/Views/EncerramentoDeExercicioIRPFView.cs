@@ -82,10 +82,12 @@ namespace SOLLANEX.Views
 
 		public bool EditaLancamento(LancamentoIRPFDTO lancamento, bool isModoConsulta)
 		{
-			var lancamentoView = new LancamentoIRPFView(lancamento, isModoConsulta);
-			var formSelecao = lancamentoView as Form;
-			formSelecao.ShowDialog();
-			return formSelecao.DialogResult == DialogResult.OK;
+			using (var lancamentoView = new LancamentoIRPFView(lancamento, isModoConsulta))
+			{
+				var formSelecao = lancamentoView as Form;
+				formSelecao.ShowDialog();
+				return formSelecao.DialogResult == DialogResult.OK;
+			}
 		}
 
 		private void lkConsultarLancamento_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

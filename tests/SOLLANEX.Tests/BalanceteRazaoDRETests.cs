@@ -178,6 +178,7 @@ namespace SOLLANEX.Tests
             viewModel.ExcluiLancamento(new[] { 1 });
             Assert.Null(IRPFService.ConsultaLancamento(Login.SessionId, combustivel.Id));
             Assert.Equal(2, viewModel.Detalhes.Count);
+            Assert.Equal(new decimal?[] { 0M, 0M, 314328.72M }, linha(viewModel.Detalhes[1]));
 
             view.SelecaoDeConta = () => Facilities.Caches.Cache.ContaIRPFCache.ConsultaContaPorId(3);
             viewModel.SelecionaContaIRPF();

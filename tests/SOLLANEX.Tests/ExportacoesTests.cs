@@ -72,7 +72,9 @@ namespace SOLLANEX.Tests
             view.PreenchimentoEFD = vm =>
             {
                 Assert.Equal(new[] { 1, 2 }, vm.InscricoesEstaduais.Select(i => i.Id));
+                vm.IdInscricaoEstadual = 2;
                 vm.IdInscricaoEstadual = 1;
+                Assert.Equal("JOÃO DA SILVA", vm.Empresa.RazaoSocial);
                 vm.CodigoFinalidade = "1";
                 vm.DataInicial = "01/03/2025";
                 vm.DataFinal = "31/03/2025";
@@ -85,7 +87,13 @@ namespace SOLLANEX.Tests
             Assert.Equal("Remessa do arquivo substituto", novo.DescricaoFinalidade);
             Assert.Equal("JOÃO DA SILVA", novo.RazaoSocialEmpresa);
 
-            viewModel.Exclui(new[] { 0, 2 });
+            // excluídas com o filtro escondendo a exportação 1, que volta quando o filtro sai
+            view.OpcoesDeAutoFiltro = opcoes => opcoes.Single(o => Equals(o.Tag, 1)).Selected = false;
+            viewModel.Filtra("Id");
+            viewModel.Exclui(new[] { 0, 1 });
+            Assert.Empty(viewModel.Itens);
+            view.OpcoesDeAutoFiltro = opcoes => opcoes.ForEach(o => o.Selected = true);
+            viewModel.Filtra("Id");
             Assert.Equal(new[] { 1 }, viewModel.Itens.Select(i => i.Id));
             Assert.Equal(new[] { 1 }, servidor.Banco.ExportacoesEFD.Select(e => e.Id));
         }

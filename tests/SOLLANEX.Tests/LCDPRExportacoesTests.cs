@@ -185,6 +185,8 @@ namespace SOLLANEX.Tests
             grid.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = "Valor de entrada", ValueType = typeof(decimal), DefaultCellStyle = { Format = "#,##0.00" } });
             grid.Rows.Add(7, new DateTime(2025, 2, 10), "VENDA DE SOJA NF 1026", 77700m);
             grid.Rows.Add(8, new DateTime(2025, 3, 5), "VENDA DE MILHO", 1234.5m);
+            grid.Rows.Add(9, new DateTime(2025, 4, 1), "VENDA FILTRADA", 1m);
+            grid.Rows[2].Visible = false;
             var filtros = new Dictionary<string, string> { { "Empresa: ", "FAZENDA BOA VISTA" }, { "Período: ", "01/01/2025 a 31/12/2025" } };
 
             var pdf = Path.Combine(pasta, "grade.pdf");
@@ -194,6 +196,7 @@ namespace SOLLANEX.Tests
             Assert.Contains("Livro caixa digital do produtor rural Empresa: FAZENDA BOA VISTA Período: 01/01/2025 a 31/12/2025 Data Histórico Valor de entrada", texto);
             Assert.Contains("10/02/2025 VENDA DE SOJA NF 1026 77.700,00 05/03/2025 VENDA DE MILHO 1.234,50", texto);
             Assert.DoesNotContain("Id", texto);
+            Assert.DoesNotContain("VENDA FILTRADA", texto);
         }
     }
 }

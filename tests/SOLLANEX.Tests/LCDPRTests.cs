@@ -20,17 +20,19 @@ namespace SOLLANEX.Tests
         public void Dispose() => servidor.Dispose();
 
         /// <summary>
-        /// A tela do LCDPR: o editor do lançamento altera o histórico e salva, a consulta da origem escolhe o primeiro,
+        /// A tela do LCDPR: o editor do lançamento aplica a Edicao (por padrão, altera o histórico) e salva, a consulta da origem escolhe o primeiro,
         /// a exportação guarda o livro e o diálogo de gravação responde Arquivo
         /// </summary>
         internal class LCDPRViewDeTeste : ViewDeTeste, ILCDPRView
         {
             public string Arquivo { get; set; }
             public LCDPRDTO LivroExportado { get; private set; }
+            public Action<LancamentoIRPFViewModel> Edicao { get; set; } = lancamento => lancamento.Historico = "VENDA DE SOJA ALTERADA";
 
             public bool EditaLancamentoFiscal(LancamentoIRPFDTO lancamento, bool isModoConsulta)
             {
-                var viewModel = new LancamentoIRPFViewModel(this, lancamento, isModoConsulta) { Historico = "VENDA DE SOJA ALTERADA" };
+                var viewModel = new LancamentoIRPFViewModel(this, lancamento, isModoConsulta);
+                Edicao(viewModel);
                 viewModel.Salva();
                 return Fechada == true;
             }
@@ -109,6 +111,54 @@ namespace SOLLANEX.Tests
             Assert.Equal("Lançamento originado na contabilidade gerencial. Confirma a exclusão?", view.Confirmacao);
             Assert.Equal(-1, indice());
             Assert.DoesNotContain(consulta(filtro("Grupo", 1)).Itens, i => i.IdLancamento == 21);
+            Assert.Empty(view.Mensagens);
+        }
+
+        [Fact]
+        public void EdicaoQueTrocaClienteEImovelAtualizaALinha()
+        {
+            var view = new LCDPRViewDeTeste
+            {
+                Edicao = lancamento =>
+                {
+                    lancamento.Historico = "COMPRA DE FERTILIZANTES ALTERADA";
+                    var partida = lancamento.Partidas.Single(p => p.Partida.IdClienteFornecedor == 3);
+                    partida.NomeDoClienteFornecedor = "9";
+                    partida.IdImovelRural = 1;
+                }
+            };
+            var viewModel = abreTela(view, filtro("Individual", 1));
+            var indice = viewModel.Itens.ToList().FindIndex(i => i.IdLancamento == 13);
+            viewModel.AlteraLancamento(new[] { indice });
+
+            var item = viewModel.Itens[indice];
+            Assert.Equal(new[] { "COMPRA DE FERTILIZANTES ALTERADA", "BENEDITO SOUZA LIMA", "001 - FAZENDA BOA VISTA" },
+                new[] { item.Historico, item.NomeDoClienteFornecedor, item.DescricaoDoImovelRural });
+            Assert.Empty(view.Mensagens);
+        }
+
+        [Fact]
+        public void AutoFiltroGuardaAExclusaoEscondidaPorOutroFiltroENaoTrazDeVoltaOExcluido()
+        {
+            var view = new LCDPRViewDeTeste();
+            var viewModel = abreTela(view, filtro("Individual", 1));
+            Func<int?[]> lancamentos = () => viewModel.Itens.Select(i => i.IdLancamento).Where(i => i != null).ToArray();
+            var banco = viewModel.Itens.Single(i => i.IdLancamento == 13).NomeDoBanco;
+            var todos = lancamentos();
+
+            view.OpcoesDeAutoFiltro = opcoes => opcoes.Single(o => Equals(o.Tag, 13)).Selected = false;
+            viewModel.Filtra("IdLancamento");
+            view.OpcoesDeAutoFiltro = opcoes => opcoes.Single(o => Equals(o.Tag, banco)).Selected = false;
+            viewModel.Filtra("NomeDoBanco");
+            view.OpcoesDeAutoFiltro = null;
+            viewModel.Filtra("IdLancamento");
+            view.OpcoesDeAutoFiltro = opcoes => opcoes.ForEach(o => o.Selected = true);
+            viewModel.Filtra("NomeDoBanco");
+            Assert.Equal(todos.Where(i => i != 13), lancamentos());
+
+            viewModel.ExcluiLancamento(new[] { viewModel.Itens.ToList().FindIndex(i => i.IdLancamento == 12) });
+            viewModel.Filtra("NomeDoBanco");
+            Assert.Equal(todos.Where(i => i != 12 && i != 13), lancamentos());
             Assert.Empty(view.Mensagens);
         }
 

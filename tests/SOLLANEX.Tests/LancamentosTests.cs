@@ -149,6 +149,10 @@ namespace SOLLANEX.Tests
             Assert.Equal("3 - AGRO INSUMOS RIO VERDE LTDA", viewModel.Partidas[0].NomeDoClienteFornecedor);
             viewModel.Partidas[0].ValorDebito = 900M;
             viewModel.Partidas[1].ValorCredito = 800M;
+            viewModel.IncluiPartida();
+            viewModel.Partidas[2].ValorDebito = 1000M;
+            viewModel.ExcluiPartida(2);
+            Assert.Equal(900M, lancamento.Valor);
             Assert.Equal(new[] { 900M, 800M }, new[] { viewModel.TotalDebitos, viewModel.TotalCreditos });
 
             viewModel.Salva();

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using DataTransfer.DTO;
+using Facilities.classes;
 using GRBase.viewModel;
 using Infra.Service;
 using iTextSharp.text.pdf;
@@ -126,6 +127,18 @@ namespace SOLLANEX.Tests
             Assert.Contains("05/03/2025 COMPRA DE SEMENTES NF 1027 17,640.00 107,359.80", texto);
             Assert.DoesNotContain("CAIXA", texto);
             Assert.Contains("Página 1/1", texto);
+        }
+
+        [Fact]
+        public void LivrosSemDadosDoServidorAceitamMarcarOsTermos()
+        {
+            servidor.Dispose();
+            var view = viewDasEmpresas(1);
+            new LivroDiarioIRPFViewModel(view).IncluirTermosDeAberturaEEncerramento = true;
+            new LivroRazaoIRPFViewModel(view).IncluirTermosDeAberturaEEncerramento = true;
+
+            Assert.True(Login.GetPreferenciaAsBool("LivroDiarioIRPFIncluirTermosDeAberturaEEncerramento", false));
+            Assert.True(Login.GetPreferenciaAsBool("LivroRazaoIRPFIncluirTermosDeAberturaEEncerramento", false));
         }
 
         [Theory]

@@ -20,6 +20,7 @@ namespace SOLLANEX.Tests
         public Func<ContaIRPFDTO> SelecaoDeConta { get; set; }
         public Func<PeriodoDTO, bool> EdicaoDePeriodo { get; set; }
         public Func<ExtendedSelectableList, List<int>> SelecaoMultipla { get; set; }
+        public Action<SelectableList> OpcoesDeAutoFiltro { get; set; }
         public LancamentoContabilDTO LancamentoContabilApresentado { get; private set; }
 
         public void showWaitCursor() { }
@@ -35,7 +36,11 @@ namespace SOLLANEX.Tests
         public virtual void AtribuiPermissoes() { }
         public SelectableItem SelecionaItem(string titulo, SelectableList selectableList) => SelecaoDeItem?.Invoke(selectableList);
         public List<int> SelecionaMultiplosItens(string titulo, ExtendedSelectableList lista, List<int> idsSelecionados, bool isSelecaoObrigatoria) => SelecaoMultipla == null ? idsSelecionados : SelecaoMultipla(lista);
-        public bool SelecionaOpcoesDeAutoFiltro(SelectableList opcoes) => true;
+        public bool SelecionaOpcoesDeAutoFiltro(SelectableList opcoes)
+        {
+            OpcoesDeAutoFiltro?.Invoke(opcoes);
+            return true;
+        }
         public ContaIRPFDTO SelecionaContaIRPF(bool isSinteticasVisiveis, bool isAnaliticasVisiveis, bool isApenasAtivas) => SelecaoDeConta?.Invoke();
         public ClienteFornecedorDTO SelecionaClienteFornecedor(IEnumerable<ClienteFornecedorDTO> clientesFornecedores) => null;
         public IEnumerable<EmpresaDTO> SelecionaEmpresas(IEnumerable<EmpresaDTO> empresas, IEnumerable<int> idsSelecionados) => null;

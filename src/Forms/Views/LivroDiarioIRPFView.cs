@@ -76,10 +76,12 @@ namespace SOLLANEX.Views
 
         public bool EditaModelo(ModeloDeDocumentoDTO modelo, bool modoConsulta)
         {
-            var edicao = new ModeloDeDocumentoView(modelo, modoConsulta);
-            edicao.ShowDialog();
+            using (var edicao = new ModeloDeDocumentoView(modelo, modoConsulta))
+            {
+                edicao.ShowDialog();
 
-            return edicao.DialogResult == DialogResult.OK;
+                return edicao.DialogResult == DialogResult.OK;
+            }
         }
 
         private void view_Load(object sender, System.EventArgs e)

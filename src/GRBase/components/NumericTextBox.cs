@@ -18,8 +18,12 @@ namespace GRBase.components
         {
             var formato = CultureInfo.CurrentCulture.NumberFormat;
             var c = e.KeyChar.ToString();
-            bool isPermitido = char.IsDigit(e.KeyChar) || char.IsControl(e.KeyChar)
-                || (AllowedDecimalPlaces > 0 && c == formato.NumberDecimalSeparator)
+            var restante = Text.Remove(SelectionStart, SelectionLength);
+            var separador = restante.IndexOf(formato.NumberDecimalSeparator);
+            var isCasaDecimalExcedente = separador >= 0 && SelectionStart > separador
+                && restante.Length - separador - formato.NumberDecimalSeparator.Length >= AllowedDecimalPlaces;
+            bool isPermitido = (char.IsDigit(e.KeyChar) && !isCasaDecimalExcedente) || char.IsControl(e.KeyChar)
+                || (AllowedDecimalPlaces > 0 && c == formato.NumberDecimalSeparator && separador < 0)
                 || (AllowGroupSeparator && c == formato.NumberGroupSeparator)
                 || (AllowNegative && c == formato.NegativeSign)
                 || (AllowSpace && e.KeyChar == ' ');

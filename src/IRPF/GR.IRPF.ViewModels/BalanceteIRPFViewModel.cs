@@ -180,6 +180,7 @@ namespace SOLLANEX.ViewModels
             }
             catch (Exception e)
             {
+                balancete = new BalanceteDTO();
                 view.showMessage(e);
             }
             finally
@@ -193,16 +194,14 @@ namespace SOLLANEX.ViewModels
             try
             {
                 view.showWaitCursor();
-                Detalhe.GrauDoRelatorio = CacheLocal.GrausDeContasContabeisDTO.Single(g => g.Id == Filtro.IdGrau).Grau;
+                var grauDoRelatorio = CacheLocal.GrausDeContasContabeisDTO.Single(g => g.Id == Filtro.IdGrau).Grau;
                 Detalhe.GrauAnalitico = GrauAnalitico;
                 detalhes.RaiseListChangedEvents = false;
                 detalhes.ClearAll();
                 foreach (var detalhe in balancete.Detalhes)
                 {
-                    detalhes.AddItem(new Detalhe(detalhe));
+                    detalhes.AddItem(new Detalhe(detalhe) { GrauDoRelatorio = grauDoRelatorio });
                 }
-                detalhes.RaiseListChangedEvents = true;
-                detalhes.ResetBindings();
             }
             catch (Exception e)
             {
@@ -210,13 +209,15 @@ namespace SOLLANEX.ViewModels
             }
             finally
             {
+                detalhes.RaiseListChangedEvents = true;
+                detalhes.ResetBindings();
                 view.showDefaultCursor();
             }
         }
 
         public class Detalhe : GRBase.viewModel.VmBase
         {
-            public static int GrauDoRelatorio;
+            public int GrauDoRelatorio;
             public static int GrauAnalitico;
             private readonly BalanceteDTO.Detalhe detalhe;
 

@@ -181,6 +181,7 @@ namespace SOLLANEX.ViewModels
             }
             catch (Exception e)
             {
+                contabilistas = new List<ContabilistaDTO>();
                 view.showMessage(e);
             }
             finally

@@ -6,7 +6,7 @@ using Domain.selectable;
 namespace Infra.Type
 {
     // Autofiltro no estilo do Excel, por nome de propriedade. Para cada propriedade filtrada
-    // guarda a lista de opções (um valor distinto por item, Tag = valor, Selected = valor permitido).
+    // guarda a lista de opções (um valor distinto por item, e os valores já excluídos, Tag = valor, Selected = valor permitido).
     public class FilterManager<T>
     {
         private const string CaptionDeValorVazio = "(vazio)";
@@ -71,6 +71,7 @@ namespace Infra.Type
             List<object> valores = dadosOriginais
                 .Where(item => passaNosFiltros(item, outrosFiltros))
                 .Select(item => valorDoFiltro(item, propertyName))
+                .Concat(excluidos)
                 .Distinct()
                 .OrderBy(v => v, Comparer<object>.Create(LeitorDePropriedades.Compara))
                 .ToList();
@@ -124,6 +125,12 @@ namespace Infra.Type
             {
                 dadosFiltrados.Add(item);
             }
+        }
+
+        public void Remove(T item)
+        {
+            dadosOriginais.Remove(item);
+            dadosFiltrados.Remove(item);
         }
 
         // Valores excluídos de cada propriedade com filtro ativo, exceto a informada.

@@ -37,7 +37,7 @@ namespace SOLLANEX.Writers
             {
                 { "Data", base.CreateCellStyle(HorizontalAlignment.Center, BorderStyle.Thin, IndexedColors.Grey25Percent.Index, "dd/MM/yyyy") },
                 { "TextoLeft", base.CreateCellStyle(HorizontalAlignment.Left, BorderStyle.Thin, IndexedColors.Grey25Percent.Index) },
-                { "TextoCenter", base.CreateCellStyle(HorizontalAlignment.Left, BorderStyle.Thin, IndexedColors.Grey25Percent.Index ) },
+                { "TextoCenter", base.CreateCellStyle(HorizontalAlignment.Center, BorderStyle.Thin, IndexedColors.Grey25Percent.Index ) },
                 { "Int", base.CreateCellStyle(HorizontalAlignment.Center, BorderStyle.Thin, IndexedColors.Grey25Percent.Index, "#") },
                 { "Decimal2", base.CreateCellStyle(HorizontalAlignment.Right, BorderStyle.Thin, IndexedColors.Grey25Percent.Index, "#,##0.00") }
             };

@@ -107,6 +107,7 @@ namespace SOLLANEX.ViewModels
                     return;
 
                 this.inscricaoEstadual = null;
+                this.empresa = null;
                 this.exportacao.IdInscricaoEstadual = value;
                 this.exportacao.IdEmpresa = this.InscricaoEstadual?.IdEmpresa ?? 0;
                 this.exportacao.NumeroInscricaoEstadual = this.InscricaoEstadual?.Numero;
@@ -237,16 +238,18 @@ namespace SOLLANEX.ViewModels
                 if (File.Exists(arq))
                     File.Delete(arq);
 
-                var w = File.OpenWrite(arq);
-                var sw = new StreamWriter(w, Encoding.GetEncoding(1252));
-                
-                foreach (string l in this.exportacao.Lancamentos)
-                    sw.WriteLine(l);
+                using (var w = File.OpenWrite(arq))
+                {
+                    var sw = new StreamWriter(w, Encoding.GetEncoding(1252));
 
-                sw.Flush();
-                w.Flush();
+                    foreach (string l in this.exportacao.Lancamentos)
+                        sw.WriteLine(l);
 
-                w.Close();
+                    sw.Flush();
+                    w.Flush();
+
+                    w.Close();
+                }
                 
                 this.view.showInfo("Concluído!");
 

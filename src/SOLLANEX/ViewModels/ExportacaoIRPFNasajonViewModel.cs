@@ -67,7 +67,7 @@ namespace SOLLANEX.ViewModels
             {
                 if (CodigoDaEmpresa == value) { return; }
                 exportacao.CodigoDaEmpresa = value;
-                Login.SetPreferencia("ExportacaoContabilDominioCodigoDaEmpresa", value);
+                Login.SetPreferencia("ExportacaoContabilNasajonCodigoDaEmpresa", value);
                 NotifyChanges(au.CodigoDaEmpresa);
             }
         }
@@ -79,7 +79,7 @@ namespace SOLLANEX.ViewModels
             {
                 if (CodigoDaFilial == value) { return; }
                 exportacao.CodigoDaFilial = value;
-                Login.SetPreferencia("ExportacaoContabilDominioCodigoDaFilial", value);
+                Login.SetPreferencia("ExportacaoContabilNasajonCodigoDaFilial", value);
                 NotifyChanges(au.CodigoDaFilial);
             }
         }
@@ -91,7 +91,7 @@ namespace SOLLANEX.ViewModels
             {
                 if (string.Equals(NomeDoUsuario, value)) { return; }
                 exportacao.NomeDoUsuario = value;
-                Login.SetPreferencia("ExportacaoContabilDominioNomeDoUsuario", value);
+                Login.SetPreferencia("ExportacaoContabilNasajonNomeDoUsuario", value);
                 NotifyChanges(au.NomeDoUsuario);
             }
         }

@@ -109,7 +109,7 @@ namespace SOLLANEX.ViewModels
                 this.notify("IsDataSituacaoEspecialVisivel");
 
                 if (!this.IsDataSituacaoEspecialVisivel)
-                    this.dataSituacaoEspecial = null;
+                    this.DataSituacaoEspecial = null;
             }
         }
 
@@ -171,9 +171,9 @@ namespace SOLLANEX.ViewModels
                     return;
 
                 this.idContabilista = value;
+                this.contabilista = null;
                 this.notify(() => this.Contabilista);
                 this.notify(() => this.IdContabilista);
-                this.contabilista = null;
             }
         }
 
@@ -616,16 +616,18 @@ namespace SOLLANEX.ViewModels
                 if (File.Exists(arq))
                     File.Delete(arq);
 
-                var w = File.OpenWrite(arq);
-                var sw = new StreamWriter(w, Encoding.UTF8);
+                using (var w = File.OpenWrite(arq))
+                {
+                    var sw = new StreamWriter(w, Encoding.UTF8);
 
-                foreach (string l in saida)
-                    sw.WriteLine(l);
+                    foreach (string l in saida)
+                        sw.WriteLine(l);
 
-                sw.Flush();
-                w.Flush();
+                    sw.Flush();
+                    w.Flush();
 
-                w.Close();
+                    w.Close();
+                }
 
                 this.view.showInfo("Concluído!");
 

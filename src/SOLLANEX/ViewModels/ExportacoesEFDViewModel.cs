@@ -143,8 +143,8 @@ namespace SOLLANEX.ViewModels
                 foreach (var item in itens)
                 {
                     Itens.RemoveItem(item);
+                    filterManager.Remove(item);
                 }
-                filterManager.ReplaceOriginalData(Itens.ToList());
                 Itens.Replace(filterManager.FilteredData.ToList());
             }
             catch (Exception ex)
@@ -167,6 +167,7 @@ namespace SOLLANEX.ViewModels
             }
             catch (Exception ex)
             {
+                exportacoes = new ExportacoesEFDDTO();
                 view.showMessage(ex);
             }
             finally

@@ -281,7 +281,7 @@ namespace SOLLANEX.ViewModels
         lancamentos = RestClient.Post<LancamentosIRPFDTO>("IrpfAPI/Lancamentos/Lista", filtro);
         view.showDefaultCursor();
       }
-      catch (Exception ex) { view.showMessage(ex); }
+      catch (Exception ex) { lancamentos = new LancamentosIRPFDTO(); view.showMessage(ex); }
       finally { view.showDefaultCursor(); }
     }
 

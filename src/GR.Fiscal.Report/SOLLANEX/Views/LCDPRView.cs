@@ -59,10 +59,12 @@ namespace SOLLANEX.Views
 
         public bool EditaLancamentoFiscal(LancamentoIRPFDTO lancamento, bool isModoConsulta)
         {
-            Form frm = new LancamentoIRPFView(lancamento, isModoConsulta);
-            frm.ShowDialog();
+            using (Form frm = new LancamentoIRPFView(lancamento, isModoConsulta))
+            {
+                frm.ShowDialog();
 
-            return frm.DialogResult == DialogResult.OK;
+                return frm.DialogResult == DialogResult.OK;
+            }
         }
 
         public LancamentoContabilDTO SelecionaLancamentoContabil(IEnumerable<LancamentoContabilDTO> lancamentos)
@@ -154,7 +156,8 @@ namespace SOLLANEX.Views
 
             viewModel.Atualiza();
 
-            grid.FirstDisplayedScrollingRowIndex = currentRowIndex;
+            if (currentRowIndex >= 0 && currentRowIndex < grid.RowCount)
+                grid.FirstDisplayedScrollingRowIndex = currentRowIndex;
         }
 
         private void timer_Tick(object sender, EventArgs e)
@@ -236,7 +239,8 @@ namespace SOLLANEX.Views
 
             viewModel.AlteraLancamento(indexes);
 
-            grid.FirstDisplayedScrollingRowIndex = currentLine;
+            if (currentLine >= 0 && currentLine < grid.RowCount)
+                grid.FirstDisplayedScrollingRowIndex = currentLine;
         }
 
         private void btExcluir_Click(object sender, EventArgs e)
@@ -252,7 +256,8 @@ namespace SOLLANEX.Views
 
             viewModel.ConsultaLancamentosContabeis(indexes);
 
-            grid.FirstDisplayedScrollingRowIndex = currentLine;
+            if (currentLine >= 0 && currentLine < grid.RowCount)
+                grid.FirstDisplayedScrollingRowIndex = currentLine;
         }
 
         private void grid_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
@@ -297,17 +302,21 @@ namespace SOLLANEX.Views
         {
             try
             {
-                FConfiguraImpressao frm = new FConfiguraImpressao();
+                int tipoDePapel;
+                bool isPaisagem;
 
-                if (frm.ShowDialog() != DialogResult.OK)
+                using (FConfiguraImpressao frm = new FConfiguraImpressao())
                 {
-                    return;
+                    if (frm.ShowDialog() != DialogResult.OK)
+                    {
+                        return;
+                    }
+
+                    tipoDePapel = frm.cbPapel.SelectedIndex;
+                    isPaisagem = frm.cbOrientacao.Text == "Paisagem";
                 }
 
                 showWaitCursor();
-
-                int tipoDePapel = frm.cbPapel.SelectedIndex;
-                bool isPaisagem = frm.cbOrientacao.Text == "Paisagem";
 
                 byte[] content = PdfBuilder.Build(tipoDePapel,
                     grid,
@@ -356,8 +365,9 @@ namespace SOLLANEX.Views
                 grid.ClearSelection();
                 DataGridFacilities.SelectRows(grid, indexesToSelect);
             }
-            catch
+            catch (Exception exception)
             {
+                showMessage(exception);
             }
         }
 
@@ -368,7 +378,8 @@ namespace SOLLANEX.Views
 
             viewModel.VinculaImovelRural(selected);
 
-            grid.FirstDisplayedScrollingRowIndex = currentLine;
+            if (currentLine >= 0 && currentLine < grid.RowCount)
+                grid.FirstDisplayedScrollingRowIndex = currentLine;
         }
 
         private void miAtribuirTipoDeDocumento_Click(object sender, EventArgs e)
@@ -378,7 +389,8 @@ namespace SOLLANEX.Views
 
             viewModel.AtribuiTipoDeDocumento(selected);
 
-            grid.FirstDisplayedScrollingRowIndex = currentLine;
+            if (currentLine >= 0 && currentLine < grid.RowCount)
+                grid.FirstDisplayedScrollingRowIndex = currentLine;
         }
 
         private void miEditarArquivo_Click(object sender, EventArgs e)

@@ -513,6 +513,10 @@ namespace SOLLANEX.ViewModels
 			{
 				view.showMessage(ex);
 			}
+			finally
+			{
+				view.showDefaultCursor();
+			}
 		}
 
 		public IEnumerable<int> VinculaClienteFornecedor(IEnumerable<int> indices)
@@ -753,6 +757,7 @@ namespace SOLLANEX.ViewModels
 
 				livroCaixa.Itens.Remove(itemVM.Item);
 				Itens.RemoveItem(itemVM);
+				filterManager.Remove(itemVM);
 			}
 			catch (ArgumentOutOfRangeException aex)
 			{
@@ -890,6 +895,7 @@ namespace SOLLANEX.ViewModels
 			}
 			catch (Exception ex)
 			{
+				livroCaixa = new LCDPRDTO();
 				view.showMessage(ex);
 			}
 			finally
@@ -968,9 +974,8 @@ namespace SOLLANEX.ViewModels
 			var partida = lancamento.Partidas
 				.Where(p =>
 					p.IdLancamento == item.IdLancamento &&
-					p.IdImovelRural == item.IdImovelRural &&
-					p.IdClienteFornecedor == item.IdClienteFornecedor &&
 					((item.ValorEntrada != null && p.ValorCredito != null) || (item.ValorSaida != null && p.ValorDebito != null)))
+				.OrderByDescending(p => p.IdImovelRural == item.IdImovelRural && p.IdClienteFornecedor == item.IdClienteFornecedor)
 				.FirstOrDefault();
 
 			if (partida == null)
@@ -982,6 +987,7 @@ namespace SOLLANEX.ViewModels
 			item.Historico = lancamento.Historico;
 			item.IdClienteFornecedor = partida.IdClienteFornecedor;
 			item.IdImovelRural = partida.IdImovelRural;
+			item.NomeDoImovelRural = livroCaixa.ImoveisRurais.FirstOrDefault(r => r.Id == partida.IdImovelRural)?.Nome;
 			item.NumeroDocumento = lancamento.NumeroDocumento;
 			item.ValorEntrada = partida.ValorCredito;
 			item.ValorSaida = partida.ValorDebito;

@@ -101,7 +101,7 @@ namespace SOLLANEX.ViewModels
                 imoveisRurais = null;
 
                 lancamento.IdEmpresa = value;
-                lancamento.NomeDaEmpresa = empresa?.Nome;
+                lancamento.NomeDaEmpresa = Empresa?.Nome;
 
                 IsAlterado = true;
                 notify("IdEmpresa");
@@ -294,6 +294,11 @@ namespace SOLLANEX.ViewModels
 
                 Partidas.RemoveAt(indice);
                 lancamento.Partidas.RemoveAt(indice);
+                if (!lancamento.IdOrigem.HasValue)
+                {
+                    lancamento.Valor = Math.Max(TotalDebitos, TotalCreditos);
+                }
+                IsAlterado = true;
                 Partidas.ResetBindings();
                 notify(nameof(TotalDebitos));
                 notify(nameof(TotalCreditos));
@@ -426,6 +431,7 @@ namespace SOLLANEX.ViewModels
                     {
                         Partida.IdClienteFornecedor = null;
                         Partida.NomeDoClienteFornecedor = null;
+                        viewModel.IsAlterado = true;
                     }
 
                     notify(nameof(NomeDoClienteFornecedor));

@@ -541,11 +541,11 @@ namespace SOLLANEX.ViewModels
                     Detalhes.Search(textoBusca);
                 }
                 Detalhes.AddItem(new Sumario(conciliacao));
-                Detalhes.RaiseListChangedEvents = true;
-                Detalhes.ResetBindings();
             } catch (Exception ex) {
                 view.showMessage(ex);
             } finally {
+                Detalhes.RaiseListChangedEvents = true;
+                Detalhes.ResetBindings();
                 view.showDefaultCursor();
             }
         }

@@ -272,15 +272,17 @@ namespace SOLLANEX.ViewModels
                 {
                     File.Delete(NomeDoArquivoDeSaida);
                 }
-                var fs = File.OpenWrite(NomeDoArquivoDeSaida);
-                var stw = new StreamWriter(fs, Encoding.UTF8);
-                foreach (var linha in saida)
+                using (var fs = File.OpenWrite(NomeDoArquivoDeSaida))
                 {
-                    stw.WriteLine(linha);
+                    var stw = new StreamWriter(fs, Encoding.UTF8);
+                    foreach (var linha in saida)
+                    {
+                        stw.WriteLine(linha);
+                    }
+                    stw.Flush();
+                    fs.Flush();
+                    fs.Close();
                 }
-                stw.Flush();
-                fs.Flush();
-                fs.Close();
 
                 view.ShowInfo("Concluído!");
 

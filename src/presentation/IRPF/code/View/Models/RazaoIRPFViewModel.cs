@@ -66,6 +66,7 @@ namespace SOLLANEX.ViewModels
                 razao = IRPFService.ConsultaRazaoParaIRPF(Login.SessionId, filtro);
                 notify("DescricaoDaContaContabil");
                 notify("NomesDasEmpresas");
+                notify("NomesDistintosDasEmpresas");
                 notify("Periodo");
                 Detalhes.ClearAll();
                 Detalhes.RaiseListChangedEvents = false;
@@ -161,6 +162,7 @@ namespace SOLLANEX.ViewModels
                 IRPFService.ExcluiLancamento(Login.SessionId, detalhe.Partida.IdLancamento);
                 razao.Partidas.Remove(detalhe.Partida);
                 Detalhes.RemoveItem(detalhe);
+                CarregaRazao();
             } 
             catch (ArgumentOutOfRangeException) { }
             catch (Exception e) { view.showMessage(e); }

@@ -127,7 +127,8 @@ namespace SOLLANEX.ViewModels
                 if (IncluirTermosDeAberturaEEncerramento == value) return;
 
                 filtro.IncluirTermosDeAberturaEEncerramento = value;
-                livroRazao.IncluirTermosDeAberturaEEncerramento = value;
+                if (livroRazao != null)
+                    livroRazao.IncluirTermosDeAberturaEEncerramento = value;
                 Login.SetPreferencia("LivroRazaoIRPFIncluirTermosDeAberturaEEncerramento", Filtro.IncluirTermosDeAberturaEEncerramento);
                 geraPdf();
                 notify(() => IncluirTermosDeAberturaEEncerramento);
@@ -197,6 +198,7 @@ namespace SOLLANEX.ViewModels
 
                 Filtro.IdsEmpresas = idsSelecionadas;
                 IsBotoesDoFiltroVisiveis = true;
+                notify("NomesDasEmpresas");
             }
             catch (Exception ex)
             {
@@ -260,6 +262,7 @@ namespace SOLLANEX.ViewModels
             FiltroDoLivroRazaoIRPFDTO.Copia(cloneDoFiltro, Filtro);
             notify("DataInicial");
             notify("DataFinal");
+            notify("NomesDasEmpresas");
         }
 
         public void AlteraModeloDoTermoDeAbertura()
@@ -320,6 +323,7 @@ namespace SOLLANEX.ViewModels
             }
             catch (Exception ex)
             {
+                this.livroRazao = null;
                 view.showMessage(ex);
             }
             finally
@@ -332,6 +336,8 @@ namespace SOLLANEX.ViewModels
         {
             try
             {
+                if (this.livroRazao == null) return;
+
                 view.showWaitCursor();
 
                 var caminhoDoArquivo = FileWriter.Write(LivroRazaoIRPFPdfBuilder.GeraPdf(this.livroRazao));

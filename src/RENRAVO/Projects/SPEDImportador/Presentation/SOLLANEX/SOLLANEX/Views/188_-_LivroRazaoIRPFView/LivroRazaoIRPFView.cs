@@ -81,29 +81,32 @@ namespace SOLLANEX.Views
             startInfo.FileName = url;
             startInfo.UseShellExecute = true;
 
-            Process.Start(startInfo);
+            Process.Start(startInfo)?.Dispose();
         }
 
         public bool EditaModelo(ModeloDeDocumentoDTO modelo, bool modoConsulta)
         {
-            Form dialog = new ModeloDeDocumentoView(modelo, modoConsulta);
-            dialog.ShowDialog();
+            using (Form dialog = new ModeloDeDocumentoView(modelo, modoConsulta))
+            {
+                dialog.ShowDialog();
 
-            return dialog.DialogResult == DialogResult.OK;
+                return dialog.DialogResult == DialogResult.OK;
+            }
         }
 
         public List<int> SelecionaContas(List<int> idsContasSelecionadas)
         {
-            var dialog = new SelecaoDeContasIRPFView(idsContasSelecionadas);
-            dialog.ShowDialog();
-
-            if (dialog.DialogResult != DialogResult.OK)
+            using (var dialog = new SelecaoDeContasIRPFView(idsContasSelecionadas))
             {
-                return null;
+                dialog.ShowDialog();
+
+                if (dialog.DialogResult != DialogResult.OK)
+                {
+                    return null;
+                }
+
+                return dialog.IdsContasSelecionadas;
             }
-
-            return dialog.IdsContasSelecionadas;
-
         }
 
         #endregion Métodos da interface ILivroRazaoIRPFView
