@@ -28,9 +28,16 @@ namespace Facilities.classes
         {
             foreach (var indice in indices.Where(i => i >= 0 && i < grid.Rows.Count))
                 grid.Rows[indice].Selected = true;
-            var primeiro = indices.Where(i => i >= 0 && i < grid.Rows.Count).DefaultIfEmpty(-1).Min();
-            if (primeiro >= 0)
-                grid.FirstDisplayedScrollingRowIndex = primeiro;
+            ScrollToRow(grid, indices.Where(i => i >= 0 && i < grid.Rows.Count).DefaultIfEmpty(-1).Min());
+        }
+
+        /// <summary>
+        /// Rola a grade até a linha, se ela existir
+        /// </summary>
+        public static void ScrollToRow(DataGridView grid, int indice)
+        {
+            if (indice >= 0 && indice < grid.Rows.Count)
+                grid.FirstDisplayedScrollingRowIndex = indice;
         }
 
         public static void WrapColumnHeaders(DataGridView grid)

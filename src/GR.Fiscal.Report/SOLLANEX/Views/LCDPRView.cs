@@ -156,8 +156,7 @@ namespace SOLLANEX.Views
 
             viewModel.Atualiza();
 
-            if (currentRowIndex >= 0 && currentRowIndex < grid.RowCount)
-                grid.FirstDisplayedScrollingRowIndex = currentRowIndex;
+            DataGridFacilities.ScrollToRow(grid, currentRowIndex);
         }
 
         private void timer_Tick(object sender, EventArgs e)
@@ -239,8 +238,7 @@ namespace SOLLANEX.Views
 
             viewModel.AlteraLancamento(indexes);
 
-            if (currentLine >= 0 && currentLine < grid.RowCount)
-                grid.FirstDisplayedScrollingRowIndex = currentLine;
+            DataGridFacilities.ScrollToRow(grid, currentLine);
         }
 
         private void btExcluir_Click(object sender, EventArgs e)
@@ -256,8 +254,7 @@ namespace SOLLANEX.Views
 
             viewModel.ConsultaLancamentosContabeis(indexes);
 
-            if (currentLine >= 0 && currentLine < grid.RowCount)
-                grid.FirstDisplayedScrollingRowIndex = currentLine;
+            DataGridFacilities.ScrollToRow(grid, currentLine);
         }
 
         private void grid_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
@@ -378,8 +375,7 @@ namespace SOLLANEX.Views
 
             viewModel.VinculaImovelRural(selected);
 
-            if (currentLine >= 0 && currentLine < grid.RowCount)
-                grid.FirstDisplayedScrollingRowIndex = currentLine;
+            DataGridFacilities.ScrollToRow(grid, currentLine);
         }
 
         private void miAtribuirTipoDeDocumento_Click(object sender, EventArgs e)
@@ -389,8 +385,7 @@ namespace SOLLANEX.Views
 
             viewModel.AtribuiTipoDeDocumento(selected);
 
-            if (currentLine >= 0 && currentLine < grid.RowCount)
-                grid.FirstDisplayedScrollingRowIndex = currentLine;
+            DataGridFacilities.ScrollToRow(grid, currentLine);
         }
 
         private void miEditarArquivo_Click(object sender, EventArgs e)
