@@ -12,23 +12,23 @@ namespace SOLLANEX.ViewModels {
 		readonly ContabilistaDTO contabilista;
 
 		public bool IsModoConsulta { get; }
-		public bool Ativo { get { return contabilista.Ativo;} set { if (Ativo == value) return; contabilista.Ativo = value; notify( au.Ativo); } }
-		public string Nome { get { return contabilista.Nome; } set { if (string.Equals(Nome, value)) return; contabilista.Nome = value; notify(au.Nome); } }
-		public string Cpf { get { return contabilista.Cpf; } set { if (string.Equals(Cpf, value)) return; contabilista.Cpf = value; notify(au.Cpf); } }
-		public string Crc { get { return contabilista.Crc; } set { if (string.Equals(Crc, value)) return; contabilista.Crc = value; notify(au.Crc); } }
-		public string Cnpj { get { return contabilista.Cnpj; } set { if (string.Equals(Cnpj, value)) return; contabilista.Cnpj = value; notify(au.Cnpj); } }
-		public string Cep { get { return contabilista.Cep; } set { if (string.Equals(Cep, value)) return; contabilista.Cep = value; notify(au.Cep); } }
-		public string Logradouro { get { return contabilista.Logradouro; } set { if (string.Equals(Logradouro, value)) return; contabilista.Logradouro = value; notify(au.Logradouro); } }
-		public string NumeroDoImovel { get { return contabilista.NumeroDoImovel; } set { if (string.Equals(NumeroDoImovel, value)) return; contabilista.NumeroDoImovel = value; notify(au.NumeroDoImovel); } }
-		public string ComplementoDoEndereco { get { return contabilista.ComplementoDoEndereco; } set { if (string.Equals(ComplementoDoEndereco, value)) return; contabilista.ComplementoDoEndereco = value; notify(au.ComplementoDoEndereco); } }
-		public string Bairro { get { return contabilista.Bairro; } set { if (string.Equals(Bairro, value)) return; contabilista.Bairro = value; notify(au.Bairro); } }
-		public string Telefone { get { return contabilista.Telefone; } set { if (string.Equals(Telefone, value)) return; contabilista.Telefone = value; notify(au.Telefone); } }
-		public string Fax { get { return contabilista.Fax; } set { if (string.Equals(Fax, value)) return; contabilista.Fax = value; notify(au.Fax); } }
-		public string Email { get { return contabilista.Email; } set { if (string.Equals(Email, value)) return; contabilista.Email = value; notify(au.Email); } }
+		public bool Ativo { get { return contabilista.Ativo;} set { if (Ativo == value) return; contabilista.Ativo = value; notify( nameof(Ativo)); } }
+		public string Nome { get { return contabilista.Nome; } set { if (string.Equals(Nome, value)) return; contabilista.Nome = value; notify(nameof(Nome)); } }
+		public string Cpf { get { return contabilista.Cpf; } set { if (string.Equals(Cpf, value)) return; contabilista.Cpf = value; notify(nameof(Cpf)); } }
+		public string Crc { get { return contabilista.Crc; } set { if (string.Equals(Crc, value)) return; contabilista.Crc = value; notify(nameof(Crc)); } }
+		public string Cnpj { get { return contabilista.Cnpj; } set { if (string.Equals(Cnpj, value)) return; contabilista.Cnpj = value; notify(nameof(Cnpj)); } }
+		public string Cep { get { return contabilista.Cep; } set { if (string.Equals(Cep, value)) return; contabilista.Cep = value; notify(nameof(Cep)); } }
+		public string Logradouro { get { return contabilista.Logradouro; } set { if (string.Equals(Logradouro, value)) return; contabilista.Logradouro = value; notify(nameof(Logradouro)); } }
+		public string NumeroDoImovel { get { return contabilista.NumeroDoImovel; } set { if (string.Equals(NumeroDoImovel, value)) return; contabilista.NumeroDoImovel = value; notify(nameof(NumeroDoImovel)); } }
+		public string ComplementoDoEndereco { get { return contabilista.ComplementoDoEndereco; } set { if (string.Equals(ComplementoDoEndereco, value)) return; contabilista.ComplementoDoEndereco = value; notify(nameof(ComplementoDoEndereco)); } }
+		public string Bairro { get { return contabilista.Bairro; } set { if (string.Equals(Bairro, value)) return; contabilista.Bairro = value; notify(nameof(Bairro)); } }
+		public string Telefone { get { return contabilista.Telefone; } set { if (string.Equals(Telefone, value)) return; contabilista.Telefone = value; notify(nameof(Telefone)); } }
+		public string Fax { get { return contabilista.Fax; } set { if (string.Equals(Fax, value)) return; contabilista.Fax = value; notify(nameof(Fax)); } }
+		public string Email { get { return contabilista.Email; } set { if (string.Equals(Email, value)) return; contabilista.Email = value; notify(nameof(Email)); } }
 
-		public int IdMunicipio { get { return contabilista.IdMunicipio; } set { if (IdMunicipio == value) return; contabilista.IdMunicipio = value; notify(au.IdMunicipio); } }
-		public string NomeDoMunicipio { get { return contabilista.NomeDoMunicipio; } set { if (string.Equals(NomeDoMunicipio, value)) return; contabilista.NomeDoMunicipio = value; notify(au.NomeDoMunicipio); } }
-		public string SiglaDoEstado { get { return contabilista.SiglaDoEstado; } set { if (string.Equals(SiglaDoEstado, value)) return; contabilista.SiglaDoEstado = value; notify(au.SiglaDoEstado); } }
+		public int IdMunicipio { get { return contabilista.IdMunicipio; } set { if (IdMunicipio == value) return; contabilista.IdMunicipio = value; notify(nameof(IdMunicipio)); } }
+		public string NomeDoMunicipio { get { return contabilista.NomeDoMunicipio; } set { if (string.Equals(NomeDoMunicipio, value)) return; contabilista.NomeDoMunicipio = value; notify(nameof(NomeDoMunicipio)); } }
+		public string SiglaDoEstado { get { return contabilista.SiglaDoEstado; } set { if (string.Equals(SiglaDoEstado, value)) return; contabilista.SiglaDoEstado = value; notify(nameof(SiglaDoEstado)); } }
 
 		public ContabilistaViewModel(IContabilistaView view, ContabilistaDTO contabilista, bool isModoConsulta) {
 

@@ -34,7 +34,7 @@ namespace SOLLANEX.ViewModels
             {
                 if (IdEmpresa == value) { return; }
                 exportacao.IdEmpresa = value;
-                NotifyChanges(au.IdEmpresa);
+                NotifyChanges(nameof(IdEmpresa));
             }
         }
 
@@ -45,7 +45,7 @@ namespace SOLLANEX.ViewModels
             {
                 if (DataInicial.Equals(value)) { return; }
                 exportacao.DataInicial = MyDate.FormatAndParse(value);
-                NotifyChanges(au.DataInicial);
+                NotifyChanges(nameof(DataInicial));
             }
         }
 
@@ -56,7 +56,7 @@ namespace SOLLANEX.ViewModels
             {
                 if (DataFinal.Equals(value)) { return; }
                 exportacao.DataFinal = MyDate.FormatAndParse(value);
-                NotifyChanges(au.DataFinal);
+                NotifyChanges(nameof(DataFinal));
             }
         }
 
@@ -68,7 +68,7 @@ namespace SOLLANEX.ViewModels
                 if (CodigoDaEmpresa == value) { return; }
                 exportacao.CodigoDaEmpresa = value;
                 Login.SetPreferencia("ExportacaoContabilDominioCodigoDaEmpresa", value);
-                NotifyChanges(au.CodigoDaEmpresa);
+                NotifyChanges(nameof(CodigoDaEmpresa));
             }
         }
 
@@ -80,7 +80,7 @@ namespace SOLLANEX.ViewModels
                 if (CodigoDaFilial == value) { return; }
                 exportacao.CodigoDaFilial = value;
                 Login.SetPreferencia("ExportacaoContabilDominioCodigoDaFilial", value);
-                NotifyChanges(au.CodigoDaFilial);
+                NotifyChanges(nameof(CodigoDaFilial));
             }
         }
 
@@ -92,7 +92,7 @@ namespace SOLLANEX.ViewModels
                 if (string.Equals(NomeDoUsuario, value)) { return; }
                 exportacao.NomeDoUsuario = value;
                 Login.SetPreferencia("ExportacaoContabilDominioNomeDoUsuario", value);
-                NotifyChanges(au.NomeDoUsuario);
+                NotifyChanges(nameof(NomeDoUsuario));
             }
         }
 
