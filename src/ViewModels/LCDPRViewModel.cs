@@ -177,7 +177,7 @@ namespace SOLLANEX.ViewModels
 		private string textoParaBusca;
 		private readonly FilterManager<ItemVM> filterManager = new FilterManager<ItemVM>();
 		private ImoveisRuraisDTO imoveisRurais;
-		private bool ht;
+		private bool isBotoesDoFiltroVisiveis;
 		#endregion
 
 		#region Properties
@@ -289,14 +289,14 @@ namespace SOLLANEX.ViewModels
 
 		public bool IsBotoesDoFiltroVisiveis
 		{
-			get => ht;
+			get => isBotoesDoFiltroVisiveis;
 
 			private set
 			{
-				if (ht == value)
+				if (isBotoesDoFiltroVisiveis == value)
 					return;
 
-				ht = value;
+				isBotoesDoFiltroVisiveis = value;
 				notify("IsBotoesDoFiltroVisiveis");
 			}
 		}
