@@ -348,7 +348,7 @@ namespace SOLLANEX.ViewModels
 
 		public bool IsVinculacaoDeImovelRuralHabilitada => Login.PodeAcessar(976);
 
-		public bool IsAlteracaoHabilitada => Login.PodeAcessar(768);
+		public bool IsAlteracaoHabilitada => Login.PodeAcessar((int)EnumAcesso.ManutencaoLancamentosIrpf);
 
 		public bool IsExclusaoHabilitada => Login.PodeAcessar(769);
 
