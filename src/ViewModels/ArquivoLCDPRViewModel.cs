@@ -1097,8 +1097,8 @@ namespace SOLLANEX.ViewModels
             {
                 get
                 {
-                    var num = decimal.Round(Registro[11].ToDecimal() / 100, 2);
-                    return NaturezaDoSaldo == "N" ? -num : num;
+                    var saldo = decimal.Round(Registro[11].ToDecimal() / 100, 2);
+                    return NaturezaDoSaldo == "N" ? -saldo : saldo;
                 }
                 set
                 {
@@ -1183,8 +1183,8 @@ namespace SOLLANEX.ViewModels
             {
                 get
                 {
-                    var num = decimal.Round(Registro[4].ToDecimal() / 100, 2);
-                    return NaturezaDoSaldo == "N" ? -num : num;
+                    var saldo = decimal.Round(Registro[4].ToDecimal() / 100, 2);
+                    return NaturezaDoSaldo == "N" ? -saldo : saldo;
                 }
                 set
                 {
