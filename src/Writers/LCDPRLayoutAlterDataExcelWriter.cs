@@ -24,11 +24,11 @@ namespace SOLLANEX.Writers
 
             base.AutoSizeColumns(13);
 
-            MemoryStream writer = new MemoryStream();
-            workbook.Write(writer, false);
+            MemoryStream stream = new MemoryStream();
+            workbook.Write(stream, false);
             workbook.Close();
 
-            File.WriteAllBytes(filename, writer.ToArray());
+            File.WriteAllBytes(filename, stream.ToArray());
         }
 
         private Dictionary<string, ICellStyle> createCellStyles()
