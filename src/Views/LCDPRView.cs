@@ -145,7 +145,7 @@ namespace SOLLANEX.Views
                     btAlterar_Click(btAlterar, null);
                     break;
                 case Keys.F5:
-                    btAtualizar_Click(miAtribuirTipoDeDocumento, null);
+                    btAtualizar_Click(btAtualizar, null);
                     break;
             }
         }
