@@ -84,9 +84,8 @@ namespace SOLLANEX.Views
 		{
 			using (var lancamentoView = new LancamentoIRPFView(lancamento, isModoConsulta))
 			{
-				var formSelecao = lancamentoView as Form;
-				formSelecao.ShowDialog();
-				return formSelecao.DialogResult == DialogResult.OK;
+				lancamentoView.ShowDialog();
+				return lancamentoView.DialogResult == DialogResult.OK;
 			}
 		}
 
