@@ -126,7 +126,7 @@ namespace SOLLANEX.Views
             viewModel.AlteraModeloDoTermoDeAbertura();
         }
 
-        private void btAlterarModeloDoTermoDeEncerramento_Click(object sender, System.EventArgs e)
+        private void miAlterarModeloDoTermoDeEncerramento_Click(object sender, System.EventArgs e)
         {
             viewModel.AlteraModeloDoTermoDeEncerramento();
         }
@@ -246,7 +246,7 @@ namespace SOLLANEX.Views
             this.miAlterarModeloDoTermoDeEncerramento.Name = "miAlterarModeloDoTermoDeEncerramento";
             this.miAlterarModeloDoTermoDeEncerramento.Size = new Size(204, 22);
             this.miAlterarModeloDoTermoDeEncerramento.Text = "Termo de encerramento...";
-            this.miAlterarModeloDoTermoDeEncerramento.Click += new System.EventHandler(this.btAlterarModeloDoTermoDeEncerramento_Click);
+            this.miAlterarModeloDoTermoDeEncerramento.Click += new System.EventHandler(this.miAlterarModeloDoTermoDeEncerramento_Click);
             // 
             // layoutPanel
             // 

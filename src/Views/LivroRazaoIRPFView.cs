@@ -176,7 +176,7 @@ namespace SOLLANEX.Views
             viewModel.AlteraModeloDoTermoDeAbertura();
         }
 
-        private void btAlterarModeloDoTermoDeEncerramento_Click(object sender, EventArgs e)
+        private void miAlterarModeloDoTermoDeEncerramento_Click(object sender, EventArgs e)
         {
             viewModel.AlteraModeloDoTermoDeEncerramento();
         }
@@ -290,7 +290,7 @@ namespace SOLLANEX.Views
             this.miAlterarModeloDoTermoDeEncerramento.Name = "miAlterarModeloDoTermoDeEncerramento";
             this.miAlterarModeloDoTermoDeEncerramento.Size = new Size(204, 22);
             this.miAlterarModeloDoTermoDeEncerramento.Text = "Termo de encerramento...";
-            this.miAlterarModeloDoTermoDeEncerramento.Click += new EventHandler(this.btAlterarModeloDoTermoDeEncerramento_Click);
+            this.miAlterarModeloDoTermoDeEncerramento.Click += new EventHandler(this.miAlterarModeloDoTermoDeEncerramento_Click);
             //
             // layoutPanel
             //
