@@ -111,10 +111,10 @@ namespace SOLLANEX.ViewModels
         if (!view.EditaLancamentoFiscal(lancamento, false))
           return;
 
-        var l = new LancamentosIRPFDTO.Lancamento();
-        adapta(lancamento, l);
+        var lancamentoDaLista = new LancamentosIRPFDTO.Lancamento();
+        adapta(lancamento, lancamentoDaLista);
 
-        detalhes.Insert(detalhes.Count - 1, new Detalhe(l));
+        detalhes.Insert(detalhes.Count - 1, new Detalhe(lancamentoDaLista));
       }
       catch (Exception ex) { view.showMessage(ex); }
       finally { view.showDefaultCursor(); }
@@ -195,10 +195,10 @@ namespace SOLLANEX.ViewModels
         if (indice == detalhes.Count - 1)
           return;
 
-        var d = detalhes[indice];
+        var detalhe = detalhes[indice];
 
         view.showWaitCursor();
-        var dto = IRPFService.ConsultaLancamento(Login.SessionId, d.Id.Value).Clona();
+        var dto = IRPFService.ConsultaLancamento(Login.SessionId, detalhe.Id.Value).Clona();
         view.showDefaultCursor();
 
         dto.Id = 0;
@@ -215,9 +215,9 @@ namespace SOLLANEX.ViewModels
         if (!view.EditaLancamentoFiscal(dto, false))
           return;
 
-        var l = new LancamentosIRPFDTO.Lancamento();
-        adapta(dto, l);
-        detalhes.Insert(detalhes.Count - 1, new Detalhe(l));
+        var lancamentoDaLista = new LancamentosIRPFDTO.Lancamento();
+        adapta(dto, lancamentoDaLista);
+        detalhes.Insert(detalhes.Count - 1, new Detalhe(lancamentoDaLista));
       }
       catch (Exception ex) { view.showMessage(ex); }
       finally { view.showDefaultCursor(); }
