@@ -40,13 +40,13 @@ namespace SOLLANEX.ViewModels {
 		public void  SelecionaMunicipio() {
 
 			try {
-				MunicipioDTO dado = view.SelecionaMunicipio();
-				if (dado == null)
+				MunicipioDTO municipio = view.SelecionaMunicipio();
+				if (municipio == null)
 					return;
 
-				contabilista.IdMunicipio = dado.Id;
-				contabilista.NomeDoMunicipio = dado.Nome;
-				contabilista.SiglaDoEstado = dado.SiglaDoEstado;
+				contabilista.IdMunicipio = municipio.Id;
+				contabilista.NomeDoMunicipio = municipio.Nome;
+				contabilista.SiglaDoEstado = municipio.SiglaDoEstado;
 
 				notify("NomeDoMunicipio");
 				notify("SiglaDoEstado");
