@@ -223,8 +223,8 @@ namespace SOLLANEX.ViewModels
                 view.showWaitCursor();
 
                 var partida = Partidas[indice];
-                var select = new ExtendedSelectableListFactory().Create(ImoveisRurais.Itens, null);
-                var item = view.SelecionaItem("Selecione o imóvel", select);
+                var imoveis = new ExtendedSelectableListFactory().Create(ImoveisRurais.Itens, null);
+                var item = view.SelecionaItem("Selecione o imóvel", imoveis);
                 if (item == null) return;
 
                 partida.IdImovelRural = item.Id;
