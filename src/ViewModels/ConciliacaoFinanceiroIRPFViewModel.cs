@@ -528,8 +528,7 @@ namespace SOLLANEX.ViewModels
                 view.showWaitCursor();
                 conciliacao = IRPFService.ConsultaConciliacaoFinanceiroIRPF(Login.SessionId, Filtro.IdsContasCorrentes.ToArray(), Filtro.DataInicial, Filtro.DataFinal);
                 foreach (ConciliacaoFinanceiroIRPFDTO.Lancamento lancamento in conciliacao.Lancamentos) {
-                    Detalhe detalheDaView = new Detalhe(lancamento);
-                    Detalhes.AddItem(detalheDaView);
+                    Detalhes.AddItem(new Detalhe(lancamento));
                 }
                 if (filterManager == null) {
                     filterManager = new FilterManager<Detalhe>(Detalhes.ToList());
