@@ -37,7 +37,7 @@ namespace SOLLANEX.ViewModels
     private DataTransfer.DTO.FiltroDoLivroDiarioIRPFDTO cloneDoFiltro;
     private ExtendedSelectableList empresas;
     private DataTransfer.DTO.LivroDiarioIRPFDTO livroDiario;
-    private bool gs;
+    private bool isBotoesDoFiltroVisiveis;
 
     public string NomesDasEmpresas
     {
@@ -102,13 +102,13 @@ namespace SOLLANEX.ViewModels
     }
     public bool IsBotoesDoFiltroVisiveis
     {
-      get { return gs; }
+      get { return isBotoesDoFiltroVisiveis; }
       private set
       {
-        if (gs == value)
+        if (isBotoesDoFiltroVisiveis == value)
           return;
 
-        gs = value;
+        isBotoesDoFiltroVisiveis = value;
         notify(nameof(this.IsBotoesDoFiltroVisiveis));
       }
     }
@@ -136,15 +136,15 @@ namespace SOLLANEX.ViewModels
 
         if (empresas == null)
         {
-          var eTmp = Cache.EmpresaCache.Empresas.Where(e => e.Ativa).OrderBy(e => e.RazaoSocial).ToList();
-          empresas = new ExtendedSelectableListFactory().Create(eTmp, Filtro.IdsEmpresas);
+          var lista = Cache.EmpresaCache.Empresas.Where(e => e.Ativa).OrderBy(e => e.RazaoSocial).ToList();
+          empresas = new ExtendedSelectableListFactory().Create(lista, Filtro.IdsEmpresas);
         }
 
-        var result = view.SelecionaMultiplosItens("Selecione as empresas", empresas, Filtro.IdsEmpresas, true);
-        if (result == null)
+        var idsSelecionadas = view.SelecionaMultiplosItens("Selecione as empresas", empresas, Filtro.IdsEmpresas, true);
+        if (idsSelecionadas == null)
           return;
 
-        Filtro.IdsEmpresas = result;
+        Filtro.IdsEmpresas = idsSelecionadas;
         IsBotoesDoFiltroVisiveis = true;
         notify(nameof(this.NomesDasEmpresas));
       }
