@@ -150,7 +150,7 @@ namespace SOLLANEX.ViewModels
         {
             get
             {
-                return Login.PodeAcessar(756);
+                return Login.PodeAcessar((int)EnumAcesso.ManutencaoModelosIrpf);
             }
         }
 

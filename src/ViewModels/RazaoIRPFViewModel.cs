@@ -21,7 +21,7 @@ namespace SOLLANEX.ViewModels
         private RazaoIRPFDTO razao;
         private string textoBusca;
 
-        public bool IsAlteracaoHabilitada => Login.PodeAcessar(768);
+        public bool IsAlteracaoHabilitada => Login.PodeAcessar((int)EnumAcesso.ManutencaoLancamentosIrpf);
         public bool IsExclusaoHabilitada => Login.PodeAcessar(769);
 
         public string TextoBusca
