@@ -31,8 +31,7 @@ namespace SOLLANEX.Builders
             }
 
             builder.document.Close();
-            var pdf = builder.adicionaRodape();
-            return pdf;
+            return builder.adicionaRodape();
         }
 
         private MemoryStream adicionaRodape()
@@ -160,13 +159,13 @@ namespace SOLLANEX.Builders
             table.DefaultCell.DisableBorderSide(Rectangle.TOP_BORDER);
             table.DefaultCell.DisableBorderSide(Rectangle.BOTTOM_BORDER);
 
-            foreach (var r in livroRazao.Razoes)
+            foreach (var razao in livroRazao.Razoes)
             {
                 currentFont = ARIAL_6_BOLD;
                 table.DefaultCell.FixedHeight = 32;
                 table.DefaultCell.PaddingTop = 24;
                 AddCell(string.Empty, HORIZONTAL_ALIGN_CENTER);
-                AddCell(string.Format("{0} {1} ({2})", r.Conta.Classificacao, r.Conta.Nome, r.Conta.CodigoReduzido), HORIZONTAL_ALIGN_LEFT);
+                AddCell(string.Format("{0} {1} ({2})", razao.Conta.Classificacao, razao.Conta.Nome, razao.Conta.CodigoReduzido), HORIZONTAL_ALIGN_LEFT);
                 AddCell(string.Empty, HORIZONTAL_ALIGN_CENTER);
                 AddCell(string.Empty, HORIZONTAL_ALIGN_CENTER);
                 AddCell(string.Empty, HORIZONTAL_ALIGN_CENTER);
@@ -174,13 +173,13 @@ namespace SOLLANEX.Builders
                 table.DefaultCell.FixedHeight = 8;
                 table.DefaultCell.PaddingTop = 0;
 
-                foreach (var p in r.Partidas)
+                foreach (var partida in razao.Partidas)
                 {
-                    AddCell(!p.Data.HasValue ? string.Empty : p.Data.Value.ToString("dd/MM/yyyy"), HORIZONTAL_ALIGN_CENTER);
-                    AddCell(p.Historico, HORIZONTAL_ALIGN_LEFT);
-                    AddCell(!p.ValorDebito.HasValue ? string.Empty : p.ValorDebito.Value.ToString("#,##0.00"), HORIZONTAL_ALIGN_RIGHT);
-                    AddCell(!p.ValorCredito.HasValue ? string.Empty : p.ValorCredito.Value.ToString("#,##0.00"), HORIZONTAL_ALIGN_RIGHT);
-                    AddCell(!p.ValorSaldo.HasValue ? string.Empty : p.ValorSaldo.Value.ToString("#,##0.00"), HORIZONTAL_ALIGN_RIGHT);
+                    AddCell(!partida.Data.HasValue ? string.Empty : partida.Data.Value.ToString("dd/MM/yyyy"), HORIZONTAL_ALIGN_CENTER);
+                    AddCell(partida.Historico, HORIZONTAL_ALIGN_LEFT);
+                    AddCell(!partida.ValorDebito.HasValue ? string.Empty : partida.ValorDebito.Value.ToString("#,##0.00"), HORIZONTAL_ALIGN_RIGHT);
+                    AddCell(!partida.ValorCredito.HasValue ? string.Empty : partida.ValorCredito.Value.ToString("#,##0.00"), HORIZONTAL_ALIGN_RIGHT);
+                    AddCell(!partida.ValorSaldo.HasValue ? string.Empty : partida.ValorSaldo.Value.ToString("#,##0.00"), HORIZONTAL_ALIGN_RIGHT);
                 }
             }
 
