@@ -44,7 +44,7 @@ namespace SOLLANEX.Builders
                 ColumnText.ShowTextAligned(stamper.GetUnderContent(page),
                     Element.ALIGN_CENTER, phrase,
                     x: 297f,
-                    y: (PageSize.A4.Height - PageSize.A4.Height + 15),
+                    y: 15,
                     rotation: 0);
             }
             stamper.Close();
