@@ -48,11 +48,11 @@ namespace SOLLANEX.ViewModels
         {
             try
             {
-                var temp = filtro.Clone();
+                var cloneDoFiltro = filtro.Clone();
 
-                if (!view.EditaFiltro(temp)) return;
+                if (!view.EditaFiltro(cloneDoFiltro)) return;
 
-                FiltroDoDemonstrativoDeResultadoIRPFDTO.Copy(temp, filtro);
+                FiltroDoDemonstrativoDeResultadoIRPFDTO.Copy(cloneDoFiltro, filtro);
 
                 view.AtribuiPermissoes();
 
@@ -80,16 +80,13 @@ namespace SOLLANEX.ViewModels
                     return;
                 }
 
-                var anoExercicio = filtro.Ano;
-                var anoAgricola = filtro.Ano;
-
                 var filtroParaRazao = new FiltroDoRazaoIRPFDTO
                 {
                     IdContaContabil = detalhe.IdConta,
                     ContaDoDRE = detalhe.NomeConta,
                     IdsEmpresas = filtro.IdsEmpresas,
-                    DataFinal = MyDate.UltimoDiaDoMes(12, anoAgricola),
-                    DataInicial = new DateTime(anoExercicio, 1, 1),
+                    DataFinal = MyDate.UltimoDiaDoMes(12, filtro.Ano),
+                    DataInicial = new DateTime(filtro.Ano, 1, 1),
                     IsConsiderarEncerramentoExercicio = false
                 };
 
