@@ -135,7 +135,7 @@ namespace SOLLANEX.ViewModels
         }
         #endregion
 
-        #region DataIniPer
+        #region DataInicial
 
         public string DataInicial
         {
@@ -158,7 +158,7 @@ namespace SOLLANEX.ViewModels
 
         #endregion
 
-        #region DataFinPer
+        #region DataFinal
 
         public string DataFinal
         {
