@@ -116,8 +116,8 @@ namespace SOLLANEX.ViewModels
         {
             try
             {
-                var d = DateTime.Today;
-                var exportacao = new ExportacaoEFDDTO { DataDeRealizacao = DateTime.Now, DataInicial = d, DataFinal = d };
+                var hoje = DateTime.Today;
+                var exportacao = new ExportacaoEFDDTO { DataDeRealizacao = DateTime.Now, DataInicial = hoje, DataFinal = hoje };
                 if (!view.Exporta(exportacao)) { return; }
                 var item = new ItemVM(new ExportacoesEFDDTO.Item());
                 item.Adapta(exportacao);
