@@ -19,32 +19,32 @@ namespace PdfUtility
         {
             var colunas = grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToList();
             var alinhamentos = colunas.Select(c => isNumerica(c) ? HORIZONTAL_ALIGN_RIGHT : HORIZONTAL_ALIGN_LEFT).ToList();
-            var b = new PdfBuilder();
-            b.initDocument(isPaisagem ? papeis[tipoDePapel].Rotate() : papeis[tipoDePapel], 20, 20, 20, 20);
-            b.document.Open();
-            b.table = new PdfPTable(colunas.Count) { WidthPercentage = 100, HeaderRows = descricoesDosFiltros.Count + 3 };
-            b.table.SetWidths(colunas.Select(c => (float)c.Width).ToArray());
-            b.table.DefaultCell.Colspan = colunas.Count;
-            b.table.DefaultCell.Border = Rectangle.NO_BORDER;
-            b.currentFont = ARIAL_8_NORMAL;
-            b.AddCell(nomeDoAplicativo + " - " + DateTime.Now.ToString("dd/MM/yyyy HH:mm"), HORIZONTAL_ALIGN_LEFT);
-            b.AddCell(titulo, HORIZONTAL_ALIGN_CENTER);
+            var relatorio = new PdfBuilder();
+            relatorio.initDocument(isPaisagem ? papeis[tipoDePapel].Rotate() : papeis[tipoDePapel], 20, 20, 20, 20);
+            relatorio.document.Open();
+            relatorio.table = new PdfPTable(colunas.Count) { WidthPercentage = 100, HeaderRows = descricoesDosFiltros.Count + 3 };
+            relatorio.table.SetWidths(colunas.Select(c => (float)c.Width).ToArray());
+            relatorio.table.DefaultCell.Colspan = colunas.Count;
+            relatorio.table.DefaultCell.Border = Rectangle.NO_BORDER;
+            relatorio.currentFont = ARIAL_8_NORMAL;
+            relatorio.AddCell(nomeDoAplicativo + " - " + DateTime.Now.ToString("dd/MM/yyyy HH:mm"), HORIZONTAL_ALIGN_LEFT);
+            relatorio.AddCell(titulo, HORIZONTAL_ALIGN_CENTER);
             foreach (var filtro in descricoesDosFiltros)
-                b.AddCell(filtro.Key + filtro.Value, HORIZONTAL_ALIGN_LEFT);
-            b.table.DefaultCell.Colspan = 1;
-            b.table.DefaultCell.Border = Rectangle.BOTTOM_BORDER;
-            b.currentFont = ARIAL_6_BOLD;
+                relatorio.AddCell(filtro.Key + filtro.Value, HORIZONTAL_ALIGN_LEFT);
+            relatorio.table.DefaultCell.Colspan = 1;
+            relatorio.table.DefaultCell.Border = Rectangle.BOTTOM_BORDER;
+            relatorio.currentFont = ARIAL_6_BOLD;
             for (var i = 0; i < colunas.Count; i++)
-                b.AddCell(colunas[i].HeaderText, alinhamentos[i]);
-            b.currentFont = ARIAL_6_NORMAL;
+                relatorio.AddCell(colunas[i].HeaderText, alinhamentos[i]);
+            relatorio.currentFont = ARIAL_6_NORMAL;
             foreach (DataGridViewRow linha in grid.Rows)
             {
                 for (var i = 0; i < colunas.Count && !linha.IsNewRow && linha.Visible; i++)
-                    b.AddCell(linha.Cells[colunas[i].Index].FormattedValue?.ToString(), alinhamentos[i]);
+                    relatorio.AddCell(linha.Cells[colunas[i].Index].FormattedValue?.ToString(), alinhamentos[i]);
             }
-            b.document.Add(b.table);
-            b.document.Close();
-            return b.GetMemoryStream().ToArray();
+            relatorio.document.Add(relatorio.table);
+            relatorio.document.Close();
+            return relatorio.GetMemoryStream().ToArray();
         }
 
         private static bool isNumerica(DataGridViewColumn coluna)
