@@ -36,13 +36,13 @@ namespace ExcelUtility
             var titulos = sheet.CreateRow(++linha);
             for (var i = 0; i < colunas.Count; i++)
                 WriteCellValue(colunas[i].HeaderText, titulos, i, texto);
-            foreach (DataGridViewRow r in grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow && r.Visible))
+            foreach (DataGridViewRow linhaDaGrade in grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow && r.Visible))
             {
-                var row = sheet.CreateRow(++linha);
+                var linhaDaPlanilha = sheet.CreateRow(++linha);
                 for (var i = 0; i < colunas.Count; i++)
                 {
-                    var valor = r.Cells[colunas[i].Index].Value;
-                    WriteCellValue(valor, row, i, valor is System.DateTime ? data : valor is decimal || valor is double ? numero : texto);
+                    var valor = linhaDaGrade.Cells[colunas[i].Index].Value;
+                    WriteCellValue(valor, linhaDaPlanilha, i, valor is System.DateTime ? data : valor is decimal || valor is double ? numero : texto);
                 }
             }
             AutoSizeColumns(colunas.Count);
