@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Threading;
 using System.Windows.Forms;
 using Facilities.classes;
+using Presentation.Infra.Context;
 
 namespace SOLLANEX
 {
@@ -21,7 +22,7 @@ namespace SOLLANEX
             }
             catch (Exception ex)
             {
-                MessageBox.Show("Não foi possível abrir a sessão no servidor:\r\n" + ex.Message, "SOLLANEX IRPF",
+                MessageBox.Show("Não foi possível abrir a sessão no servidor:\r\n" + ex.Message, Context.NomeDoAplicativo,
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
