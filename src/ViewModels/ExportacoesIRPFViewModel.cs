@@ -35,13 +35,13 @@ namespace SOLLANEX.ViewModels
         {
             try
             {
-                var d = DateTime.Today;
+                var hoje = DateTime.Today;
                 var exportacao = new ExportacaoIRPFDTO
                 {
                     Sistema = sistema,
                     IdEmpresa = Login.GetPreferenciaAsInt("ID_EMPRESA", 0),
-                    DataInicial = d,
-                    DataFinal = d,
+                    DataInicial = hoje,
+                    DataFinal = hoje,
                     CodigoDaEmpresa = Login.GetPreferenciaAsInt("ExportacaoContabilDominioCodigoDaEmpresa", 0),
                     CodigoDaFilial = Login.GetPreferenciaAsInt("ExportacaoContabilDominioCodigoDaFilial", 0),
                     NomeDoUsuario = Login.GetPreferencia("ExportacaoContabilDominioNomeDoUsuario")
