@@ -113,9 +113,7 @@ namespace SOLLANEX.ViewModels
                 valida();
                 view.showWaitCursor();
 
-                var salva = IRPFService.SalvaContaIRPF(Login.SessionId, conta);
-
-                ContaIRPFDTO.Copia(salva, conta);
+                ContaIRPFDTO.Copia(IRPFService.SalvaContaIRPF(Login.SessionId, conta), conta);
                 view.Fecha(true);
             }
             catch (Exception e)
