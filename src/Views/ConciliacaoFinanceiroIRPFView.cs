@@ -47,13 +47,12 @@ namespace SOLLANEX.Views
             grid.DataSource = viewModel.Detalhes;
             foreach (var coluna in new[] { "Lancamento", "Mensagem", "IsContemMensagem" })
                 grid.Columns[coluna].Visible = false;
-            var titulos = new Dictionary<string, string>
+            grid.DefineTitulos(new Dictionary<string, string>
             {
                 { "IdMovimentacao", "Movimentação" }, { "Historico", "Histórico" }, { "ValorEntrada", "Entrada" }, { "ValorSaida", "Saída" },
                 { "ValorSaldoFinanceiro", "Saldo financeiro" }, { "ValorDebito", "Débito IRPF" }, { "ValorCredito", "Crédito IRPF" },
                 { "ValorSaldoContabil", "Saldo IRPF" }, { "IsDiferenca", "Diferença" }
-            };
-            grid.DefineTitulos(titulos);
+            });
             foreach (DataGridViewColumn coluna in grid.Columns)
             {
                 if (coluna.DataPropertyName.StartsWith("Valor"))
