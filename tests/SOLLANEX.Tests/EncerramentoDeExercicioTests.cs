@@ -95,9 +95,9 @@ namespace SOLLANEX.Tests
 
             var lancamento = IRPFService.ConsultaLancamentoParaEncerramentoDeExercicio(Login.SessionId, 2025, idEmpresa);
             Assert.Equal(partidas, lancamento.Partidas.Count);
-            var contaDeLucros = lancamento.Partidas.Last();
-            Assert.Equal("10 - LUCROS OU PREJUÍZOS ACUMULADOS", contaDeLucros.NomeDaConta);
-            Assert.Equal(lucro, (contaDeLucros.ValorCredito ?? 0) - (contaDeLucros.ValorDebito ?? 0));
+            var partidaDeLucros = lancamento.Partidas.Last();
+            Assert.Equal("10 - LUCROS OU PREJUÍZOS ACUMULADOS", partidaDeLucros.NomeDaConta);
+            Assert.Equal(lucro, (partidaDeLucros.ValorCredito ?? 0) - (partidaDeLucros.ValorDebito ?? 0));
             Assert.Equal(lancamento.Valor, lancamento.Partidas.Sum(p => p.ValorCredito ?? 0));
 
             IRPFService.SalvaLancamento(Login.SessionId, lancamento);
