@@ -80,13 +80,16 @@ namespace SOLLANEX.ViewModels
                     return;
                 }
 
+                var anoExercicio = filtro.Ano;
+                var anoAgricola = filtro.Ano;
+
                 var filtroParaRazao = new FiltroDoRazaoIRPFDTO
                 {
                     IdContaContabil = detalhe.IdConta,
                     ContaDoDRE = detalhe.NomeConta,
                     IdsEmpresas = filtro.IdsEmpresas,
-                    DataFinal = MyDate.UltimoDiaDoMes(12, filtro.Ano),
-                    DataInicial = new DateTime(filtro.Ano, 1, 1),
+                    DataFinal = MyDate.UltimoDiaDoMes(12, anoAgricola),
+                    DataInicial = new DateTime(anoExercicio, 1, 1),
                     IsConsiderarEncerramentoExercicio = false
                 };
 
