@@ -94,7 +94,7 @@ namespace SOLLANEX.ViewModels
             }
         }
 
-        public void AlteraContabilsta(int indice)
+        public void AlteraContabilista(int indice)
         {
             try
             {
@@ -121,7 +121,7 @@ namespace SOLLANEX.ViewModels
             }
         }
 
-        public void ExcluiContabilsta(int indice)
+        public void ExcluiContabilista(int indice)
         {
             try
             {

@@ -216,7 +216,7 @@ namespace SOLLANEX.ViewModels
             }
         }
 
-        public void SelecionaIMovelRural(int indice)
+        public void SelecionaImovelRural(int indice)
         {
             try
             {

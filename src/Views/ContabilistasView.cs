@@ -113,12 +113,12 @@ namespace SOLLANEX.Views
 
         private void btAlterar_Click(object sender, EventArgs e)
         {
-            viewModel.AlteraContabilsta(DataGridFacilities.SelectedIndex(grid));
+            viewModel.AlteraContabilista(DataGridFacilities.SelectedIndex(grid));
         }
 
         private void btExcluir_Click(object sender, EventArgs e)
         {
-            viewModel.ExcluiContabilsta(DataGridFacilities.SelectedIndex(grid));
+            viewModel.ExcluiContabilista(DataGridFacilities.SelectedIndex(grid));
         }
 
         private void btConsultar_Click(object sender, EventArgs e)

@@ -146,7 +146,7 @@ namespace SOLLANEX.Views
             btIncluirPartida.Click += (s, e) => { terminaEdicao(); viewModel.IncluiPartida(); };
             btExcluirPartida.Click += (s, e) => { terminaEdicao(); viewModel.ExcluiPartida(DataGridFacilities.SelectedIndex(grid)); };
             btSelecionarConta.Click += (s, e) => { terminaEdicao(); viewModel.SelecionaConta(DataGridFacilities.SelectedIndex(grid)); };
-            btSelecionarImovelRural.Click += (s, e) => { terminaEdicao(); viewModel.SelecionaIMovelRural(DataGridFacilities.SelectedIndex(grid)); };
+            btSelecionarImovelRural.Click += (s, e) => { terminaEdicao(); viewModel.SelecionaImovelRural(DataGridFacilities.SelectedIndex(grid)); };
             btSelecionarClienteFornecedor.Click += (s, e) => { terminaEdicao(); viewModel.SelecionaClienteFornecedor(DataGridFacilities.SelectedIndex(grid)); };
             btSalvar.Click += btSalvar_Click;
             grid.CellFormatting += grid_CellFormatting;

@@ -68,11 +68,11 @@ namespace SOLLANEX.Tests
             Assert.Contains(viewModel.Contabilistas, c => c.Id == incluido.Id);
 
             view.Preenchimento = vm => vm.Nome = "MARIA A. SOUZA";
-            viewModel.AlteraContabilsta(0);
+            viewModel.AlteraContabilista(0);
             Assert.Equal("MARIA A. SOUZA", viewModel.Contabilistas[0].Nome);
             Assert.Equal("MARIA A. SOUZA", IRPFService.ConsultaContabilista(Login.SessionId, 1).Nome);
 
-            viewModel.ExcluiContabilsta(1);
+            viewModel.ExcluiContabilista(1);
             Assert.DoesNotContain(IRPFService.ListaContabilistas(Login.SessionId), c => c.Id == 2);
             Assert.Equal(2, viewModel.Contabilistas.Count);
 
@@ -113,7 +113,7 @@ namespace SOLLANEX.Tests
         {
             var view = new ContabilistasComEditorViewDeTeste { Textos = new Dictionary<string, string> { { "tbNome", "MARIA APARECIDA SOUZA LIMA" } } };
             var viewModel = new ContabilistasViewModel(view);
-            viewModel.AlteraContabilsta(0);
+            viewModel.AlteraContabilista(0);
             Assert.Equal(new[] { "MARIA APARECIDA SOUZA LIMA", "75901-000" }, new[] { viewModel.Contabilistas[0].Nome, viewModel.Contabilistas[0].Cep });
 
             view.Textos = new Dictionary<string, string>
@@ -131,7 +131,7 @@ namespace SOLLANEX.Tests
         {
             var view = new ContabilistasViewDeTeste { RespostaDaConfirmacao = false };
             var viewModel = new ContabilistasViewModel(view);
-            viewModel.ExcluiContabilsta(0);
+            viewModel.ExcluiContabilista(0);
             Assert.Equal(2, IRPFService.ListaContabilistas(Login.SessionId).Length);
         }
 

@@ -143,7 +143,7 @@ namespace SOLLANEX.Tests
             Assert.Equal("16 - FERTILIZANTES", viewModel.Partidas[0].NomeDaContaContabil);
             viewModel.SelecionaConta(1);
             Assert.Equal("2 - BANCO DO BRASIL C/C", viewModel.Partidas[1].NomeDaContaContabil);
-            viewModel.SelecionaIMovelRural(0);
+            viewModel.SelecionaImovelRural(0);
             Assert.Equal(2, viewModel.Partidas[0].IdImovelRural);
             viewModel.Partidas[0].NomeDoClienteFornecedor = "3";
             Assert.Equal("3 - AGRO INSUMOS RIO VERDE LTDA", viewModel.Partidas[0].NomeDoClienteFornecedor);
