@@ -10,7 +10,6 @@ using Facilities.Caches;
 using SOLLANEX.Interfaces;
 using DataTransfer;
 using WebserviceClients.Services;
-using SOLLANEX.Classes;
 using Microsoft.Win32;
 using System.Drawing.Imaging;
 using GRBase.viewModel;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using DataTransfer.DTO;
-using Domain.entity;
 using Facilities.Caches;
 using Facilities.classes;
 using GRBase.viewModel;

@@ -1,5 +1,4 @@
 using DataTransfer.DTO;
-using Domain.entity;
 using Facilities.classes;
 using GRBase.generico;
 using GRBase.viewModel;
